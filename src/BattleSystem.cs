@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no state or behaviour.
+/// </summary>
+public class BattleSystem
+{
+    public BattleSystem()
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine; 
+using KBEngine;
+
+/// <summary>
+/// Startup entry built on KBEMain.
+/// </summary>
+public class ClientMain : KBEMain
+{
+
+    public ClientMain()
+    {
+    }
+
+    public void Init()
+    {
+        Debuger.Log("clientapp::start()");
+		// 安装一些事件
+		installEvents();
+		
+		// Runs after installEvents so the handlers are registered before initKBEngine starts
+		// firing events.
+		initKBEngine();
+	}
+}
