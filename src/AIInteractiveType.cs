@@ -123,7 +123,7 @@ public class AIInteractiveType : MonoBehaviour
 
         // Set whether to dynamically update the AI level
         // Note, it can't be used in PVP mode
-        if (GlobalData.gameModeType == EGameMode.TALK)
+        if (GlobalData.gameModeType == GameModeType.TALK)
             AIUpdateFlag = true;
         else
             AIUpdateFlag = false;

@@ -30,7 +30,7 @@ public class AddFriendHintMgr : MonoBehaviour {
         FriendSystem.ApplyFriendReq -= ApplyFriendReq;
     }
 
-    void ApplyFriendReq(FriendApplyData applyData){
+    void ApplyFriendReq(FriendAddData applyData){
         if(GlobalData.isTVMode)
             return;
         AddFriendReq(applyData.name, applyData.dbID);

@@ -50,7 +50,7 @@ public class AutoCtrl : MonoSingleton<AutoCtrl> {
     IEnumerator loaginScene() {
         while (true) {
             yield return new WaitForSeconds(2);
-            if (UILogin.instance.loginState == UILogin.UILoginState.none || UILogin.instance.loginState == UILogin.UILoginState.LoginFailure || UILogin.instance.loginState == UILogin.UILoginState.LoginOverTime) {
+            if (UILogin.instance.loginState == UILogin.UILoginState.NotLoggedIn || UILogin.instance.loginState == UILogin.UILoginState.LoginFailure || UILogin.instance.loginState == UILogin.UILoginState.LoginOverTime) {
                 UILogin.instance.OnBtnClick(UILogin.instance.Btn_other);
             }
         }

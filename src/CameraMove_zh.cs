@@ -179,7 +179,7 @@ public class CameraMove_zh : MonoBehaviour
     public void Quit()
     {
         Time.timeScale = 1;
-        KBEngine.MonoSingleton<KBEngine.KBEMgr>.Instance.reqLeaveGameScene();
+        MonoSingleton<KBEMgr>.Instance.reqLeaveGameScene();
 
         System.GC.Collect();
 

@@ -3,10 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using UnityEngine;
-using Tools;
-using Rpg.SkillWindow;
-using UnityLibrary;
-using GameEngine;
 
 public class Character : BaseGameEntity
 {
@@ -331,7 +327,7 @@ public class Character : BaseGameEntity
             mountCurrent.mountData = mountBean;
             mountCurrent.skillLevel = characterAttribute.mountSkillLevel;
         }
-        if (characterAttribute.exhaustAccessoryID != ExhaustAccessoryID.Null)
+        if (characterAttribute.exhaustAccessoryID != ExhaustAccessoryID.None)
         {
             exhaust = Instantiate(ResourceLoading.GetInstance().Exhausts[characterAttribute.exhaustAccessoryID]) as ParticleSystem;
             exhaust.transform.parent = CacheTransform.FindChild("RunSmoke");
@@ -1575,7 +1571,7 @@ public class Character : BaseGameEntity
         // In networked modes the death goes to the server as event 5, with position, death style,
         // respawn point, skill instance ID, skill and releaser. Non-owners return without dying
         // locally. The owner then also dies locally right away.
-        if (GlobalData.gameModeType == GameModeType.Smobagame || GlobalData.gameModeType == GameModeType.PVPLadder)
+        if (GlobalData.gameModeType == GameModeType.PVPNormal || GlobalData.gameModeType == GameModeType.PVPLadder)
         {
             if (isPlayer)
             {
@@ -2523,7 +2519,7 @@ public class Character : BaseGameEntity
     /// <param name="id">代表服务器的id，用于网络阻碍</param>
     public void Heart_NetWorkDone(HeartStyle HS,float num, float num_Copy = 0, int onlyID = 0, long id = 0)
     {
-        if (GlobalData.gameModeType == GameModeType.Smobagame || GlobalData.gameModeType == GameModeType.PVPLadder)
+        if (GlobalData.gameModeType == GameModeType.PVPNormal || GlobalData.gameModeType == GameModeType.PVPLadder)
         {
             if (isPlayer)
             {
@@ -2891,7 +2887,7 @@ public class Character : BaseGameEntity
         Transform cacheTarget = null;
         // Targets resolve only in networked modes. Elsewhere this returns null, and callers fall
         // back to themselves in Practice mode.
-        if (GlobalData.gameModeType == GameModeType.Smobagame || GlobalData.gameModeType == GameModeType.PVPLadder)
+        if (GlobalData.gameModeType == GameModeType.PVPNormal || GlobalData.gameModeType == GameModeType.PVPLadder)
         {
             for (int i = 0; i < CharacterMessage.intance.character.Count; i++)
             {
@@ -3197,7 +3193,7 @@ public class Character : BaseGameEntity
         }
         // In networked modes a revive request is sent as event 6, and the respawn waits for the
         // server. Non-owners stop here.
-        if (GlobalData.gameModeType == GameModeType.Smobagame || GlobalData.gameModeType == GameModeType.PVPLadder)
+        if (GlobalData.gameModeType == GameModeType.PVPNormal || GlobalData.gameModeType == GameModeType.PVPLadder)
         {
             ReqReBornFlag = true;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Utils;
-using Ext;
 using DG.Tweening;
 
 /// <summary>
@@ -656,6 +654,14 @@ public class CharacterAttribute_UI : MonoBehaviour
         float posX = UpgradePriceText.renderer.bounds.size.x / 2;
         UpgradePriceSprite.transform.localPosition = new Vector3(-posX, 0.52f, -0.01f);
         UpgradePriceText.renderer.enabled = true;
+    }
+
+    /// <summary>
+    /// One-argument form for the CharacterShow.RoleShowEvent subscriptions.
+    /// </summary>
+    void FreshAttributeData(int Index)
+    {
+        FreshAttributeData(Index, true);
     }
 
     /// <summary>

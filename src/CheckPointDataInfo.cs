@@ -97,8 +97,8 @@ public class CheckPointData
         jumpLevel = new List<int>();
     }
     /// <summary>
-    /// The first row is id,mapLength,blocks split by ';',computerNumbers, followed by triples of
-    /// minor competition type, condition and isUpper. From index 4, i%3 gives 1 for the type, 2 for
+    /// The first row is mainCompetitionType,mapLength,blocks split by ';',computerNumbers, followed
+    /// by triples of minor competition type, condition and isUpper. From index 4, i%3 gives 1 for the type, 2 for
     /// the condition and 0 for the flag.
     /// </summary>
     public CheckPointData(string str,string[]strs)
@@ -106,6 +106,7 @@ public class CheckPointData
         string[] firstStrs = str.Split(',');
         #region 地图信息
         //需要先解析第一行的信息
+        mainCompetitionType = (MainCompetitionType)Enum.Parse(typeof(MainCompetitionType), firstStrs[0]);
         mapLength = float.Parse(firstStrs[1]);
 
         string[] splitToSpaceArry = firstStrs[2].Split(';');

@@ -11,6 +11,14 @@ public class ClientMain : KBEMain
     {
     }
 
+    // Installs the game's event routers before the plug-in starts, so every registerOut is live
+    // before the server's first event.
+    void Start()
+    {
+        KBEMgr.Instance.Setup();
+        Init();
+    }
+
     public void Init()
     {
         Debuger.Log("clientapp::start()");

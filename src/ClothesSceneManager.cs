@@ -125,9 +125,9 @@ public class ClothesSceneManager : MonoBehaviour {
 			// entries that precede the item buttons.
 			TVCtrl_UI.instance.scenesArr[8].btnArr[0].leftBtn = TVCtrl_UI.instance.scenesArr[8].btnArr[6].keyBtn;
 			// 衣服
-			for(int i = 0; i < ClothesManager.instance.ClothesArr.Length; i++) {
+			for(int i = 0; i < ClothesManager.instance.GetDressItemArr().Length; i++) {
 				BtnLink tmp = new BtnLink();
-				tmp.keyBtn = ClothesManager.instance.ClothesArr[i].itemBtn;
+				tmp.keyBtn = ClothesManager.instance.GetDressItemArr()[i].itemBtn;
 				tmp.upBtn = ClothesBuyBtn;
 				if(i == 0) {
 					TVCtrl_UI.instance.scenesArr[8].btnArr.Add(tmp);
@@ -141,16 +141,16 @@ public class ClothesSceneManager : MonoBehaviour {
 				// Grid rows hold lineCellNum items: up/down link to the item one row away, and the
 				// top row keeps the buy button as its up target.
 				if(i >= ClothesSceneManager.lineCellNum) {
-					tmp.upBtn = ClothesManager.instance.ClothesArr[i-ClothesSceneManager.lineCellNum].itemBtn; 
+					tmp.upBtn = ClothesManager.instance.GetDressItemArr()[i-ClothesSceneManager.lineCellNum].itemBtn; 
 				}
-				if(i+ClothesSceneManager.lineCellNum < ClothesManager.instance.ClothesArr.Length) {
-					tmp.downBtn = ClothesManager.instance.ClothesArr[i+ClothesSceneManager.lineCellNum].itemBtn;
+				if(i+ClothesSceneManager.lineCellNum < ClothesManager.instance.GetDressItemArr().Length) {
+					tmp.downBtn = ClothesManager.instance.GetDressItemArr()[i+ClothesSceneManager.lineCellNum].itemBtn;
 				}
 			}
 			// 帽子
-			for(int i = 0; i < HatsManager.instance.HatArr.Length; i++) {
+			for(int i = 0; i < HatsManager.instance.GetDressItemArr().Length; i++) {
 				BtnLink tmp = new BtnLink();
-				tmp.keyBtn = HatsManager.instance.HatArr[i];
+				tmp.keyBtn = HatsManager.instance.GetDressItemArr()[i].itemBtn;
 				tmp.upBtn = ClothesBuyBtn;
 				if(i == 0) {
 					TVCtrl_UI.instance.scenesArr[8].btnArr.Add(tmp);
@@ -160,16 +160,16 @@ public class ClothesSceneManager : MonoBehaviour {
 					TVCtrl_UI.instance.scenesArr[8].btnArr.Add(tmp);
 				}
 				if(i >= ClothesSceneManager.lineCellNum) {
-					tmp.upBtn = HatsManager.instance.HatArr[i-ClothesSceneManager.lineCellNum]; 
+					tmp.upBtn = HatsManager.instance.GetDressItemArr()[i-ClothesSceneManager.lineCellNum].itemBtn; 
 				}
-				if(i+ClothesSceneManager.lineCellNum < HatsManager.instance.HatArr.Length) {
-					tmp.downBtn = HatsManager.instance.HatArr[i+ClothesSceneManager.lineCellNum];
+				if(i+ClothesSceneManager.lineCellNum < HatsManager.instance.GetDressItemArr().Length) {
+					tmp.downBtn = HatsManager.instance.GetDressItemArr()[i+ClothesSceneManager.lineCellNum].itemBtn;
 				}
 			}
 			// 脸
-			for(int i = 0; i < FacesManager.instance.FaceArr.Length; i++) {
+			for(int i = 0; i < FacesManager.instance.GetDressItemArr().Length; i++) {
 				BtnLink tmp = new BtnLink();
-				tmp.keyBtn = FacesManager.instance.FaceArr[i];
+				tmp.keyBtn = FacesManager.instance.GetDressItemArr()[i].itemBtn;
 				tmp.upBtn = ClothesBuyBtn;
 				if(i == 0) {
 					TVCtrl_UI.instance.scenesArr[8].btnArr.Add(tmp);
@@ -179,16 +179,16 @@ public class ClothesSceneManager : MonoBehaviour {
 					TVCtrl_UI.instance.scenesArr[8].btnArr.Add(tmp);
 				}
 				if(i >= ClothesSceneManager.lineCellNum) {
-					tmp.upBtn = FacesManager.instance.FaceArr[i-ClothesSceneManager.lineCellNum]; 
+					tmp.upBtn = FacesManager.instance.GetDressItemArr()[i-ClothesSceneManager.lineCellNum].itemBtn; 
 				}
-				if(i+ClothesSceneManager.lineCellNum < FacesManager.instance.FaceArr.Length) {
-					tmp.downBtn = FacesManager.instance.FaceArr[i+ClothesSceneManager.lineCellNum];
+				if(i+ClothesSceneManager.lineCellNum < FacesManager.instance.GetDressItemArr().Length) {
+					tmp.downBtn = FacesManager.instance.GetDressItemArr()[i+ClothesSceneManager.lineCellNum].itemBtn;
 				}
 			}
 			// 特效
-			for(int i = 0; i < EffectsManager.instance.EffectArr.Length; i++) {
+			for(int i = 0; i < EffectsManager.instance.GetDressItemArr().Length; i++) {
 				BtnLink tmp = new BtnLink();
-				tmp.keyBtn = EffectsManager.instance.EffectArr[i];
+				tmp.keyBtn = EffectsManager.instance.GetDressItemArr()[i].itemBtn;
 				tmp.upBtn = ClothesBuyBtn;
 				if(i == 0) {
 					TVCtrl_UI.instance.scenesArr[8].btnArr.Add(tmp);
@@ -198,10 +198,10 @@ public class ClothesSceneManager : MonoBehaviour {
 					TVCtrl_UI.instance.scenesArr[8].btnArr.Add(tmp);
 				}
 				if(i >= ClothesSceneManager.lineCellNum) {
-					tmp.upBtn = EffectsManager.instance.EffectArr[i-ClothesSceneManager.lineCellNum]; 
+					tmp.upBtn = EffectsManager.instance.GetDressItemArr()[i-ClothesSceneManager.lineCellNum].itemBtn; 
 				}
-				if(i+ClothesSceneManager.lineCellNum < EffectsManager.instance.EffectArr.Length) {
-					tmp.downBtn = EffectsManager.instance.EffectArr[i+ClothesSceneManager.lineCellNum];
+				if(i+ClothesSceneManager.lineCellNum < EffectsManager.instance.GetDressItemArr().Length) {
+					tmp.downBtn = EffectsManager.instance.GetDressItemArr()[i+ClothesSceneManager.lineCellNum].itemBtn;
 				}
 			}
 		}
@@ -359,11 +359,11 @@ public class ClothesSceneManager : MonoBehaviour {
 		if(currentPanelNum == 0) {
 			hpos = 7;
 		}else if(currentPanelNum == 1) {
-			hpos = 7+ClothesManager.instance.ClothesArr.Length;
+			hpos = 7+ClothesManager.instance.GetDressItemArr().Length;
 		}else if(currentPanelNum == 2) {
-			hpos = 7+ClothesManager.instance.ClothesArr.Length+HatsManager.instance.HatArr.Length;
+			hpos = 7+ClothesManager.instance.GetDressItemArr().Length+HatsManager.instance.GetDressItemArr().Length;
 		}else if(currentPanelNum == 3) {
-			hpos = 7+ClothesManager.instance.ClothesArr.Length+HatsManager.instance.HatArr.Length+FacesManager.instance.FaceArr.Length;
+			hpos = 7+ClothesManager.instance.GetDressItemArr().Length+HatsManager.instance.GetDressItemArr().Length+FacesManager.instance.GetDressItemArr().Length;
 		}
 
 		// Once owned, the buy button is hidden, so the top item row and entries 0 to 3 link to

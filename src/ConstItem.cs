@@ -267,7 +267,7 @@ public class KBEServerMount : KBEServerBase
         else
         {
             id = 0;
-            mountId = MOUNTID.Null;
+            mountId = MOUNTID.None;
             level = 1;
             skillLevel = 1;
         }

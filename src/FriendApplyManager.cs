@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DGame;
 using DeJson;
-using GA;//2014.12.26
-using DataType;
 
 /// <summary>
 /// Builds one bar per pending friend request, lays the bars out as a scrollable column, keeps the
@@ -14,7 +11,7 @@ using DataType;
 /// </summary>
 public class FriendApplyManager : MonoBehaviour
 {
-    private List<FriendApplyData> friendApplyList;//好友申请列表
+    private List<FriendAddData> friendApplyList;//好友申请列表
 
     public FriendApplyBar BarPre;
     public Transform Content;
@@ -254,7 +251,7 @@ public class FriendApplyManager : MonoBehaviour
     }
 
     //收到好友申请
-    public void ApplyFriendReq(FriendApplyData applyData)
+    public void ApplyFriendReq(FriendAddData applyData)
     {
         ReqHintManager.instance.AddFriendReq(applyData.name, applyData.dbID);
     }

@@ -10,9 +10,9 @@ public class FriendSystem
 {
     public static List<FriendData> friendInfoList = new List<FriendData>();
     public static List<long> friendDBIDList = new List<long>();
-    public static List<FriendApplyData> friendApplyList = new List<FriendApplyData>();
+    public static List<FriendAddData> friendApplyList = new List<FriendAddData>();
 
-    public delegate void OnApplyFriendReqEvent(FriendApplyData applyData);
+    public delegate void OnApplyFriendReqEvent(FriendAddData applyData);
     public static event OnApplyFriendReqEvent ApplyFriendReq;
 
     public delegate void OnAddFriendEvent(FriendData friendData);
@@ -27,7 +27,7 @@ public class FriendSystem
     public delegate void OnFriendStatusEvent(int friendIDX, int status, int offlineTime);
     public static event OnFriendStatusEvent FriendStatus;
 
-    public static void TriggerOnApplyFriendReq(FriendApplyData applyData)
+    public static void TriggerOnApplyFriendReq(FriendAddData applyData)
     {
         if (ApplyFriendReq != null)
         {
@@ -148,7 +148,7 @@ public class FriendSystem
     {
 
         Dictionary<string, System.Object> playerInfo = resp as Dictionary<string, System.Object>;
-        FriendApplyData applyData = new FriendApplyData();
+        FriendAddData applyData = new FriendAddData();
         applyData.name = playerInfo["name"] as string;
         applyData.dbID = System.Convert.ToInt64(playerInfo["dbid"]);
         applyData.level = System.Convert.ToInt32(playerInfo["level"]);

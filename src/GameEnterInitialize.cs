@@ -461,7 +461,7 @@ public class GameEnterInitialize : MonoBehaviour
 				ComputerPlayer.mountLevel = this.checkPointData [GlobalData.levelIndex].levelComputers [id - 1].mountLevel;
 				ComputerPlayer.mountSkillLevel = 10;
 			} else {
-				CharacterConTrolOfAI characterConTrolOfAI = ComputerPlayer.gameObject.AddComponent<CharacterConTrolOfAI> ();
+				AIDifficultType characterConTrolOfAI = ComputerPlayer.gameObject.AddComponent<AIDifficultType> ();
 				characterConTrolOfAI.AISkillLevel = 10;
 				characterConTrolOfAI.JumpLevel = Random.Range (3, 10);
 				// Each AI takes the first role left in the pool, so two computers never share a

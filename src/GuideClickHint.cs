@@ -23,14 +23,14 @@ public class GuideClickHint : MonoBehaviour
             sprite.transform.localScale = Vector3.one * 0.15f;
             sprite.color = new Color(1, 1, 1, ColorA);
             Util_zh.AlphaTo(sprite.gameObject, ColorA, 0.0f, 0.4f);
-            Util_zh.DoTweenHandle(mITweenType.ScaleTo, Ease.Linear, time: 0.4f, valueVector3: Vector3.one, target: sprite.gameObject);
+            Util_zh.DoTweenHandle(mITweenType.ScaleTo, Ease.Linear, 0.4f, Vector3.one, sprite.gameObject);
 
             yield return new WaitForSeconds(0.2f);
 
             sprite2.transform.localScale = Vector3.one * 0.15f;
             sprite2.color = new Color(1, 1, 1, ColorA);
             Util_zh.AlphaTo(sprite2.gameObject, ColorA, 0.0f, 0.4f);
-            Util_zh.DoTweenHandle(mITweenType.ScaleTo, Ease.Linear, time: 0.4f, valueVector3: Vector3.one, target: sprite2.gameObject);
+            Util_zh.DoTweenHandle(mITweenType.ScaleTo, Ease.Linear, 0.4f, Vector3.one, sprite2.gameObject);
 
             yield return new WaitForSeconds(0.8f);
         }

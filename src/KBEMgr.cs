@@ -844,6 +844,7 @@ public class KBEMgr : MonoSingleton<KBEMgr>
         UnityEngine.Debug.Log("KBEMgr onStart");
         if (mPlayer != null)
         {
+            mPlayer.onStart();
         }
     }
 
@@ -853,6 +854,7 @@ public class KBEMgr : MonoSingleton<KBEMgr>
         UnityEngine.Debug.Log("KBEMgr onEnd");
         if (mPlayer != null)
         {
+            mPlayer.onEnd();
         }
     }
 

@@ -11,6 +11,7 @@ public class KBEMission : KBEBase
 
     public override void InstallEvents()
     {
+        KBEngine.Event.registerOut("onFinishedMissions", this, "onFinishedMissions");
     }
 
     public void onFinishedMissions(List<object> missions)

@@ -149,7 +149,7 @@ public class PVPEndStat : MonoBehaviour {
 	private void StatData(){
 		levelText.text = AccountInformation.Instance.Level.ToString();
 
-		if(AccountInformation.Instance.guideStep>=16 && AccountInformation.Instance.guideStep < 43 && GlobalData.gameModeType == GameModeType.PVP){
+		if(AccountInformation.Instance.guideStep>=16 && AccountInformation.Instance.guideStep < 43 && GlobalData.gameModeType == GameModeType.PVPNormal){
 			AccountInformation.Instance.guidePvpNormal ++;
 		}
 
@@ -233,7 +233,7 @@ public class PVPEndStat : MonoBehaviour {
 
 		yield return new WaitForSeconds(2.5f);
 		UICameraShowInfo.instance.ShakeCamera(0.1f,0.003f);
-		if(GlobalData.gameModeType == GameModeType.PVP){
+		if(GlobalData.gameModeType == GameModeType.PVPNormal){
 			panel.FindChild("MidInfo/Success").gameObject.SetActive(false);
 			panel.FindChild("BG").GetComponent<tk2dSprite>().SetSprite("bg2");
 		}

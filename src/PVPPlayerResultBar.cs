@@ -94,7 +94,7 @@ public class PVPPlayerResultBar : MonoBehaviour {
 		string curAwardInfo = string.Empty;
 		string exCoinInfo = string.Empty;
 		string exPVPCreditInfo = string.Empty;
-		if(gameType == GameModeType.Normal){
+		if(gameType == GameModeType.PVPNormal){
             if (awardInfo.Contains ("|")) {
                 string[] pveInfoArr = awardInfo.Split ('|');
 
@@ -190,7 +190,7 @@ public class PVPPlayerResultBar : MonoBehaviour {
 		MyFrame.renderer.enabled = isMe;
 		
 		//show awards
-		if(gameType == GameModeType.Normal){
+		if(gameType == GameModeType.PVPNormal){
 
 			pvpCreditText.transform.parent.gameObject.SetActive(false);
 			cupNumText.transform.parent.gameObject.SetActive(false);

@@ -111,7 +111,7 @@ public class PromotionManager : MonoBehaviour {
 	IEnumerator ForOpenPromotion(){
 		// The short wait lets other startup state settle before it is checked.
 		yield return new WaitForSeconds(0.1f);
-		if(!GuideInUICtrl.isGuide && !initOpen && SysStateMgr.StateArr[(int)GameSysState.Promotion] == (int)SysState.Open && UISceneManager.Instance.curScene == EScene.PlayerMainCity){
+		if(!GuideInUICtrl.isGuide && !initOpen && SysStateMgr.StateArr[(int)SYSONOFF.promotion] == (int)SysState.Open && UISceneManager.Instance.curScene == EScene.main){
 			initOpen = true;
 			OpenPanel();
 		}
@@ -287,7 +287,7 @@ public class PromotionManager : MonoBehaviour {
 		PanelMoveCtrl.instance.OpenPanel (panel, 0.35f, MaskBG);
 		
 		if (GlobalData.isTVMode) {
-			TVCtrl_UI.instance.SwitchScene (EScene.Promotion);
+			TVCtrl_UI.instance.SwitchScene ((int)EScene.Promotion);
 			if (typeList.Count > 0) {
 				// If typeList is empty, focus goes to the close button instead, because
 				// ShowPanelIndex would be -1.

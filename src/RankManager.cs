@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Pathfinding.Serialization.JsonFx;
 using SRDebugger.Services;
 using SRF;
-using Debugger = Debuger;
 using KBEngine;
 
 /// <summary>

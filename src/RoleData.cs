@@ -150,7 +150,7 @@ public class RoleID {
 /// </summary>
 [Serializable]
 public class RoleDataInfo : ScriptableObject {
-    public List<RoleData> roleData;          //角色数据
+    public List<RoleDataManager> roleData;          //角色数据
 }
 
 /// <summary>

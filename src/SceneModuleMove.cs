@@ -7,7 +7,7 @@ using DG.Tweening;
 /// </summary>
 public class SceneModuleMove : MonoBehaviour {
 
-    public EScene PreviousScene = EScene.PlayerMainCity;
+    public EScene PreviousScene = EScene.main;
     public bool HasBackButton = false;
 	
 	public GameObject[] Modules;	//移动的物体

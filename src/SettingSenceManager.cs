@@ -4,7 +4,7 @@ using UnityEngine;
 /// Drives the settings screen; each setting property updates its widgets directly, so assigning a
 /// property is enough to refresh the UI.
 /// </summary>
-public class SettingSenceManager : SenceModuleMove
+public class SettingSenceManager : SceneModuleMove
 {
 	#region SdtingProperty
 	private bool _isMusicOn;

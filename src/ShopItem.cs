@@ -1,6 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Sys.Sys_StateMachine;
-using Assets.Scripts.Common.ScenesScript.UI;
 /// <summary>
 /// One shop entry; InitItem must run after the manager fills its fields, and clicks are forwarded
 /// to ShopSceneManager.instance.

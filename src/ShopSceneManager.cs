@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Sys.Sys_StateMachine;
-using Assets.Scripts.Common.ScenesScript.UI;
 
 /// <summary>
 /// Shop screen with three pages in the fixed order diamond, coin, stamina, matching ShopPages,

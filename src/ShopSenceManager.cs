@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Builds the diamond, coin and stamina pages from fixed tables and routes purchases.
 /// </summary>
-public class ShopSenceManager : SenceModuleMove {
+public class ShopSenceManager : SceneModuleMove {
 
 	/// <summary>
 	/// Parallel tables: entry i of a get array pairs with entry i of its payFor array, e.g. 600

@@ -106,7 +106,7 @@ public class StatResultManager : MonoBehaviour {
             // Practice mode writes the log a second time, so each practice match adds two entries.
             WriteResult(rank, starNumber, killNum, deathNum, time, skillcount, mountCount);
         }
-        else if(GlobalData.gameModeType == GameModeType.Normal || GlobalData.gameModeType == GameModeType.PVPLadder)
+        else if(GlobalData.gameModeType == GameModeType.PVPNormal || GlobalData.gameModeType == GameModeType.PVPLadder)
         {
 			// If the results screen has not shown after 15 seconds, the player is warned and sent
 			// back out two seconds later.
@@ -162,7 +162,7 @@ public class StatResultManager : MonoBehaviour {
 			yield return new WaitForSeconds(1.0f);
 		}
 
-        if(GlobalData.gameModeType == GameModeType.Normal || GlobalData.gameModeType == GameModeType.PVPLadder)
+        if(GlobalData.gameModeType == GameModeType.PVPNormal || GlobalData.gameModeType == GameModeType.PVPLadder)
         {
             // Quits the battle five seconds after the countdown ends, unless the PVP results
             // screen is already open.
@@ -198,7 +198,7 @@ public class StatResultManager : MonoBehaviour {
 
         if (GlobalData.gameModeType == GameModeType.Practice)
             tempStr = "比赛模式：关卡模式";
-        else if (GlobalData.gameModeType == GameModeType.Normal)
+        else if (GlobalData.gameModeType == GameModeType.PVPNormal)
             tempStr = "比赛模式：常规模式";
 		else if (GlobalData.gameModeType == GameModeType.PVPLadder)
 		    tempStr = "比赛模式：天梯模式";

@@ -54,7 +54,7 @@ public class TJAnalytics : MonoSingleton<TJAnalytics>
     /// <param name="errCode">Error code.</param>
     /// <param name="errInfo">Error info.</param>
 	
-    public void OnEvent(string eventName, Dictionary<string, string> eventParam, int errCode = 0, string errInfo = null)
+    public void OnEvent(string eventName, Dictionary<string, string> eventParam = null, int errCode = 0, string errInfo = null)
     {
         // Two keys: "time" and the event name, mapped to its parameters (null when none are
         // given).

@@ -104,7 +104,7 @@ public class TVCtrl_Login : MonoBehaviour
 	{
 		// Enter is only handled while the screen is waiting for a login or a retry. curBtn must
 		// already be set by this point.
-		if(UILogin.instance.loginState == UILogin.UILoginState.Login || UILogin.instance.loginState == UILogin.UILoginState.LoginFailure || UILogin.instance.loginState == UILogin.UILoginState.LoginOverTime)
+		if(UILogin.instance.loginState == UILogin.UILoginState.NotLoggedIn || UILogin.instance.loginState == UILogin.UILoginState.LoginFailure || UILogin.instance.loginState == UILogin.UILoginState.LoginOverTime)
 		{
 			if(curBtn.enabled && curBtn.gameObject.activeSelf && !isEnterCD)
 			{

@@ -9,6 +9,14 @@ using System.Collections.Generic;
 [System.Serializable]
 public class TVCtrl_UI : MonoBehaviour
 {
+    /// <summary>
+    /// Indices of the request dialog's two buttons in its scene's btnArr: refuse, accept.
+    /// </summary>
+    public enum BtnDir
+    {
+        Left,
+        Right,
+    }
     public Transform TVCursorTrans;
     public tk2dUIItem _curBtn;
     /// <summary>

@@ -205,7 +205,7 @@ public class UICameraShowInfo : MonoBehaviour {
                 return AccountInformation.Instance.playerName;
             }
             else {
-                LevelComputerRoot lc = Singleton<LoadingResources>.Instance.checkPoint[GlobalData.levelDifficulty][GlobalData.levelIndex].levelComputers[CA.characterID - 2];
+                LevelComputers lc = Singleton<LoadingResources>.Instance.checkPoint[GlobalData.levelDifficulty][GlobalData.levelIndex].levelComputers[CA.characterID - 2];
                 return lc.roleName;
             }
         }

@@ -225,7 +225,7 @@ public class UserInfoManager : MonoBehaviour {
     void HideUserInfoPanelMask()
     {
         // TV focus goes back to the top bar head only in the main scene.
-        if (GlobalData.isTVMode && UISceneManager.Instance.curScene == EScene.mainscene)
+        if (GlobalData.isTVMode && UISceneManager.Instance.curScene == EScene.main)
             TVCtrl_UI.instance.SetCurBtn(UpBarManager.instance.HeadBtn);
         userInfoPanelMask.SetActive(false);
         UserInfoPanel.SetActive(false);

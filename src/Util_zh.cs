@@ -177,7 +177,7 @@ public static class Util_zh
         obj.transform.DOKill(complete);
     }
 
-    public static void AlphaTo(GameObject obj, float fromA, float toB, float time, ObjAlphaTo.AlphaCompleteEvent evt = null)
+    public static void AlphaTo(this GameObject obj, float fromA, float toB, float time, ObjAlphaTo.AlphaCompleteEvent evt = null)
     {
         // Each call adds another ObjAlphaTo component, so repeated fades on one object stack
         // components.

@@ -1,0 +1,10 @@
+/// <summary>
+/// Sex code of a costume, cast from CostumeBodyData.sex: 0 suits a female character only,
+/// Female (sic) suits a male one, Different has separate female art and Commen is shared.
+/// </summary>
+public enum DressSex
+{
+    Female = 1,
+    Different = 2,
+    Commen = 3,
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// Numbers shared with the KBEngine server.
+/// </summary>
+public static class Global_KBEngine
+{
+    /// <summary>
+    /// Room event ids of KBEMgr.reqTriggerRoomEvent, as KBEPVP.onTriggerRoomEvent handles them.
+    /// </summary>
+    public enum UserDefinedEventType
+    {
+        PlayerReady = 9,   //玩家Ready, param is the dbid
+        NetReady = 11,     //仿真控制器Ready, param is "plot,dbid"
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Build mode flag (ConstItem.GameModeType).
+/// </summary>
+public enum ModeType
+{
+    Release,
+}

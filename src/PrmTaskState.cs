@@ -1,0 +1,10 @@
+/// <summary>
+/// State of a promotion task bar.
+/// </summary>
+public enum PrmTaskState
+{
+    NotComplete,
+    InProgress,
+    CompleteNoGet,
+    CompleteGot,
+}

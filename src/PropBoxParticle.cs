@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// 道具箱特效: the burst where the local racer opened a prop box; back to its pool when the
+/// particles have played.
+/// </summary>
+public class PropBoxParticle : MonoBehaviour
+{
+    public ParticleSystem ps;
+    private const float LIFE_TIME = 1f;
+    private float passTime;
+
+    void OnEnable()
+    {
+        passTime = 0;
+        if (ps != null)
+        {
+            ps.Play();
+        }
+    }
+
+    void Update()
+    {
+        passTime += Time.deltaTime;
+        if ((ps != null && !ps.isPlaying) || passTime >= LIFE_TIME)
+        {
+            MonoSingleton<AssembleModel>.Instance.Despawn(transform, "prefabs");
+        }
+    }
+}

@@ -1,0 +1,140 @@
+// The scenes of the game, which Unity loads from scene files that are not here: each builder creates a scene's
+// root objects with the components that the code path reaches, and fills their inspector fields with plain objects
+// (a child object named after the field holding the field's component). Missing art stays blank.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes
+{
+    public static void Register()
+    {
+        EngineHost.RegisterScene("LoginScene", BuildLoginScene);
+        EngineHost.RegisterScene("PVELoadingScene", () => Root<PVELoading_zh>("PVELoading"));
+        EngineHost.RegisterScene("UIScene", BuildUIScene);
+    }
+
+    static void BuildLoginScene()
+    {
+        Root<ClientMain>("ClientMain");
+        UILogin login = Root<UILogin>("UILogin", l =>
+        {
+            // The nine test-account buttons, each with the text that UILogin names.
+            l.btns = new tk2dUIItem[9];
+            for (int i = 0; i < l.btns.Length; i++)
+            {
+                l.btns[i] = Child<tk2dUIItem>(l.btnContent.transform, "Btn_" + i);
+                Child<TextMesh>(l.btns[i].transform, "Text");
+            }
+            l.Btn_other.transform.parent = l.btnContent.transform;
+            l.Btn_qudao.transform.parent = l.btnContent.transform;
+        });
+        Root<TVCtrl_Login>("TVCtrl_Login", t => t.TVCursorTrans.gameObject.AddComponent<MeshRenderer>());
+        Root<NoticeManager>("NoticeManager");
+    }
+
+    static void BuildUIScene()
+    {
+        UISceneManager ui = Root<UISceneManager>("UISceneManager", u =>
+        {
+            MainSceneManager main = Child<MainSceneManager>(u.transform, "MainScene");
+            foreach (string path in new[] { "Anchor (MiddleLeft)/HeadMenu", "Anchor (MiddleCenter)/MidInfo/RankInfo", "Anchor (MiddleCenter)/MidInfo/Credit", "Anchor (MiddleCenter)/MidInfo/PetInfo", "Anchor (MiddleCenter)/MidInfo/Pet", "Anchor (LowerCenter)/StartButton" })
+            {
+                Path(main.transform, path);
+            }
+            Child<MeshRenderer>(main.CharacterPre.transform, "Shadow");
+            Child<tk2dSprite>(main.PetBtn.transform, "NameSprite");
+            Child<tk2dSprite>(main.ClothesBtn.transform, "NameSprite");
+            u.Scenes = new SceneModuleMove[] { main };
+        });
+    }
+
+    /// <summary>A root object holding T, its fields filled; what set adds is there before Awake runs.</summary>
+    public static T Root<T>(string name, Action<T> set = null) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        T c = go.AddComponent<T>();
+        Fill(c, 3);
+        if (set != null)
+        {
+            set(c);
+        }
+        return c;
+    }
+
+    static T Child<T>(Transform parent, string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent;
+        T c = go.GetComponent<T>() ?? go.AddComponent<T>();
+        Fill(c, 2);
+        return c;
+    }
+
+    static Transform Path(Transform root, string path)
+    {
+        foreach (string part in path.Split('/'))
+        {
+            Transform next = root.FindChild(part);
+            if (next == null)
+            {
+                next = new GameObject(part).transform;
+                next.parent = root;
+            }
+            root = next;
+        }
+        return root;
+    }
+
+    /// <summary>Sets each empty inspector field (public or [SerializeField]) of c to a plain object: a child object
+    /// named after the field with the field's component, a new asset (font, clip, material), an empty array, list or
+    /// string, as Unity's scene loading leaves them.</summary>
+    public static void Fill(Component c, int depth)
+    {
+        for (Type t = c.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(c) != null)
+                {
+                    continue;
+                }
+                Type ft = f.FieldType;
+                if (ft.IsArray)
+                {
+                    f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                }
+                else if (ft == typeof(string) || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)))
+                {
+                    f.SetValue(c, ft == typeof(string) ? "" : Activator.CreateInstance(ft));
+                }
+                else if (ft == typeof(GameObject) || ft == typeof(Transform))
+                {
+                    GameObject go = new GameObject(f.Name);
+                    go.transform.parent = c.transform;
+                    f.SetValue(c, ft == typeof(GameObject) ? (object)go : go.transform);
+                }
+                else if (typeof(Component).IsAssignableFrom(ft))
+                {
+                    Type made = ft == typeof(Renderer) ? typeof(MeshRenderer) : ft;
+                    if (made.IsAbstract)
+                    {
+                        continue;
+                    }
+                    GameObject go = new GameObject(f.Name);
+                    go.transform.parent = c.transform;
+                    Component part = go.AddComponent(made);
+                    f.SetValue(c, part);
+                    if (depth > 0)
+                    {
+                        Fill(part, depth - 1);
+                    }
+                }
+                else if (typeof(UnityEngine.Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    f.SetValue(c, Activator.CreateInstance(ft));
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,40 @@
+// Stand-in for UnityEngine.KeyCode (Unity engine): the keys src reads.
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None,
+        Return,
+        Escape,
+        Space,
+        Alpha0,
+        Alpha1,
+        Alpha2,
+        Alpha3,
+        Alpha4,
+        Alpha5,
+        Alpha6,
+        Alpha7,
+        Alpha8,
+        Alpha9,
+        A,
+        C,
+        D,
+        H,
+        J,
+        K,
+        R,
+        S,
+        W,
+        X,
+        KeypadEnter,
+        UpArrow,
+        DownArrow,
+        RightArrow,
+        LeftArrow,
+        Home,
+        JoystickButton0,
+        JoystickButton10,
+        Joystick1Button0,
+    }
+}
