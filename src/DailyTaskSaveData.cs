@@ -202,7 +202,8 @@ public class DailyTaskSaveData
     }
 
     /// <summary>
-    /// A claimed slot (negative) keeps its mark; any other takes the value and is uploaded.
+    /// A claimed slot (negative) keeps its mark; any other takes the value, the task panel hears
+    /// of the change (DailyActiveManager.DailyEvent) and the progress is uploaded.
     /// </summary>
     private void SetSlot(int type, int id, int value)
     {
@@ -211,6 +212,7 @@ public class DailyTaskSaveData
             return;
         }
         dailyTaskData[type][id] = value;
+        DailyActiveManager.OnTriggerDailyEvent(type);
         UploadData();
     }
 }

@@ -79,8 +79,10 @@ public class MailManager : SceneModuleMove
 	{
 		instance = this;
 		InfoPanelOfSys.SetActive(false);
-		FreshPanel(0);
-		FreshPanel(1);
+		for (int i = 0; i < MailPanels.Length; i++)
+		{
+			FreshPanel(i);
+		}
 		SwitchMailPanel(curPanelNum);
 
 		if (GlobalData.isTVMode)
@@ -117,8 +119,13 @@ public class MailManager : SceneModuleMove
 	private IEnumerator WaitForCheckTV()
 	{
 		yield return 1;
-		HandleBtnLinkForTV(0);
-		HandleBtnLinkForTV(1);
+		if (TVCtrl_UI.instance != null)
+		{
+			for (int i = 0; i < MailPanels.Length; i++)
+			{
+				HandleBtnLinkForTV(i);
+			}
+		}
 	}
 
 #region panel
@@ -144,8 +151,11 @@ public class MailManager : SceneModuleMove
 		for (int i = 0; i < MailPanels.Length; i++)
 		{
 			MailPanels[i].panel.SetActive(i == panelNum);
+			if (i == panelNum)
+			{
+				MailPanels[i].scroll.Value = 0;
+			}
 		}
-		MailPanels[panelNum].scroll.Value = 0;
 	}
 
 	private List<MailData> GetMailSource(int panelNum)
@@ -298,7 +308,7 @@ public class MailManager : SceneModuleMove
 		sysInfoSenderText.text = mailData.senderName;
 		InfoPanelOfSys.SetActive(true);
 
-		if (GlobalData.isTVMode)
+		if (GlobalData.isTVMode && TVCtrl_UI.instance != null)
 		{
 			TVCtrl_UI.instance.SetCurBtn(sysInfoGetBtn);
 		}
@@ -317,7 +327,7 @@ public class MailManager : SceneModuleMove
 			curSysMail = null;
 		}
 
-		if (GlobalData.isTVMode)
+		if (GlobalData.isTVMode && TVCtrl_UI.instance != null)
 		{
 			TVCtrl_UI.instance.SetCurBtn(TVCtrl_UI.instance.scenesArr[(int)SceneMgr.MailBox].btnArr[curPanelNum].keyBtn);
 		}
@@ -376,13 +386,10 @@ public class MailManager : SceneModuleMove
 	/// </summary>
 	private void ReceiveMail(MailData mailData)
 	{
-		if (mailData.mailSource == MailSource.sys)
+		int panelNum = mailData.mailSource == MailSource.sys ? 0 : 1;
+		if (panelNum < MailPanels.Length)
 		{
-			FreshPanel(0);
-		}
-		else if (mailData.mailSource == MailSource.frd)
-		{
-			FreshPanel(1);
+			FreshPanel(panelNum);
 		}
 	}
 #endregion
