@@ -12,4 +12,6 @@ public enum ExhaustAccessoryID
     TW5,
     TW6,
     TW7,
+    TW8,
+    TW9,
 }

@@ -17,6 +17,7 @@ public class KBEPlayer : KBEBase
 	public override void InstallEvents ()
 	{
 		KBEngine.Event.registerOut("onFirstLogin",this,"onFirstLogin");
+		KBEngine.Event.registerOut("onLoginFailed",this,"onLoginFailed");
 		KBEngine.Event.registerOut("setGold",this,"setGold");
 		KBEngine.Event.registerOut("setDiamond",this,"setDiamond");
 		KBEngine.Event.registerOut("setEnergy",this,"setEnergy");
@@ -170,6 +171,14 @@ public class KBEPlayer : KBEBase
 
 	}
 	
+	/// <summary>
+	/// The plug-in's event for a login the server refused; the code is the server's error code.
+	/// </summary>
+	public void onLoginFailed(int failedcode)
+	{
+		UILogin.instance.SetLoggedState (UILogin.UILoginState.LoginFailure, failedcode);
+	}
+
 	public void onSpecialData(string info)
 	{
 		if(info != string.Empty)

@@ -38,6 +38,8 @@ public class NoticeManager : MonoBehaviour
         {
             URL = "http://announcements.example:8000/Announcements/";
         }
+        // The announcement address setting points the notice at another server, such as this machine.
+        URL = PlayerPrefs.GetString("NoticeURL", URL);
 
         GetBundleVersion();
     }

@@ -73,8 +73,6 @@ public class UILogin : MonoBehaviour {
             }
             else if (_loginState == UILoginState.LoginFailure)
             {
-                // Uses the current errorID. SetLoggedState assigns state before errorID, so the
-                // text comes from the previous error code.
                 ShowErrorText(errorID);
                 loadingSprite.renderer.enabled = false;
                 btnContent.gameObject.SetActive(true);
@@ -301,8 +299,8 @@ public class UILogin : MonoBehaviour {
     public void SetLoggedState(UILoginState state, int errorID = -1)
     {
         Debuger.Log("SetLoggedState state : " + state.ToString() + ", errorID : " + errorID);
-        loginState = state;
         this.errorID = errorID;
+        loginState = state;
     }
 
     public void ShowErrorText(int errorCode)

@@ -5,13 +5,15 @@ using System;
 using System.Reflection;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
         EngineHost.RegisterScene("LoginScene", BuildLoginScene);
         EngineHost.RegisterScene("PVELoadingScene", () => Root<PVELoading_zh>("PVELoading"));
         EngineHost.RegisterScene("UIScene", BuildUIScene);
+        EngineHost.RegisterScene("PVPLoadingScene", () => BuildPVPLoadingScene());
+        EngineHost.RegisterScene("GameScene", () => BuildGameScene());
     }
 
     static void BuildLoginScene()
@@ -45,9 +47,24 @@ public static class Scenes
             Child<MeshRenderer>(main.CharacterPre.transform, "Shadow");
             Child<tk2dSprite>(main.PetBtn.transform, "NameSprite");
             Child<tk2dSprite>(main.ClothesBtn.transform, "NameSprite");
-            u.Scenes = new SceneModuleMove[] { main };
+            // The sub-screens, in EScene order.
+            u.Scenes = new SceneModuleMove[] { main, Child<CharacterSceneManager>(u.transform, "CharacterScene"), Child<TaskSceneManager>(u.transform, "TaskScene"),
+                Child<SettingSceneManager>(u.transform, "SettingScene"), Child<ShopSceneManager>(u.transform, "ShopScene"), Child<LuckyDrawManager>(u.transform, "LuckyDrawScene"),
+                Child<RoomPlayerManager>(u.transform, "RoomScene"), Child<RankManager>(u.transform, "RankScene"), Child<MailManager>(u.transform, "MailScene") };
+            BuildCharacterParts(u);
+            BuildShopParts(u);
+            BuildSocialParts(u);
+            BuildRoomParts(u);
         });
     }
+
+    // Each part of the lobby (the pages and panels of a group of jobs) is built in its own file.
+    static partial void BuildCharacterParts(UISceneManager ui);
+    static partial void BuildShopParts(UISceneManager ui);
+    static partial void BuildSocialParts(UISceneManager ui);
+    static partial void BuildRoomParts(UISceneManager ui);
+    static partial void BuildPVPLoadingScene();
+    static partial void BuildGameScene();
 
     /// <summary>A root object holding T, its fields filled; what set adds is there before Awake runs.</summary>
     public static T Root<T>(string name, Action<T> set = null) where T : Component
@@ -62,7 +79,7 @@ public static class Scenes
         return c;
     }
 
-    static T Child<T>(Transform parent, string name) where T : Component
+    public static T Child<T>(Transform parent, string name) where T : Component
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent;
@@ -71,7 +88,7 @@ public static class Scenes
         return c;
     }
 
-    static Transform Path(Transform root, string path)
+    public static Transform Path(Transform root, string path)
     {
         foreach (string part in path.Split('/'))
         {
@@ -87,8 +104,8 @@ public static class Scenes
     }
 
     /// <summary>Sets each empty inspector field (public or [SerializeField]) of c to a plain object: a child object
-    /// named after the field with the field's component, a new asset (font, clip, material), an empty array, list or
-    /// string, as Unity's scene loading leaves them.</summary>
+    /// named after the field with the field's component, a new asset (font, clip, material) or [Serializable] object,
+    /// an empty array, list or string, as Unity's scene loading leaves them.</summary>
     public static void Fill(Component c, int depth)
     {
         for (Type t = c.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
@@ -130,7 +147,7 @@ public static class Scenes
                         Fill(part, depth - 1);
                     }
                 }
-                else if (typeof(UnityEngine.Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+                else if ((typeof(UnityEngine.Object).IsAssignableFrom(ft) || (ft.IsClass && ft.IsSerializable && ft.Assembly == t.Assembly)) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
                 {
                     f.SetValue(c, Activator.CreateInstance(ft));
                 }
