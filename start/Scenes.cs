@@ -19,6 +19,7 @@ public static partial class Scenes
     static void BuildLoginScene()
     {
         Root<ClientMain>("ClientMain");
+        Root<LORVOTEC>("LORVOTEC");
         UILogin login = Root<UILogin>("UILogin", l =>
         {
             // The nine test-account buttons, each with the text that UILogin names.

@@ -1,3 +1,5 @@
+using System.Net;
+using System.Text;
 using KBEngine;
 using UnityEngine;
 using Xunit;
@@ -19,5 +21,83 @@ public class LoginTests : GameTest
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene" && MainSceneManager.instance != null, 600));
         EngineHost.RunFrames(5);
         Assert.Equal(1, CallsOf("reqEnterScene"));
+    }
+
+    [Fact]
+    public void TestAccountButtonLogsInWithItsOwnName()
+    {
+        LoginWith(l => l.btns[2]);
+        Assert.Equal("March", Player.getDefinedProperty("name"));
+        Assert.Equal("March", UILogin.instance.btns[2].transform.FindChild("Text").GetComponent<TextMesh>().text);
+        Assert.Equal(UILogin.UILoginState.LoginSuccess, UILogin.instance.loginState);
+    }
+
+    [Fact]
+    public void RefusedLoginShowsTheServersErrorText()
+    {
+        Application.LoadLevel("LoginScene");
+        EngineHost.RunFrames(5);
+        UILogin.instance.LoginGame("", "");
+        EngineHost.RunFrames(3);
+        Assert.Null(Player);
+        Assert.Equal(UILogin.UILoginState.LoginFailure, UILogin.instance.loginState);
+        Assert.Equal("用户名不正确。", UILogin.instance.stateText.text);
+        Assert.True(UILogin.instance.btnContent.activeSelf);
+    }
+
+    [Fact]
+    public void ChannelLoginTimesOutWhenTheSdkNeverAnswers()
+    {
+        Application.LoadLevel("LoginScene");
+        EngineHost.RunFrames(5);
+        UILogin.instance.Btn_qudao.Tap();
+        EngineHost.RunSeconds(19);
+        Assert.Equal(UILogin.UILoginState.IsLoggedIn, UILogin.instance.loginState);
+        EngineHost.RunSeconds(2);
+        Assert.Equal(UILogin.UILoginState.LoginOverTime, UILogin.instance.loginState);
+        Assert.Equal("登录超时，请重新登录...", UILogin.instance.stateText.text);
+    }
+
+    [Fact]
+    public void RemoteEnterKeyPressesTheFocusedLoginButton()
+    {
+        Application.LoadLevel("LoginScene");
+        EngineHost.RunFrames(5);
+        Assert.Same(UILogin.instance.Btn_other, TVCtrl_Login.instance.curBtn);
+        EngineHost.PressKey(KeyCode.Return);
+        Assert.True(EngineHost.RunUntil(() => Player != null, 60));
+        Assert.Equal(SystemInfo.deviceUniqueIdentifier, Player.getDefinedProperty("name"));
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void AnnouncementComesFromTheConfiguredServer(bool configured)
+    {
+        using (HttpListener server = new HttpListener())
+        {
+            int port = 18000 + (System.Environment.ProcessId % 1000);
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/Announcements/");
+            server.Start();
+            server.GetContextAsync().ContinueWith(t =>
+            {
+                if (t.IsFaulted)
+                {
+                    return;
+                }
+                HttpListenerContext ctx = t.Result;
+                byte[] body = Encoding.UTF8.GetBytes("{\"Announcements\":{\"BundleVersion\":{\"0\":\"99.0.0\"},\"serverState\":0,\"noticeState\":1,\"noticeTitle\":\"公告\",\"noticeContent\":\"欢迎\"}}");
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+                ctx.Response.Close();
+            });
+            if (configured)
+            {
+                PlayerPrefs.SetString("NoticeURL", "http://127.0.0.1:" + port + "/Announcements/");
+            }
+            Application.LoadLevel("LoginScene");
+            EngineHost.RunFrames(10);
+            Assert.Equal(configured, NoticeManager.instance.isNoticeOpen);
+            Assert.Equal(configured ? "公告" : "", NoticeManager.instance.noticeTitleText.text);
+        }
     }
 }

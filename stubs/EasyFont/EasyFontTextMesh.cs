@@ -19,7 +19,7 @@ public class EasyFontTextMesh : MonoBehaviour
     }
 
     private string label = "";
-    private Font fontType;
+    private Font fontType = new Font("Arial");   // a text mesh always has a font, as TextMesh does
     private int fontSize = 16;
     private Color fontColorTop = Color.white;
     private Color fontColorBottom = Color.white;

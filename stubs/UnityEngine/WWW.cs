@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.WWW (Unity engine) over HttpClient. These machines have no network: a URL whose host is
 // not this machine's loopback fails at once with an error and no request; loopback requests are made for real.
-// Frames run faster than real time, so a loopback request is waited for the first time the WWW is read (isDone,
-// error, bytes, text). A coroutine can yield it (it resumes once isDone). Written from src's callers.
+// As in Unity, isDone is false in the frame the WWW is made. Frames run faster than real time, so after that a
+// loopback request is waited for the first time the WWW is read (isDone, error, bytes, text). A coroutine can yield it (it resumes once isDone). Written from src's callers.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -16,6 +16,7 @@ namespace UnityEngine
         readonly string m_url;
         readonly Task<byte[]> request;
         readonly string immediateError;
+        readonly int createdFrame = Time.frameCount;
 
         public WWW(string url)
         {
@@ -31,7 +32,7 @@ namespace UnityEngine
 
         public string url { get { return m_url; } }
 
-        public bool isDone { get { return Complete(); } }
+        public bool isDone { get { return Time.frameCount != createdFrame && Complete(); } }
 
         bool Complete()
         {
