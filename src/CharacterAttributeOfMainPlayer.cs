@@ -60,10 +60,6 @@ public class CharacterAttributeOfMainPlayer : MonoBehaviour
             GameManager.intance.StartRun -= StartRun;
             GameManager.intance.EndRun -= EndRun;
         }
-        if (instance == this)
-        {
-            instance = null;
-        }
     }
 
     void StartRun()

@@ -491,7 +491,6 @@ public class CharacterAttribute_UI : MonoBehaviour
                 LoadingSaveData.GetInstance().dailyTaskSaveData.roleOrMountUpgrade++;
                 KBEMgr.Instance.reqCharacterUpgradeNums(1);
                 KBEMgr.Instance.reqUpdateCharacterInfo(CurShowEleNum, RoleAttributes.ConvertToSavedDictionary(), RoleAttributes);
-                LoadingSaveData.GetInstance().dailyTaskSaveData.roleUpgrade++;
                 if (CurShowEleNum == CharacterShow.instance.SelectRoleNum)
                 {
                     GlobalData.RoleLevel = RoleAttributes.level;

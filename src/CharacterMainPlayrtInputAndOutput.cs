@@ -69,14 +69,6 @@ public class CharacterMainPlayrtInputAndOutput : MonoBehaviour
         if (petBtn != null) petBtn.OnDown -= PetBtnDown;
     }
 
-    void OnDestroy()
-    {
-        if (instance == this)
-        {
-            instance = null;
-        }
-    }
-
     void JumpBtnDown()
     {
         if (Jump != null)

@@ -14,5 +14,5 @@ public enum EScene
     pvpRoom = 6,    //匹配房间
     rank = 7,       //排行榜
     mail = 8,       //邮件
-    Promotion = 15, //活动 (TV scene only)
+    Promotion = 17, //活动 (TV scene only; the Prm pages link their buttons in scene 17)
 }

@@ -98,8 +98,8 @@ public class EffectsManager : DressMgrBase
 	}
 	
 	/// <summary>
-	/// Records ownership, persists it with category 3, reports the purchase, then equips without
-	/// re-fitting since the preview is already on.
+	/// Records ownership, persists it with category 3, reports the purchase, then wears it, which
+	/// saves it on the character.
 	/// </summary>
 	protected override void UnLockItem (int index)
 	{
@@ -110,7 +110,7 @@ public class EffectsManager : DressMgrBase
 		}
 		LoadingSaveData.GetInstance().CostumeDeal(3,index);
 		MonoSingleton<LORVOTEC>.Instance.Collector.OnPurchase(((ExhaustAccessoryID)(index)).ToString(),1,costumeDressData[(ExhaustAccessoryID)(index)].currencyNumber);
-		ChangeDress (index,true,false);
+		ChangeDress (index,true,true);
 
 		itemArr[index].isLock = false;
 		UnLockParticle(index);

@@ -12,6 +12,4 @@ public enum ExhaustAccessoryID
     TW5,
     TW6,
     TW7,
-    TW8,
-    TW9,
 }

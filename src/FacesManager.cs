@@ -133,7 +133,7 @@ public class FacesManager : DressMgrBase
 		LoadingSaveData.GetInstance().CostumeDeal(1,(int)dressIDs[index - 1]);
 		MonoSingleton<LORVOTEC>.Instance.Collector.OnPurchase(dressIDs[index - 1].ToString(),1,costumeDressData [dressIDs[index - 1]].currencyNumber);
 		
-		ChangeDress ((int)dressIDs [index - 1],true,false);
+		ChangeDress ((int)dressIDs [index - 1],true,true);
 		itemArr[index].isLock = false;
 		UnLockParticle(index);
 	}

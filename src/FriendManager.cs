@@ -115,8 +115,8 @@ public class FriendManager : MonoBehaviour {
 	}
 
     /// <summary>
-    /// friendBarIndex maps each FriendData to its bar's position in the sorted list.
-    /// friendListIndex maps a bar back to its FriendData. SortList keeps both in step.
+    /// friendBarIndex maps each FriendData to its bar's position in the sorted list; SortList
+    /// finds each bar's FriendData by its dbID, so removals from the list keep both in step.
     /// </summary>
     private void InitFriendList() {
         friendInfoList = FriendSystem.friendInfoList;
@@ -251,7 +251,7 @@ public class FriendManager : MonoBehaviour {
             
             // Rewrites the FriendData to bar mapping after the sort; GetFriendBarByDBID and
             // onFriendStatus rely on it.
-            friendInfoList[friendBarList[a].friendListIndex].friendBarIndex = a;
+            friendInfoList[FriendSystem.friendDBIDList.IndexOf(friendBarList[a].dbID)].friendBarIndex = a;
         }
         friendOnlineNum = xx;
         if (friendTotalNum > 3) {

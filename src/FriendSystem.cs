@@ -203,11 +203,10 @@ public class FriendSystem
             infoData.headImg = _headImg;
             infoData.friendBarIndex = friendInfoList.Count;
 
-            // On a duplicate dbID this returns, which also skips every remaining entry in the
-            // batch.
+            // A friend already listed is skipped; the rest of the batch is still added.
             if (friendDBIDList.Contains(infoData.dbID))
             {
-                return;
+                continue;
             }
             FriendListAdd(infoData);
             TriggerOnAddFriend(infoData);

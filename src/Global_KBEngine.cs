@@ -8,7 +8,7 @@ public static class Global_KBEngine
     /// </summary>
     public enum UserDefinedEventType
     {
-        PlayerReady = 9,   //玩家Ready, param is the dbid
+        PlayerReady = 12,  //仿真控制器Ready Finish: every racer has joined this client's race, param is the dbid
         NetReady = 11,     //仿真控制器Ready, param is "plot,dbid"
     }
 }

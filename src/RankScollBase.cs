@@ -113,12 +113,6 @@ public class RankScollBase : MonoBehaviour
 			scoll.ContentLength = (dataBase.Count - singlePanelLine) * -offset.y + initScollLength + 0.1f;
 		}
 		scoll.Value = 0;
-		// Lowered to the entry count so dataBase[i] below stays in range. The value is not raised
-		// again afterwards.
-		if(dataBase.Count < baseBarNum)
-		{
-			baseBarNum = dataBase.Count;
-		}
 		if(RankBarList != null)
 		{
 			for(int i=0;i<RankBarList.Count;i++)
@@ -128,7 +122,8 @@ public class RankScollBase : MonoBehaviour
 			RankBarList.Clear();
 		}
 
-		for(int i = 0; i < baseBarNum; i++)
+		// One bar per entry, at most baseBarNum of them.
+		for(int i = 0; i < baseBarNum && i < dataBase.Count; i++)
 		{
 			rankBarTmp = rankBarPre.Spawn();
 			tmpPos = initPos + offset * i;

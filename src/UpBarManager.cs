@@ -115,9 +115,9 @@ public class UpBarManager : MonoBehaviour
         if (UISceneManager.Instance.curScene == EScene.shop)
             return;
 
-        // Slot 4 of SysStateMgr.StateArr equal to 1 blocks the shop and shows a maintenance hint
+        // Slot 5 of SysStateMgr.StateArr equal to 1 blocks the shop and shows a maintenance hint
         // instead.
-        if (SysStateMgr.StateArr[4] == 1)
+        if (SysStateMgr.StateArr[5] == 1)
         {
             UIHintManager.instance.CreateHint("商城系统正在维护中！");
             return;

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.CharacterController (Unity engine): no ground or walls to collide with;
-// Move moves the transform by the full motion and records the velocity. Written from src's callers.
+// Stand-in for UnityEngine.CharacterController (Unity engine): Move moves the transform by the motion, stops a fall
+// on the top of a solid box (no walls) and records the velocity. Written from src's callers.
 namespace UnityEngine
 {
     public class CharacterController : Collider
@@ -12,8 +12,8 @@ namespace UnityEngine
         public Vector3 velocity { get; private set; }
 
         /// <summary>
-        /// Whether the controller stands on ground. There is no ground here, so it is false unless the
-        /// host sets it (a start program or test standing the character on a floor).
+        /// Whether the controller stood on ground at the end of its last Move: the top of a solid BoxCollider
+        /// (PhysicsWorld.Land).
         /// </summary>
         public bool isGrounded { get; set; }
 
@@ -21,7 +21,12 @@ namespace UnityEngine
 
         public CollisionFlags Move(Vector3 motion)
         {
-            transform.position = transform.position + motion;
+            Vector3 from = transform.position;
+            Vector3 to = from + motion;
+            bool grounded;
+            to.y = PhysicsWorld.Land(this, from, to, out grounded);
+            isGrounded = grounded;
+            transform.position = to;
             float dt = Time.deltaTime;
             velocity = dt > 0f ? motion / dt : Vector3.zero;
             collisionFlags = isGrounded && motion.y <= 0f ? CollisionFlags.Below : CollisionFlags.None;

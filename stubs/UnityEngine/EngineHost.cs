@@ -60,7 +60,7 @@ namespace UnityEngine
 
         // ---- running frames ----
 
-        /// <summary>One frame: Start for behaviours not yet started, FixedUpdate, Update, Invokes due, coroutines,
+        /// <summary>One frame: Start for behaviours not yet started, FixedUpdate, the physics step, Update, Invokes due, coroutines,
         /// end-of-frame coroutines, then the destroys due and a pending level load.</summary>
         public static void RunFrame()
         {
@@ -87,6 +87,7 @@ namespace UnityEngine
                 }
                 foreach (MonoBehaviour b in behaviours.ToArray())
                     if (!b.destroyed && b.started && b.enabledSent && FrameMethodsOf(b).fixedUpdate != null) Call(b, FrameMethodsOf(b).fixedUpdate, null);
+                PhysicsWorld.Step();
                 foreach (MonoBehaviour b in behaviours.ToArray())
                     if (!b.destroyed && b.started && b.enabledSent && FrameMethodsOf(b).update != null) Call(b, FrameMethodsOf(b).update, null);
 
@@ -151,12 +152,13 @@ namespace UnityEngine
             return done();
         }
 
-        /// <summary>Destroys every object (without messages) and clears the scenes and prefabs registered, PlayerPrefs,
-        /// Time, Input, pending Invokes, coroutines, destroys and loads; for tests.</summary>
+        /// <summary>Destroys every object (with OnDisable/OnDestroy, as an unloaded scene, so nothing stays subscribed to
+        /// the game's static events) and clears the scenes and prefabs registered, PlayerPrefs, Time, Input, pending
+        /// Invokes, coroutines, destroys and loads; for tests.</summary>
         public static void Reset()
         {
             foreach (GameObject g in objects.ToArray())
-                if (!g.destroyed && (object)g.transform.parent == null) g.DestroyTree(false);
+                if (!g.destroyed && (object)g.transform.parent == null) g.DestroyTree(true);
             foreach (GameObject g in objects) g.destroyed = true;
             objects.Clear();
             behaviours.Clear();
@@ -164,6 +166,7 @@ namespace UnityEngine
             invokes.Clear();
             destroys.Clear();
             asyncLoads.Clear();
+            PhysicsWorld.Reset();
             pendingLevel = null;
             buildDepth = 0;
             inFrame = inEndOfFrame = false;
@@ -268,13 +271,21 @@ namespace UnityEngine
         /// OnEnable/OnDisable as it becomes active and enabled or not; deactivation stops its coroutines.</summary>
         internal static void Refresh(MonoBehaviour b)
         {
-            if (buildDepth > 0 || b.destroyed) return;
+            if (buildDepth > 0 || b.destroyed || b.awaking) return;
             bool active = b.gameObject.activeInHierarchy;
             if (!active) StopCoroutines(b, c => true);
             if (active && !b.awoken)
             {
                 b.awoken = true;
-                Send(b, "Awake");
+                b.awaking = true;
+                try
+                {
+                    Send(b, "Awake");
+                }
+                finally
+                {
+                    b.awaking = false;
+                }
                 if (b.destroyed) return;
                 active = b.gameObject.activeInHierarchy;
             }

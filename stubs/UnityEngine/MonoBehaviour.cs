@@ -10,6 +10,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken;       // Awake sent
+        internal bool awaking;      // inside its Awake: its OnEnable follows when Awake returns
         internal bool enabledSent;  // OnEnable sent without a matching OnDisable
         internal bool started;      // Start sent
         internal List<Coroutine> coroutines;  // running ones, for StopCoroutine

@@ -1,0 +1,404 @@
+// The lobby's main hall, shop, lucky draw, promotions, tasks and settings, and the shared overlays the lobby's
+// screens use (top bar, promotion panel, award panel, hints, purchase popup, TV remote cursor): the children the
+// code finds by path, the arrays it indexes and the prefabs it spawns, as the UIScene file would hold them.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static partial void BuildShopParts(UISceneManager ui)
+    {
+        MainSceneManager main = (MainSceneManager)ui.Scenes[(int)EScene.main];
+        // The background music plays on the lobby's root, where the settings screen finds it.
+        ui.audioSource = ui.gameObject.AddComponent<AudioSource>();
+        ShopSprite(main.LadderModeBtn);
+        foreach (EScene screen in new[] { EScene.task, EScene.setting, EScene.shop, EScene.luckyDraw })
+        {
+            ui.Scenes[(int)screen].HasBackButton = true;
+            // A screen waits off the camera until SwitchScene brings it to the origin.
+            ui.Scenes[(int)screen].transform.localPosition = Vector3.right * 20 * (int)screen;
+        }
+
+        UpBarManager upBar = BuildUpBar();
+        BuildShopScreen((ShopSceneManager)ui.Scenes[(int)EScene.shop]);
+        BuildLuckyDrawScreen((LuckyDrawManager)ui.Scenes[(int)EScene.luckyDraw]);
+        BuildTaskScreen((TaskSceneManager)ui.Scenes[(int)EScene.task], main);
+        BuildSettingScreen((SettingSceneManager)ui.Scenes[(int)EScene.setting]);
+        PromotionManager promotion = BuildPromotionPanel(main);
+
+        ShopOverlay<GetAwardManager>("GetAwardManager", g =>
+        {
+            for (int i = 0; i < 6; i++)
+            {
+                tk2dSprite award = ShopAt<tk2dSprite>(g.Panel, "AwardPanel/Award_" + i);
+                ShopAt<EasyFontTextMesh>(award.transform, "ValueText");
+                ShopAt<EasyFontTextMesh>(award.transform, "NameText");
+            }
+            g.transform.localPosition = Vector3.right * 20;
+        });
+        ShopOverlay<UIHintManager>("UIHintManager", h =>
+        {
+            h.hintPrefab = ShopSwap(h, h.hintPrefab, () => ShopPrefab<UIHint>("UIScene/UIHint", p => p.gameObject.AddComponent<EasyFontTextMesh>()));
+            // The hints are spawned from the prefab; none waits in the scene.
+            foreach (Transform child in h.transform)
+            {
+                if (child.GetComponent<UIHint>() != null)
+                {
+                    UnityEngine.Object.DestroyImmediate(child.gameObject);
+                }
+            }
+        });
+        ShopOverlay<MsgHintManager>("MsgHintManager", m => m.msgPre = ShopSwap(m, m.msgPre, () => ShopPrefab<MsgHint>("UIScene/MsgHint", p =>
+        {
+            ShopAt<tk2dSprite>(p.transform, "BG");
+            ShopAt<TextMesh>(p.transform, "MsgText");
+        })));
+        ShopOverlay<BuyHint>("BuyHint", b =>
+        {
+            ShopAt<EasyFontTextMesh>(b.windows_fail.transform, "InfoText");
+            ShopAt<EasyFontTextMesh>(b.windows_success.transform, "InfoText");
+            b.btn_fail.transform.parent = b.windows_fail.transform;
+            b.btn_success.transform.parent = b.windows_success.transform;
+            b.windows_fail.SetActive(false);
+            b.windows_success.SetActive(false);
+            b.MaskBG.gameObject.SetActive(false);
+        });
+        ShopOverlay<TaskHintInMain>("TaskHintInMain", null);
+        ShopOverlay<SvrEventReceiver>("SvrEventReceiver", s => s.ConnetSvrHint.SetActive(false));
+        ShopOverlay<PanelMoveCtrl>("PanelMoveCtrl", null);
+        ShopOverlay<UISoundMgr>("UISoundMgr", null);
+        BuildTVCursor(ui, upBar, promotion);
+    }
+
+    /// <summary>The lobby's overlay T: the one an earlier part of the lobby made, else a new one; build adds what the
+    /// screens of this part find in it.</summary>
+    static T ShopOverlay<T>(string name, Action<T> build) where T : Component
+    {
+        T overlay = UnityEngine.Object.FindObjectOfType<T>() ?? Root<T>(name);
+        if (build != null)
+        {
+            build(overlay);
+        }
+        return overlay;
+    }
+
+    static UpBarManager BuildUpBar()
+    {
+        return ShopOverlay<UpBarManager>("UpBarManager", u =>
+        {
+            // The head button sits in its own group, which the back button replaces.
+            if (u.HeadBtn.transform.parent == u.transform)
+            {
+                u.HeadBtn.transform.parent = Path(u.transform, "Head");
+                ShopSprite(u.HeadBtn);
+            }
+            u.BackBtn.gameObject.SetActive(false);
+            // The "+" beside diamonds, coins and stamina open those shop pages.
+            if (u.ShopBtns.Length == 0)
+            {
+                string[] names = { "DiamondBtn", "CoinBtn", "ManualBtn" };
+                u.ShopBtns = new tk2dUIItem[names.Length];
+                for (int i = 0; i < names.Length; i++)
+                {
+                    u.ShopBtns[i] = ShopButton(u.currencyBar, names[i]);
+                }
+            }
+            u.CoinValueText.transform.parent = u.currencyBar;
+            u.DiamondValueText.transform.parent = u.currencyBar;
+            ShopAt<ManualManager>(u.currencyBar, "Manual");
+        });
+    }
+
+    static void BuildShopScreen(ShopSceneManager shop)
+    {
+        string[] pages = { "Diamond", "Coin", "Manual" };
+        shop.ShopPages = new GameObject[pages.Length];
+        shop.ShopContents = new Transform[pages.Length];
+        shop.ShopMenuBtns = new tk2dUIItem[pages.Length];
+        shop.scrolls = new UIScrollableArea_zh[pages.Length];
+        for (int i = 0; i < pages.Length; i++)
+        {
+            shop.ShopPages[i] = Path(shop.transform, "Scene/Pages/" + pages[i]).gameObject;
+            shop.scrolls[i] = ShopAt<UIScrollableArea_zh>(shop.ShopPages[i].transform, "Scroll");
+            shop.ShopContents[i] = shop.scrolls[i].contentContainer.transform;
+            shop.ShopMenuBtns[i] = ShopButton(shop.transform, "Scene/Menu/" + pages[i] + "Btn");
+            ShopAt<tk2dSprite>(shop.ShopMenuBtns[i].transform, "TextSprite");
+            shop.ShopPages[i].SetActive(i == 0);
+        }
+        shop.shopItemPre = ShopSwap(shop, shop.shopItemPre, () => ShopPrefab<ShopItem>("UIScene/ShopItem", s =>
+        {
+            s.priceText = ShopAt<EasyFontTextMesh>(s.transform, "Price/PriceText");
+            ShopAt<tk2dSprite>(s.transform, "Price/Sprite");
+            Fill(s, 1);
+        }));
+    }
+
+    static void BuildLuckyDrawScreen(LuckyDrawManager lucky)
+    {
+        lucky.itemPre = ShopSwap(lucky, lucky.itemPre, () => ShopPrefab<LuckyDrawAwardItem>("UIScene/LuckyDrawAwardItem", a =>
+        {
+            ShopAt<tk2dSprite>(a.transform, "Sprite");
+            ShopAt<EasyFontTextMesh>(a.transform, "Value");
+            ShopAt<TextMesh>(a.transform, "Name");
+        }));
+        ShopAt<EasyFontTextMesh>(lucky.transform, "Panel/NormalPanel/Text");
+        ShopAt<EasyFontTextMesh>(lucky.transform, "Panel/HigherPanel/Text");
+        // The prize list: a page for each chest, paged by the two arrows.
+        lucky.awardPanel = Path(lucky.transform, "Panel/AwardPanel");
+        Path(lucky.awardPanel, "NormalAwardPanel");
+        Path(lucky.awardPanel, "HigherAwardPanel");
+        lucky.arrowBtns = new tk2dUIItem[] { ShopButton(lucky.awardPanel, "LeftArrow"), ShopButton(lucky.awardPanel, "RightArrow") };
+        lucky.AwardListCloseBtn.transform.parent = lucky.awardPanel;
+        lucky.awardPanel.gameObject.SetActive(false);
+        // Normal chest, premium chest, and two chests not yet open.
+        lucky.LuckyDrawBtns = new tk2dUIItem[4];
+        for (int i = 0; i < lucky.LuckyDrawBtns.Length; i++)
+        {
+            lucky.LuckyDrawBtns[i] = ShopButton(lucky.transform, "Panel/Btns/LuckyDrawBtn_" + i);
+            ShopAt<EasyFontTextMesh>(lucky.LuckyDrawBtns[i].transform, "PriceSprite/Value");
+            ShopAt<tk2dSprite>(lucky.LuckyDrawBtns[i].transform, "PriceSprite");
+            ShopAt<EasyFontTextMesh>(lucky.LuckyDrawBtns[i].transform, "Text");
+        }
+        // The prize shown as a chest opens: its sprite in a frame.
+        lucky.awardSprite = ShopAt<tk2dSprite>(lucky.transform, "Panel/Award/AwardSprite");
+        ShopAt<tk2dSprite>(lucky.transform, "Panel/Award/Frame");
+        lucky.MaskBG.gameObject.SetActive(false);
+        lucky.closeEffectBtn.gameObject.SetActive(false);
+        lucky.effectBox_tong.SetActive(false);
+        lucky.effectBox_jin.SetActive(false);
+    }
+
+    static TaskSceneManager BuildTaskScreen(TaskSceneManager task, MainSceneManager main)
+    {
+        TaskDailyMgr daily = Child<TaskDailyMgr>(task.transform, "TaskDaily");
+        daily.taskType = TaskType.Daily;
+        daily.taskPre = ShopSwap(daily, daily.taskPre, () => ShopTaskBar<TaskDailyBar>("UIScene/TaskDailyBar"));
+        // The gift box stays shut until the day's five tasks are done.
+        ShopSprite(daily.giftBoxBtn).enabled = false;
+        TaskGrowthMgr growth = Child<TaskGrowthMgr>(task.transform, "TaskGrowth");
+        growth.taskType = TaskType.Growth;
+        growth.taskPre = ShopSwap(growth, growth.taskPre, () => ShopTaskBar<TaskGrowthBar>("UIScene/TaskGrowthBar"));
+        growth.transform.localPosition = Vector3.forward;
+        task.TaskObjs = new TaskManagerBase[] { daily, growth };
+        task.TaskHeadBtns = new tk2dUIItem[2];
+        for (int i = 0; i < task.TaskHeadBtns.Length; i++)
+        {
+            task.TaskHeadBtns[i] = ShopButton(task.transform, "HeadBtns/TaskHeadBtn_" + i);
+            ShopAt<tk2dSprite>(task.TaskHeadBtns[i].transform, "Sprite");
+        }
+        // New-task dots on the daily and growth tabs, and their total on the main hall's task button.
+        task.newHints = new NewMsgHintDot[] { ShopAt<NewMsgHintDot>(task.TaskHeadBtns[0].transform, "NewHint"),
+            ShopAt<NewMsgHintDot>(task.TaskHeadBtns[1].transform, "NewHint"), ShopAt<NewMsgHintDot>(main.TaskBtn.transform, "NewHint") };
+        return task;
+    }
+
+    static TaskBar ShopTaskBar<T>(string path) where T : TaskBar
+    {
+        return ShopPrefab<T>(path, b =>
+        {
+            ShopAt<EasyFontTextMesh>(b.transform, "TaskNameText");
+            ShopAt<tk2dSprite>(b.transform, "TaskSprite");
+            ShopAt<EasyFontTextMesh>(b.transform, "Progress/ProgressText");
+            ShopAt<tk2dClippedSprite>(b.transform, "Progress/ProgressClip");
+            ShopButton(b.transform, "State/GoFinishBtn");
+            ShopAt<tk2dSprite>(b.transform, "State/FinishedSprite");
+            ShopAt<tk2dSprite>(b.transform, "State/completeMask");
+            for (int i = 0; i < 3; i++)
+            {
+                ShopAt<TextMesh>(ShopAt<tk2dSprite>(b.transform, "AwardPanel/Award_" + i).transform, "NumText");
+            }
+        });
+    }
+
+    static void BuildSettingScreen(SettingSceneManager setting)
+    {
+        foreach (tk2dUIScrollbar slider in new[] { setting.MusicSlider, setting.SoundSlider })
+        {
+            slider.barUIItem = ShopAt<tk2dUIItem>(slider.transform, "Bar");
+            slider.thumbBtn = ShopAt<tk2dUIItem>(slider.transform, "Thumb");
+        }
+        ShopAt<MeshRenderer>(setting.MusicCheckBtn.transform, "Check");
+        ShopAt<MeshRenderer>(setting.SoundCheckBtn.transform, "Check");
+        ShopAt<tk2dSprite>(setting.QualityLeftBtn.transform, "Arrow");
+        ShopAt<tk2dSprite>(setting.QualityRightBtn.transform, "Arrow");
+        ShopSprite(setting.PushMsgBtn);
+        ShopAt<tk2dSprite>(setting.PushMsgBtn.transform, "DotSprite");
+        ShopAt<tk2dSprite>(setting.PushMsgBtn.transform, "Text");
+        setting.AboutUsPanelBtn.transform.parent = setting.AboutUsPanel.transform;
+        setting.AboutUsPanel.SetActive(false);
+    }
+
+    static PromotionManager BuildPromotionPanel(MainSceneManager main)
+    {
+        return ShopOverlay<PromotionManager>("PromotionManager", p =>
+        {
+            // One page prefab for each promotion type, in the type order of prmNameArr; AddGroup and Question have none.
+            p.prmPres = new Promotion[]
+            {
+                ShopPrmPage<PrmSignIn>("PrmSignIn", s => s.signInBtnPre = ShopPrefab<PrmSignInBtn>("UIScene/Promotion/PrmSignInBtn", b => Fill(b, 1))),
+                ShopPrmPage<PrmFreshmanLogin>("PrmFreshmanLogin", s => s.loginBarPre = ShopPrmBar<PrmFreshmanLoginTaskBar>("PrmFreshmanLoginTaskBar")),
+                ShopPrmPage<PrmBuyDiamond>("PrmBuyDiamond", s => s.buyDiamondBarPre = ShopPrmBar<PrmBuyDiamondTaskBar>("PrmBuyDiamondTaskBar")),
+                ShopPrmPage<PrmGiveGiftToFrd>("PrmGiveGiftToFrd", s => s.giveGiftBarPre = ShopPrmBar<PrmGiveGiftToFrdTaskBar>("PrmGiveGiftToFrdTaskBar")),
+                ShopPrmPage<PrmPayDiamond>("PrmPayDiamond", s => s.payDiamondBarPre = ShopPrmBar<PrmPayDiamondTaskBar>("PrmPayDiamondTaskBar")),
+                ShopPrmPage<PrmFirstInPVP>("PrmFirstInPVP", s => s.getFirstBarPre = ShopPrmBar<PrmFirstInPVPTaskBar>("PrmFirstInPVPTaskBar")),
+                null,
+                null,
+                ShopPrmPage<PrmFirstCharge>("PrmFirstCharge", s => s.PrmBtn = ShopButton(s.transform, "PrmBtn")),
+                ShopPrmPage<PrmOnePay>("PrmOnePay"),
+                ShopPrmPage<PrmMonthCard>("PrmMonthCard", s =>
+                {
+                    s.MonthCardContent = new Transform[] { Path(s.transform, "NoPurchase"), Path(s.transform, "Purchased") };
+                    s.TimeOutTexts = new TextMesh[] { ShopAt<TextMesh>(s.transform, "Purchased/Year"), ShopAt<TextMesh>(s.transform, "Purchased/Month"), ShopAt<TextMesh>(s.transform, "Purchased/Day") };
+                    s.GetBtn = ShopButton(s.MonthCardContent[1], "GetBtn");
+                }),
+            };
+            p.prmBtnPre = ShopSwap(p, p.prmBtnPre, () => ShopPrefab<tk2dUIItem>("UIScene/Promotion/PrmBtn", b =>
+            {
+                ShopSprite(b);
+                ShopAt<tk2dSprite>(b.transform, "Name");
+                ShopAt<tk2dSprite>(b.transform, "NewHint");
+            }));
+            p.getAwardEffectPre = ShopSwap(p, p.getAwardEffectPre, () => ShopPrefab<GetAwardEffect>("UIScene/Promotion/GetAwardEffect", e => { }));
+            p.BtnContent.parent = p.panel.transform;
+            p.panelContent.parent = p.panel.transform;
+            p.closeBtn.transform.parent = p.panel.transform;
+            Path(p.panelContent, "NoPrmHintText").gameObject.SetActive(false);
+            for (int i = 0; i < 3; i++)
+            {
+                ShopAt<TextMesh>(ShopAt<tk2dSprite>(p.giftBoxInfoPanel, "AwardPanel/Award_" + i).transform, "Num");
+            }
+            p.giftBoxInfoPanel.gameObject.SetActive(false);
+            // The dot on the main hall's promotion button counts the rewards ready to claim.
+            p.newCompleteHint = ShopAt<NewMsgHintDot>(main.PromotionBtn.transform, "NewHint").transform;
+            p.transform.localPosition = new Vector3(12, 0, 1);
+        });
+    }
+
+    static Promotion ShopPrmPage<T>(string name, Action<T> build = null) where T : Promotion
+    {
+        return ShopPrefab<T>("UIScene/Promotion/" + name, page =>
+        {
+            if (build != null)
+            {
+                build(page);
+            }
+            Fill(page, 1);
+        });
+    }
+
+    static T ShopPrmBar<T>(string name) where T : PrmTaskBarMod
+    {
+        return ShopPrefab<T>("UIScene/Promotion/" + name, bar =>
+        {
+            bar.getAwardBtn = ShopButton(bar.transform, "GetAwardBtn");
+            bar.awardSprites = new tk2dSprite[3];
+            bar.awardNumTexts = new TextMesh[3];
+            for (int i = 0; i < 3; i++)
+            {
+                bar.awardSprites[i] = ShopAt<tk2dSprite>(bar.transform, "Awards/Award_" + i);
+                bar.awardNumTexts[i] = ShopAt<TextMesh>(bar.awardSprites[i].transform, "Num");
+            }
+            Fill(bar, 1);
+        });
+    }
+
+    /// <summary>The TV remote's cursor and its button links: the top bar's and each screen's buttons, in the slots the
+    /// screens' code reads (screens that list their own buttons add them to their scene's links as they start).</summary>
+    static void BuildTVCursor(UISceneManager ui, UpBarManager upBar, PromotionManager promotion)
+    {
+        MainSceneManager main = (MainSceneManager)ui.Scenes[(int)EScene.main];
+        TaskSceneManager task = (TaskSceneManager)ui.Scenes[(int)EScene.task];
+        ShopSceneManager shop = (ShopSceneManager)ui.Scenes[(int)EScene.shop];
+        LuckyDrawManager lucky = (LuckyDrawManager)ui.Scenes[(int)EScene.luckyDraw];
+        ShopOverlay<TVCtrl_UI>("TVCtrl_UI", t =>
+        {
+            if (t.TVCursorTrans.GetComponent<MeshRenderer>() == null)
+            {
+                t.TVCursorTrans.gameObject.AddComponent<MeshRenderer>();
+            }
+            // Nothing has the remote's focus before the lobby starts.
+            if (t._curBtn != null && t._curBtn.transform.parent == t.transform)
+            {
+                UnityEngine.Object.DestroyImmediate(t._curBtn.gameObject);
+                t._curBtn = null;
+            }
+            if (t.upBarBtnArr.btnArr == null)
+            {
+                t.upBarBtnArr.btnArr = ShopLinks(upBar.ShopBtns[0], upBar.ShopBtns[1], upBar.ShopBtns[2], upBar.HeadBtn, upBar.BackBtn);
+            }
+            while (t.scenesArr.Count < 20)
+            {
+                t.scenesArr.Add(new SceneBtnArr { btnArr = new List<BtnLink>() });
+            }
+            t.scenesArr[(int)EScene.main].btnArr = ShopLinks(main.LevelModeBtn, main.NormalModeBtn, main.LadderModeBtn, main.ChallengeModeBtn, main.CharacterBtn,
+                main.PetBtn, main.ClothesBtn, main.TaskBtn, main.RankBtn, main.FriendBtn, main.PromotionBtn, main.ShopBtn, main.LuckyDrawBtn, main.CreditBtn);
+            TaskDailyMgr daily = (TaskDailyMgr)task.TaskObjs[0];
+            t.scenesArr[(int)EScene.task].btnArr = ShopLinks(task.TaskHeadBtns[0], task.TaskHeadBtns[1], daily.giftBoxBtn);
+            t.scenesArr[(int)EScene.shop].btnArr = ShopLinks(shop.ShopMenuBtns);
+            t.scenesArr[(int)EScene.luckyDraw].btnArr = ShopLinks(lucky.LuckyDrawBtns[0], lucky.LuckyDrawBtns[1], lucky.AwardListBtn);
+            t.scenesArr[(int)EScene.Promotion].btnArr = ShopLinks(promotion.closeBtn);
+        });
+    }
+
+    static List<BtnLink> ShopLinks(params tk2dUIItem[] buttons)
+    {
+        List<BtnLink> links = new List<BtnLink>();
+        foreach (tk2dUIItem b in buttons)
+        {
+            links.Add(new BtnLink { keyBtn = b });
+        }
+        return links;
+    }
+
+    /// <summary>The component T on the object at path under parent (made as needed, its fields filled).</summary>
+    static T ShopAt<T>(Transform parent, string path) where T : Component
+    {
+        Transform t = Path(parent, path);
+        T c = t.GetComponent<T>();
+        if (c == null)
+        {
+            c = t.gameObject.AddComponent<T>();
+            Fill(c, 1);
+        }
+        return c;
+    }
+
+    /// <summary>A button with its sprite at path under parent.</summary>
+    static tk2dUIItem ShopButton(Transform parent, string path)
+    {
+        return ShopSprite(ShopAt<tk2dUIItem>(parent, path));
+    }
+
+    /// <summary>The button, given the sprite it shows (unless it has one).</summary>
+    static tk2dUIItem ShopSprite(tk2dUIItem button)
+    {
+        if (button.GetComponent<tk2dSprite>() == null)
+        {
+            button.gameObject.AddComponent<tk2dSprite>();
+        }
+        return button;
+    }
+
+    /// <summary>The prefab in place of the plain object that stands for it in the holder's scene object (a prefab
+    /// already set is kept).</summary>
+    static T ShopSwap<T>(Component holder, T current, Func<T> prefab) where T : Component
+    {
+        if (current != null)
+        {
+            if (current.transform.root != holder.transform.root)
+            {
+                return current;
+            }
+            UnityEngine.Object.DestroyImmediate(current.gameObject);
+        }
+        return prefab();
+    }
+
+    /// <summary>The prefab Resources.Load(path) gives, holding T, built by build.</summary>
+    static T ShopPrefab<T>(string path, Action<T> build) where T : Component
+    {
+        EngineHost.RegisterPrefab(path, go => build(go.AddComponent<T>()));
+        return ((GameObject)Resources.Load(path)).GetComponent<T>();
+    }
+}

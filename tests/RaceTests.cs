@@ -1,0 +1,366 @@
+using System.Linq;
+using KBEngine;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The practice race from the main hall, the guide race of a new account, and the race rules they rest on:
+/// the racers' rank order, a racer's death and rebirth, and buffs.</summary>
+public class RaceTests : GameTest, System.IDisposable
+{
+    /// <summary>The TV build is the game's default; the practice tests run as the phone build.</summary>
+    public void Dispose()
+    {
+        GlobalData.isTVMode = true;
+    }
+
+    /// <summary>Logs in as a guest whose guide is done and waits in the main hall (phone build: no TV remote).</summary>
+    static void ToMainHall()
+    {
+        GlobalData.isTVMode = false;
+        LoginWith(l => l.Btn_other);
+        // The server's pushes: the guide is done, the first role is chosen and no mount (the pet page was never opened).
+        GameServer.CallClient(Player, "onSpecialData", "44,3,3,0,0");
+        GameServer.CallClient(Player, "onSelectItem", 1, 0);
+        GlobalData.PetType = 0;
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene" && MainSceneManager.instance != null, 600));
+        EngineHost.RunFrames(5);
+        // The level hint panel's mask and box, which the lobby's builder does not add yet.
+        Scenes.Path(MainSceneManager.instance.LevelHintPanel, "MaskBG");
+        Scenes.Path(MainSceneManager.instance.LevelHintPanel, "Panel");
+    }
+
+    /// <summary>From the main hall: the level button, the hint's confirm, and the race scene once loaded.</summary>
+    static void EnterPractice()
+    {
+        MainSceneManager.instance.LevelModeBtn.Tap();
+        EngineHost.RunFrames(20);
+        MainSceneManager.instance.LevelHintConfirmBtn.Tap();
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "GameScene" && CharacterControlOfMianPlayer.instance != null, 600));
+        EngineHost.RunFrames(5);
+    }
+
+    /// <summary>A practice race under way: tapped to start and past the countdown.</summary>
+    static Character StartPracticeRace()
+    {
+        ToMainHall();
+        EnterPractice();
+        TaskShowManager.instance.AnyClickToStart.Tap();
+        EngineHost.RunSeconds(4);
+        return Main;
+    }
+
+    static Character Main
+    {
+        get { return CharacterAttributeOfMainPlayer.instance.mainPlayer.GetComponent<Character>(); }
+    }
+
+    static Character[] Racers
+    {
+        get { return CharacterMessage.intance.character.Select(t => t.GetComponent<Character>()).ToArray(); }
+    }
+
+    [Fact]
+    public void PracticeRaceFromTheMainHallRunsToTheResultsAndBack()
+    {
+        ToMainHall();
+        EnterPractice();
+        Assert.Equal(GameModeType.Practice, GlobalData.gameModeType);
+        Character[] racers = Racers;
+        Assert.Equal(4, racers.Length);
+        Assert.NotNull(racers[0].GetComponent<CharacterControlOfMianPlayer>());
+        Assert.Equal(new[] { "电脑1", "电脑2", "电脑3" }, racers.Skip(1).Select(r => r.name).OrderBy(n => n).ToArray());
+        Assert.All(racers.Skip(1), r => Assert.NotNull(r.GetComponent<NPCControl>()));
+
+        // Nobody moves before the tap and the countdown.
+        Assert.True(TaskShowManager.instance.AnyClickToStart.gameObject.activeSelf);
+        EngineHost.RunSeconds(2);
+        float startX = Main.transform.position.x;
+        TaskShowManager.instance.AnyClickToStart.Tap();
+        Assert.False(TaskShowManager.instance.AnyClickToStart.gameObject.activeSelf);
+        EngineHost.RunSeconds(2.5f);
+        Assert.Equal(startX, Main.transform.position.x, 2);
+        EngineHost.RunSeconds(2);
+        Assert.True(Main.transform.position.x > startX + 3);
+
+        // The race runs to its end; every racer takes a place and the results screen shows the player's.
+        GameObject panel = LevelEndStat.instance.transform.FindChild("Panel").gameObject;
+        Assert.True(EngineHost.RunUntil(() => panel.activeSelf && LevelEndStat.instance.RankNumSprite.CurrentSprite.name != "", 60 * 90));
+        Assert.Equal(new[] { 1, 2, 3, 4 }, Racers.Select(r => r.rank).OrderBy(r => r).ToArray());
+        int rank = CharacterAttributeOfMainPlayer.instance.rank;
+        Assert.Equal(Main.rank, rank);
+        Assert.Equal("Rank_" + rank, LevelEndStat.instance.RankNumSprite.CurrentSprite.name);
+        // The daily task records the role raced with and goes to the server.
+        GameServer.Call daily = GameServer.Calls.Last(c => c.Method == "reqUpdateTaskInfo" && (int)c.Args[0] == 0);
+        Assert.StartsWith("1:1,", ((string)daily.Args[1]).Split('/')[1]);
+
+        // The result button leaves the race scene and goes back to the lobby.
+        EngineHost.RunSeconds(3);
+        LevelEndStat.instance.resultBtn.Tap();
+        Assert.Equal(1, CallsOf("reqLeaveGameScene"));
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene" && MainSceneManager.instance != null, 600));
+    }
+
+    [Fact]
+    public void NewAccountGoesFromLoginIntoTheGuideRaceAndPlaysItThroughWithTheRemote()
+    {
+        GlobalData.isTVMode = true;
+        LoginWith(l => l.Btn_other);
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "GameScene" && CharacterControlOfMianPlayer.instance != null, 600));
+        EngineHost.RunFrames(5);
+        Assert.Equal(GameModeType.Guide, GlobalData.gameModeType);
+        Assert.Equal(MapTheme.Night, GlobalData.mapTheme);
+        Character[] racers = Racers;
+        Assert.Equal(BaseCharacterID.Dust, racers[0].characterAttribute.roleID);
+        Assert.Equal(MOUNTID.Car, racers[0].characterAttribute.mountID);
+        Assert.Equal(new[] { "眉清目秀的你", "冠军选手", "火力全开" }, racers.Skip(1).Select(r => r.name).ToArray());
+        Assert.All(racers.Skip(1), r => Assert.NotNull(r.GetComponent<GuideAIControl>()));
+        EasyFontTextMesh words = GuideInGameCtrl.Instance.transform.FindChild("guider/wordText").GetComponent<EasyFontTextMesh>();
+        Assert.Contains("欢迎来到跑酷世界", words.text);
+
+        // The player answers each tutorial step with the remote key it asks for, until the race is over.
+        int dialogs = 0;
+        string shown = words.text;
+        for (int i = 0; i < 120 && !Main.isEndRace; i++)
+        {
+            GuideInGameCtrl.ActType act = GuideInGameCtrl.Instance.nextAct;
+            KeyCode key = act == GuideInGameCtrl.ActType.SkillRelease_1 ? KeyCode.LeftArrow : act == GuideInGameCtrl.ActType.PetRelease ? KeyCode.UpArrow : KeyCode.Return;
+            EngineHost.PressKey(key);
+            EngineHost.RunFrames(1);
+            EngineHost.ReleaseKey(key);
+            EngineHost.RunSeconds(0.5f);
+            if (words.text != shown)
+            {
+                dialogs++;
+                shown = words.text;
+            }
+        }
+        Assert.True(Main.isEndRace);
+        Assert.True(dialogs >= 6);
+        Assert.Equal(1, AccountInformation.Instance.guideStep);
+        Assert.Equal("1,0,0,0,0", GameServer.Calls.Last(c => c.Method == "reqSpecialData").Args[0]);
+
+        // The back button comes up after the race; a key press then leaves for the lobby.
+        EngineHost.RunSeconds(9);
+        Assert.True(CameraMove_zh.Instance.backMenuBtn.gameObject.activeSelf);
+        EngineHost.PressKey(KeyCode.Return);
+        EngineHost.RunFrames(1);
+        Assert.Equal(1, CallsOf("reqLeaveGameScene"));
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene", 600));
+    }
+
+    /// <summary>A nail trap on the track at x, whose racers come back 2 further on.</summary>
+    static GameObject Nail(float x)
+    {
+        GameObject nail = new GameObject("Nail");
+        nail.tag = "nail";
+        nail.transform.position = new Vector3(x, 0.5f, 0);
+        BoxCollider box = nail.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(0.3f, 1, 30);
+        GameObject revive = new GameObject("RevivePosition");
+        revive.transform.position = new Vector3(x + 2, 1.5f, 0);
+        nail.AddComponent<GetRevivePosition>().getPosition = revive;
+        return nail;
+    }
+
+    static void Place(Character racer, float x)
+    {
+        racer.transform.position = new Vector3(x, racer.transform.position.y, racer.transform.position.z);
+    }
+
+    [Fact]
+    public void RankOrderPutsArrivalsFirstAndEndsTheRestInTrackOrderAfterTheCountdown()
+    {
+        Character main = StartPracticeRace();
+        Character[] computers = Racers.Skip(1).ToArray();
+        float finish = CheckPointManager.intance.mapLength;
+
+        // While running, the racer furthest along the track leads.
+        Place(main, 100);
+        Place(computers[0], 150);
+        Place(computers[1], 60);
+        Place(computers[2], finish - 1);
+        CharacterMessage ranks = CharacterMessage.intance;
+        Assert.Equal(new[] { 3, 2, 4, 1 }, Racers.Select(r => ranks.GetRank(r.transform)).ToArray());
+        Assert.Same(computers[2].transform, ranks.GetRankTarget(0));
+        Assert.Same(computers[0].transform, ranks.GetBehindTarget(main.transform, 1));
+        Assert.Same(computers[1].transform, ranks.GetFrontTarget(main.transform, 1));
+
+        // The one at the finish crosses it and keeps first place from then on, wherever the others run.
+        EngineHost.RunSeconds(1);
+        Assert.True(computers[2].isEndRace);
+        Assert.Equal(1, computers[2].rank);
+        Place(computers[0], computers[2].transform.position.x + 20);
+        Assert.Equal(1, ranks.GetRank(computers[2].transform));
+        Assert.Equal(2, ranks.GetRank(computers[0].transform));
+        Place(computers[0], 150);
+
+        // Ten seconds after the first arrival the race ends: the rest take their places in track order.
+        EngineHost.RunSeconds(8);
+        Assert.False(main.isEndRace);
+        EngineHost.RunSeconds(3);
+        Assert.Equal(new[] { 3, 2, 4, 1 }, Racers.Select(r => r.rank).ToArray());
+        Assert.True(Racers.All(r => r.isEndRace));
+        Assert.Equal(3, CharacterAttributeOfMainPlayer.instance.rank);
+        Assert.True(EngineHost.RunUntil(() => LevelEndStat.instance.RankNumSprite.CurrentSprite.name == "Rank_3", 60 * 8));
+    }
+
+    [Fact]
+    public void TrapKillsTheRacerWhoIsRebornShieldedAtTheTrapsRevivePoint()
+    {
+        Character main = StartPracticeRace();
+        CharacterMainPlayrtInputAndOutput hud = CharacterMainPlayrtInputAndOutput.instance;
+        float x = main.transform.position.x;
+        Nail(x + 1.5f);
+        Assert.True(EngineHost.RunUntil(() => main.currentState == StateName.DeathState, 60));
+        Assert.Equal(1, TaskShowManager.instance.deathNum);
+        Assert.False(hud.skillBtn.collider.enabled);
+        Assert.False(hud.petBtn.collider.enabled);
+
+        // Reborn after a second and a half, shielded while its body is carried on to the trap's revive point.
+        EngineHost.RunSeconds(1.6f);
+        Assert.NotEqual(StateName.DeathState, main.currentState);
+        Assert.True(hud.skillBtn.collider.enabled);
+        Nail(main.transform.position.x);
+        EngineHost.RunSeconds(0.3f);
+        Assert.NotEqual(StateName.DeathState, main.currentState);
+
+        // At the revive point once its death time is over, running on; a trap now kills again.
+        EngineHost.RunSeconds(main.characterAttribute.deathTime + 0.5f - 1.9f);
+        Assert.InRange(main.transform.position.x, x + 3, x + 4.5f);
+        float back = main.transform.position.x;
+        EngineHost.RunSeconds(1);
+        Assert.True(main.transform.position.x > back + 4);
+        Nail(main.transform.position.x + 1);
+        Assert.True(EngineHost.RunUntil(() => main.currentState == StateName.DeathState, 60));
+        Assert.Equal(2, TaskShowManager.instance.deathNum);
+    }
+
+    [Fact]
+    public void BuffsChangeTheRacersSpeedShieldsAndJumpsForTheirTime()
+    {
+        Character main = StartPracticeRace();
+        EngineHost.RunSeconds(2);
+        float speed = main.characterConstantVelocity;
+        Assert.InRange(Speed(main), speed - 0.2f, speed + 0.2f);
+
+        // A speed buff of 2 for 5 s.
+        Key(KeyCode.Alpha7);
+        EngineHost.RunSeconds(1);
+        Assert.InRange(Speed(main), speed + 1.8f, speed + 2.2f);
+        EngineHost.RunSeconds(7);
+        Assert.InRange(Speed(main), speed - 0.2f, speed + 0.2f);
+
+        // Two shields for 5 s: each trap takes one, then the racer is open again.
+        Key(KeyCode.Alpha9);
+        Assert.Equal(2, main.ShieldNum);
+        Nail(main.transform.position.x + 1);
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal(1, main.ShieldNum);
+        Nail(main.transform.position.x + 1);
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal(0, main.ShieldNum);
+        Assert.NotEqual(StateName.DeathState, main.currentState);
+        Nail(main.transform.position.x + 1);
+        Assert.True(EngineHost.RunUntil(() => main.currentState == StateName.DeathState, 60));
+        EngineHost.RunSeconds(main.characterAttribute.deathTime + main.characterAttribute.invincibleTime + 1);
+
+        // Jumps locked for 3 s: the jump button does nothing, then works again.
+        Key(KeyCode.Alpha0);
+        CharacterMainPlayrtInputAndOutput.instance.jumpBtn.Tap();
+        EngineHost.RunFrames(5);
+        Assert.True(main.characterController.isGrounded);
+        EngineHost.RunSeconds(3.5f);
+        CharacterMainPlayrtInputAndOutput.instance.jumpBtn.Tap();
+        EngineHost.RunFrames(5);
+        Assert.False(main.characterController.isGrounded);
+    }
+
+    static void Key(KeyCode key)
+    {
+        EngineHost.PressKey(key);
+        EngineHost.RunFrames(1);
+        EngineHost.ReleaseKey(key);
+    }
+
+    /// <summary>The racer's speed along the track over the next half second.</summary>
+    static float Speed(Character racer)
+    {
+        float x = racer.transform.position.x;
+        EngineHost.RunSeconds(0.5f);
+        return (racer.transform.position.x - x) / 0.5f;
+    }
+
+    [Fact]
+    public void SkillGivenToTheHudGoesOffFromItsButtonAndItsBallStopsTheRacerAhead()
+    {
+        Character main = StartPracticeRace();
+        CharacterMainPlayrtInputAndOutput hud = CharacterMainPlayrtInputAndOutput.instance;
+        Assert.False(hud.skillSprite.gameObject.activeSelf);
+        hud.skillBtn.Tap();
+        Assert.Equal(0, TaskShowManager.instance.skillNum);
+
+        // Slot 1 of Dust, the ball, as a tutorial box gives it: the button shows it and fires it once.
+        CharacterControlOfMianPlayer.instance.SkillChoose(1);
+        Assert.True(hud.skillSprite.gameObject.activeSelf);
+        Assert.Equal("SkillButtonSprite_0_0", hud.skillSprite.CurrentSprite.name);
+        Character target = Racers[1];
+        Place(target, main.transform.position.x + 1.5f);
+        Place(Racers[2], main.transform.position.x - 5);
+        Place(Racers[3], main.transform.position.x - 6);
+        hud.skillBtn.Tap();
+        Assert.False(hud.skillSprite.gameObject.activeSelf);
+        Assert.Equal(1, TaskShowManager.instance.skillNum);
+        hud.skillBtn.Tap();
+        Assert.Equal(1, TaskShowManager.instance.skillNum);
+
+        // The ball catches the racer ahead: it goes down, the kill counts for the player, and it runs again later.
+        Assert.True(EngineHost.RunUntil(() => target.currentState == StateName.DeathState, 90));
+        Assert.Equal(1, TaskShowManager.instance.killNum);
+        Assert.Equal(0, TaskShowManager.instance.deathNum);
+        EngineHost.RunSeconds(3);
+        Assert.NotEqual(StateName.DeathState, target.currentState);
+        float x = target.transform.position.x;
+        EngineHost.RunSeconds(1);
+        Assert.True(target.transform.position.x > x + 3);
+    }
+
+    [Fact]
+    public void StarsFillThePetGaugeAndThePetButtonRidesTheMountThenFiresItsAttack()
+    {
+        ToMainHall();
+        // The server's mount list holds a car, and the pet page has chosen it.
+        var mounts = new System.Collections.Generic.Dictionary<string, object> { { "values", new System.Collections.Generic.List<object> { "0,8,1" } } };
+        GameServer.CallClient(Player, "onMountList", mounts);
+        EngineHost.RunFrames(2);
+        GlobalData.PetType = (int)MOUNTID.Car;
+        EnterPractice();
+        TaskShowManager.instance.AnyClickToStart.Tap();
+        EngineHost.RunSeconds(4);
+        Character main = Main;
+        CharacterMainPlayrtInputAndOutput hud = CharacterMainPlayrtInputAndOutput.instance;
+        Assert.NotNull(main.characterAttribute.mountBean);
+
+        // An empty gauge calls nothing.
+        hud.petBtn.Tap();
+        Assert.False(main.isMount);
+
+        // Stars (the race's star key) fill the gauge; the pet button then calls the car, which empties it.
+        EngineHost.PressKey(KeyCode.A);
+        EngineHost.RunFrames(CharacterAttributeOfMainPlayer.instance.starMountNeed + 5);
+        EngineHost.ReleaseKey(KeyCode.A);
+        Assert.Equal(CharacterAttributeOfMainPlayer.instance.starMountNeed, UIPetEnergyProgress.instance.ProgressNum);
+        hud.petBtn.Tap();
+        Assert.True(main.isMount);
+        Assert.Equal(0, UIPetEnergyProgress.instance.ProgressNum);
+        Assert.Equal(1, TaskShowManager.instance.mountNum);
+        float speed = main.characterConstantVelocity;
+        Assert.True(Speed(main) > speed + 1);
+
+        // The second press fires the car's attack once; the ride ends after the mount's time.
+        hud.petBtn.Tap();
+        Assert.True(main.isMountAttack);
+        EngineHost.RunSeconds(main.characterAttribute.mountBean.lastTime);
+        Assert.False(main.isMount);
+    }
+}
