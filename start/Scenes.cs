@@ -45,6 +45,8 @@ public static partial class Scenes
             {
                 Path(main.transform, path);
             }
+            Path(main.LevelHintPanel, "MaskBG");
+            Path(main.LevelHintPanel, "Panel");
             Child<MeshRenderer>(main.CharacterPre.transform, "Shadow");
             Child<tk2dSprite>(main.PetBtn.transform, "NameSprite");
             Child<tk2dSprite>(main.ClothesBtn.transform, "NameSprite");

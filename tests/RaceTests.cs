@@ -24,9 +24,6 @@ public class RaceTests : GameTest, System.IDisposable
         GlobalData.PetType = 0;
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene" && MainSceneManager.instance != null, 600));
         EngineHost.RunFrames(5);
-        // The level hint panel's mask and box, which the lobby's builder does not add yet.
-        Scenes.Path(MainSceneManager.instance.LevelHintPanel, "MaskBG");
-        Scenes.Path(MainSceneManager.instance.LevelHintPanel, "Panel");
     }
 
     /// <summary>From the main hall: the level button, the hint's confirm, and the race scene once loaded.</summary>
