@@ -31,15 +31,15 @@ public static partial class Scenes
         {
             for (int i = 0; i < 6; i++)
             {
-                tk2dSprite award = ShopAt<tk2dSprite>(g.Panel, "AwardPanel/Award_" + i);
-                ShopAt<EasyFontTextMesh>(award.transform, "ValueText");
-                ShopAt<EasyFontTextMesh>(award.transform, "NameText");
+                tk2dSprite award = At<tk2dSprite>(g.Panel, "AwardPanel/Award_" + i);
+                At<EasyFontTextMesh>(award.transform, "ValueText");
+                At<EasyFontTextMesh>(award.transform, "NameText");
             }
             g.transform.localPosition = Vector3.right * 20;
         });
         ShopOverlay<UIHintManager>("UIHintManager", h =>
         {
-            h.hintPrefab = ShopSwap(h, h.hintPrefab, () => ShopPrefab<UIHint>("UIScene/UIHint", p => p.gameObject.AddComponent<EasyFontTextMesh>()));
+            h.hintPrefab = ShopSwap(h, h.hintPrefab, () => LoadedPrefab<UIHint>("UIScene/UIHint", p => p.gameObject.AddComponent<EasyFontTextMesh>()));
             // The hints are spawned from the prefab; none waits in the scene.
             foreach (Transform child in h.transform)
             {
@@ -49,15 +49,15 @@ public static partial class Scenes
                 }
             }
         });
-        ShopOverlay<MsgHintManager>("MsgHintManager", m => m.msgPre = ShopSwap(m, m.msgPre, () => ShopPrefab<MsgHint>("UIScene/MsgHint", p =>
+        ShopOverlay<MsgHintManager>("MsgHintManager", m => m.msgPre = ShopSwap(m, m.msgPre, () => LoadedPrefab<MsgHint>("UIScene/MsgHint", p =>
         {
-            ShopAt<tk2dSprite>(p.transform, "BG");
-            ShopAt<TextMesh>(p.transform, "MsgText");
+            At<tk2dSprite>(p.transform, "BG");
+            At<TextMesh>(p.transform, "MsgText");
         })));
         ShopOverlay<BuyHint>("BuyHint", b =>
         {
-            ShopAt<EasyFontTextMesh>(b.windows_fail.transform, "InfoText");
-            ShopAt<EasyFontTextMesh>(b.windows_success.transform, "InfoText");
+            At<EasyFontTextMesh>(b.windows_fail.transform, "InfoText");
+            At<EasyFontTextMesh>(b.windows_success.transform, "InfoText");
             b.btn_fail.transform.parent = b.windows_fail.transform;
             b.btn_success.transform.parent = b.windows_success.transform;
             b.windows_fail.SetActive(false);
@@ -101,12 +101,12 @@ public static partial class Scenes
                 u.ShopBtns = new tk2dUIItem[names.Length];
                 for (int i = 0; i < names.Length; i++)
                 {
-                    u.ShopBtns[i] = ShopButton(u.currencyBar, names[i]);
+                    u.ShopBtns[i] = SpriteButton(u.currencyBar, names[i]);
                 }
             }
             u.CoinValueText.transform.parent = u.currencyBar;
             u.DiamondValueText.transform.parent = u.currencyBar;
-            ShopAt<ManualManager>(u.currencyBar, "Manual");
+            At<ManualManager>(u.currencyBar, "Manual");
         });
     }
 
@@ -120,49 +120,49 @@ public static partial class Scenes
         for (int i = 0; i < pages.Length; i++)
         {
             shop.ShopPages[i] = Path(shop.transform, "Scene/Pages/" + pages[i]).gameObject;
-            shop.scrolls[i] = ShopAt<UIScrollableArea_zh>(shop.ShopPages[i].transform, "Scroll");
+            shop.scrolls[i] = At<UIScrollableArea_zh>(shop.ShopPages[i].transform, "Scroll");
             shop.ShopContents[i] = shop.scrolls[i].contentContainer.transform;
-            shop.ShopMenuBtns[i] = ShopButton(shop.transform, "Scene/Menu/" + pages[i] + "Btn");
-            ShopAt<tk2dSprite>(shop.ShopMenuBtns[i].transform, "TextSprite");
+            shop.ShopMenuBtns[i] = SpriteButton(shop.transform, "Scene/Menu/" + pages[i] + "Btn");
+            At<tk2dSprite>(shop.ShopMenuBtns[i].transform, "TextSprite");
             shop.ShopPages[i].SetActive(i == 0);
         }
-        shop.shopItemPre = ShopSwap(shop, shop.shopItemPre, () => ShopPrefab<ShopItem>("UIScene/ShopItem", s =>
+        shop.shopItemPre = ShopSwap(shop, shop.shopItemPre, () => LoadedPrefab<ShopItem>("UIScene/ShopItem", s =>
         {
-            s.priceText = ShopAt<EasyFontTextMesh>(s.transform, "Price/PriceText");
-            ShopAt<tk2dSprite>(s.transform, "Price/Sprite");
+            s.priceText = At<EasyFontTextMesh>(s.transform, "Price/PriceText");
+            At<tk2dSprite>(s.transform, "Price/Sprite");
             Fill(s, 1);
         }));
     }
 
     static void BuildLuckyDrawScreen(LuckyDrawManager lucky)
     {
-        lucky.itemPre = ShopSwap(lucky, lucky.itemPre, () => ShopPrefab<LuckyDrawAwardItem>("UIScene/LuckyDrawAwardItem", a =>
+        lucky.itemPre = ShopSwap(lucky, lucky.itemPre, () => LoadedPrefab<LuckyDrawAwardItem>("UIScene/LuckyDrawAwardItem", a =>
         {
-            ShopAt<tk2dSprite>(a.transform, "Sprite");
-            ShopAt<EasyFontTextMesh>(a.transform, "Value");
-            ShopAt<TextMesh>(a.transform, "Name");
+            At<tk2dSprite>(a.transform, "Sprite");
+            At<EasyFontTextMesh>(a.transform, "Value");
+            At<TextMesh>(a.transform, "Name");
         }));
-        ShopAt<EasyFontTextMesh>(lucky.transform, "Panel/NormalPanel/Text");
-        ShopAt<EasyFontTextMesh>(lucky.transform, "Panel/HigherPanel/Text");
+        At<EasyFontTextMesh>(lucky.transform, "Panel/NormalPanel/Text");
+        At<EasyFontTextMesh>(lucky.transform, "Panel/HigherPanel/Text");
         // The prize list: a page for each chest, paged by the two arrows.
         lucky.awardPanel = Path(lucky.transform, "Panel/AwardPanel");
         Path(lucky.awardPanel, "NormalAwardPanel");
         Path(lucky.awardPanel, "HigherAwardPanel");
-        lucky.arrowBtns = new tk2dUIItem[] { ShopButton(lucky.awardPanel, "LeftArrow"), ShopButton(lucky.awardPanel, "RightArrow") };
+        lucky.arrowBtns = new tk2dUIItem[] { SpriteButton(lucky.awardPanel, "LeftArrow"), SpriteButton(lucky.awardPanel, "RightArrow") };
         lucky.AwardListCloseBtn.transform.parent = lucky.awardPanel;
         lucky.awardPanel.gameObject.SetActive(false);
         // Normal chest, premium chest, and two chests not yet open.
         lucky.LuckyDrawBtns = new tk2dUIItem[4];
         for (int i = 0; i < lucky.LuckyDrawBtns.Length; i++)
         {
-            lucky.LuckyDrawBtns[i] = ShopButton(lucky.transform, "Panel/Btns/LuckyDrawBtn_" + i);
-            ShopAt<EasyFontTextMesh>(lucky.LuckyDrawBtns[i].transform, "PriceSprite/Value");
-            ShopAt<tk2dSprite>(lucky.LuckyDrawBtns[i].transform, "PriceSprite");
-            ShopAt<EasyFontTextMesh>(lucky.LuckyDrawBtns[i].transform, "Text");
+            lucky.LuckyDrawBtns[i] = SpriteButton(lucky.transform, "Panel/Btns/LuckyDrawBtn_" + i);
+            At<EasyFontTextMesh>(lucky.LuckyDrawBtns[i].transform, "PriceSprite/Value");
+            At<tk2dSprite>(lucky.LuckyDrawBtns[i].transform, "PriceSprite");
+            At<EasyFontTextMesh>(lucky.LuckyDrawBtns[i].transform, "Text");
         }
         // The prize shown as a chest opens: its sprite in a frame.
-        lucky.awardSprite = ShopAt<tk2dSprite>(lucky.transform, "Panel/Award/AwardSprite");
-        ShopAt<tk2dSprite>(lucky.transform, "Panel/Award/Frame");
+        lucky.awardSprite = At<tk2dSprite>(lucky.transform, "Panel/Award/AwardSprite");
+        At<tk2dSprite>(lucky.transform, "Panel/Award/Frame");
         lucky.MaskBG.gameObject.SetActive(false);
         lucky.closeEffectBtn.gameObject.SetActive(false);
         lucky.effectBox_tong.SetActive(false);
@@ -184,29 +184,29 @@ public static partial class Scenes
         task.TaskHeadBtns = new tk2dUIItem[2];
         for (int i = 0; i < task.TaskHeadBtns.Length; i++)
         {
-            task.TaskHeadBtns[i] = ShopButton(task.transform, "HeadBtns/TaskHeadBtn_" + i);
-            ShopAt<tk2dSprite>(task.TaskHeadBtns[i].transform, "Sprite");
+            task.TaskHeadBtns[i] = SpriteButton(task.transform, "HeadBtns/TaskHeadBtn_" + i);
+            At<tk2dSprite>(task.TaskHeadBtns[i].transform, "Sprite");
         }
         // New-task dots on the daily and growth tabs, and their total on the main hall's task button.
-        task.newHints = new NewMsgHintDot[] { ShopAt<NewMsgHintDot>(task.TaskHeadBtns[0].transform, "NewHint"),
-            ShopAt<NewMsgHintDot>(task.TaskHeadBtns[1].transform, "NewHint"), ShopAt<NewMsgHintDot>(main.TaskBtn.transform, "NewHint") };
+        task.newHints = new NewMsgHintDot[] { At<NewMsgHintDot>(task.TaskHeadBtns[0].transform, "NewHint"),
+            At<NewMsgHintDot>(task.TaskHeadBtns[1].transform, "NewHint"), At<NewMsgHintDot>(main.TaskBtn.transform, "NewHint") };
         return task;
     }
 
     static TaskBar ShopTaskBar<T>(string path) where T : TaskBar
     {
-        return ShopPrefab<T>(path, b =>
+        return LoadedPrefab<T>(path, b =>
         {
-            ShopAt<EasyFontTextMesh>(b.transform, "TaskNameText");
-            ShopAt<tk2dSprite>(b.transform, "TaskSprite");
-            ShopAt<EasyFontTextMesh>(b.transform, "Progress/ProgressText");
-            ShopAt<tk2dClippedSprite>(b.transform, "Progress/ProgressClip");
-            ShopButton(b.transform, "State/GoFinishBtn");
-            ShopAt<tk2dSprite>(b.transform, "State/FinishedSprite");
-            ShopAt<tk2dSprite>(b.transform, "State/completeMask");
+            At<EasyFontTextMesh>(b.transform, "TaskNameText");
+            At<tk2dSprite>(b.transform, "TaskSprite");
+            At<EasyFontTextMesh>(b.transform, "Progress/ProgressText");
+            At<tk2dClippedSprite>(b.transform, "Progress/ProgressClip");
+            SpriteButton(b.transform, "State/GoFinishBtn");
+            At<tk2dSprite>(b.transform, "State/FinishedSprite");
+            At<tk2dSprite>(b.transform, "State/completeMask");
             for (int i = 0; i < 3; i++)
             {
-                ShopAt<TextMesh>(ShopAt<tk2dSprite>(b.transform, "AwardPanel/Award_" + i).transform, "NumText");
+                At<TextMesh>(At<tk2dSprite>(b.transform, "AwardPanel/Award_" + i).transform, "NumText");
             }
         });
     }
@@ -215,16 +215,16 @@ public static partial class Scenes
     {
         foreach (tk2dUIScrollbar slider in new[] { setting.MusicSlider, setting.SoundSlider })
         {
-            slider.barUIItem = ShopAt<tk2dUIItem>(slider.transform, "Bar");
-            slider.thumbBtn = ShopAt<tk2dUIItem>(slider.transform, "Thumb");
+            slider.barUIItem = At<tk2dUIItem>(slider.transform, "Bar");
+            slider.thumbBtn = At<tk2dUIItem>(slider.transform, "Thumb");
         }
-        ShopAt<MeshRenderer>(setting.MusicCheckBtn.transform, "Check");
-        ShopAt<MeshRenderer>(setting.SoundCheckBtn.transform, "Check");
-        ShopAt<tk2dSprite>(setting.QualityLeftBtn.transform, "Arrow");
-        ShopAt<tk2dSprite>(setting.QualityRightBtn.transform, "Arrow");
+        At<MeshRenderer>(setting.MusicCheckBtn.transform, "Check");
+        At<MeshRenderer>(setting.SoundCheckBtn.transform, "Check");
+        At<tk2dSprite>(setting.QualityLeftBtn.transform, "Arrow");
+        At<tk2dSprite>(setting.QualityRightBtn.transform, "Arrow");
         ShopSprite(setting.PushMsgBtn);
-        ShopAt<tk2dSprite>(setting.PushMsgBtn.transform, "DotSprite");
-        ShopAt<tk2dSprite>(setting.PushMsgBtn.transform, "Text");
+        At<tk2dSprite>(setting.PushMsgBtn.transform, "DotSprite");
+        At<tk2dSprite>(setting.PushMsgBtn.transform, "Text");
         setting.AboutUsPanelBtn.transform.parent = setting.AboutUsPanel.transform;
         setting.AboutUsPanel.SetActive(false);
     }
@@ -236,7 +236,7 @@ public static partial class Scenes
             // One page prefab for each promotion type, in the type order of prmNameArr; AddGroup and Question have none.
             p.prmPres = new Promotion[]
             {
-                ShopPrmPage<PrmSignIn>("PrmSignIn", s => s.signInBtnPre = ShopPrefab<PrmSignInBtn>("UIScene/Promotion/PrmSignInBtn", b => Fill(b, 1))),
+                ShopPrmPage<PrmSignIn>("PrmSignIn", s => s.signInBtnPre = LoadedPrefab<PrmSignInBtn>("UIScene/Promotion/PrmSignInBtn", b => Fill(b, 1))),
                 ShopPrmPage<PrmFreshmanLogin>("PrmFreshmanLogin", s => s.loginBarPre = ShopPrmBar<PrmFreshmanLoginTaskBar>("PrmFreshmanLoginTaskBar")),
                 ShopPrmPage<PrmBuyDiamond>("PrmBuyDiamond", s => s.buyDiamondBarPre = ShopPrmBar<PrmBuyDiamondTaskBar>("PrmBuyDiamondTaskBar")),
                 ShopPrmPage<PrmGiveGiftToFrd>("PrmGiveGiftToFrd", s => s.giveGiftBarPre = ShopPrmBar<PrmGiveGiftToFrdTaskBar>("PrmGiveGiftToFrdTaskBar")),
@@ -244,40 +244,40 @@ public static partial class Scenes
                 ShopPrmPage<PrmFirstInPVP>("PrmFirstInPVP", s => s.getFirstBarPre = ShopPrmBar<PrmFirstInPVPTaskBar>("PrmFirstInPVPTaskBar")),
                 null,
                 null,
-                ShopPrmPage<PrmFirstCharge>("PrmFirstCharge", s => s.PrmBtn = ShopButton(s.transform, "PrmBtn")),
+                ShopPrmPage<PrmFirstCharge>("PrmFirstCharge", s => s.PrmBtn = SpriteButton(s.transform, "PrmBtn")),
                 ShopPrmPage<PrmOnePay>("PrmOnePay"),
                 ShopPrmPage<PrmMonthCard>("PrmMonthCard", s =>
                 {
                     s.MonthCardContent = new Transform[] { Path(s.transform, "NoPurchase"), Path(s.transform, "Purchased") };
-                    s.TimeOutTexts = new TextMesh[] { ShopAt<TextMesh>(s.transform, "Purchased/Year"), ShopAt<TextMesh>(s.transform, "Purchased/Month"), ShopAt<TextMesh>(s.transform, "Purchased/Day") };
-                    s.GetBtn = ShopButton(s.MonthCardContent[1], "GetBtn");
+                    s.TimeOutTexts = new TextMesh[] { At<TextMesh>(s.transform, "Purchased/Year"), At<TextMesh>(s.transform, "Purchased/Month"), At<TextMesh>(s.transform, "Purchased/Day") };
+                    s.GetBtn = SpriteButton(s.MonthCardContent[1], "GetBtn");
                 }),
             };
-            p.prmBtnPre = ShopSwap(p, p.prmBtnPre, () => ShopPrefab<tk2dUIItem>("UIScene/Promotion/PrmBtn", b =>
+            p.prmBtnPre = ShopSwap(p, p.prmBtnPre, () => LoadedPrefab<tk2dUIItem>("UIScene/Promotion/PrmBtn", b =>
             {
                 ShopSprite(b);
-                ShopAt<tk2dSprite>(b.transform, "Name");
-                ShopAt<tk2dSprite>(b.transform, "NewHint");
+                At<tk2dSprite>(b.transform, "Name");
+                At<tk2dSprite>(b.transform, "NewHint");
             }));
-            p.getAwardEffectPre = ShopSwap(p, p.getAwardEffectPre, () => ShopPrefab<GetAwardEffect>("UIScene/Promotion/GetAwardEffect", e => { }));
+            p.getAwardEffectPre = ShopSwap(p, p.getAwardEffectPre, () => LoadedPrefab<GetAwardEffect>("UIScene/Promotion/GetAwardEffect", e => { }));
             p.BtnContent.parent = p.panel.transform;
             p.panelContent.parent = p.panel.transform;
             p.closeBtn.transform.parent = p.panel.transform;
             Path(p.panelContent, "NoPrmHintText").gameObject.SetActive(false);
             for (int i = 0; i < 3; i++)
             {
-                ShopAt<TextMesh>(ShopAt<tk2dSprite>(p.giftBoxInfoPanel, "AwardPanel/Award_" + i).transform, "Num");
+                At<TextMesh>(At<tk2dSprite>(p.giftBoxInfoPanel, "AwardPanel/Award_" + i).transform, "Num");
             }
             p.giftBoxInfoPanel.gameObject.SetActive(false);
             // The dot on the main hall's promotion button counts the rewards ready to claim.
-            p.newCompleteHint = ShopAt<NewMsgHintDot>(main.PromotionBtn.transform, "NewHint").transform;
+            p.newCompleteHint = At<NewMsgHintDot>(main.PromotionBtn.transform, "NewHint").transform;
             p.transform.localPosition = new Vector3(12, 0, 1);
         });
     }
 
     static Promotion ShopPrmPage<T>(string name, Action<T> build = null) where T : Promotion
     {
-        return ShopPrefab<T>("UIScene/Promotion/" + name, page =>
+        return LoadedPrefab<T>("UIScene/Promotion/" + name, page =>
         {
             if (build != null)
             {
@@ -289,15 +289,15 @@ public static partial class Scenes
 
     static T ShopPrmBar<T>(string name) where T : PrmTaskBarMod
     {
-        return ShopPrefab<T>("UIScene/Promotion/" + name, bar =>
+        return LoadedPrefab<T>("UIScene/Promotion/" + name, bar =>
         {
-            bar.getAwardBtn = ShopButton(bar.transform, "GetAwardBtn");
+            bar.getAwardBtn = SpriteButton(bar.transform, "GetAwardBtn");
             bar.awardSprites = new tk2dSprite[3];
             bar.awardNumTexts = new TextMesh[3];
             for (int i = 0; i < 3; i++)
             {
-                bar.awardSprites[i] = ShopAt<tk2dSprite>(bar.transform, "Awards/Award_" + i);
-                bar.awardNumTexts[i] = ShopAt<TextMesh>(bar.awardSprites[i].transform, "Num");
+                bar.awardSprites[i] = At<tk2dSprite>(bar.transform, "Awards/Award_" + i);
+                bar.awardNumTexts[i] = At<TextMesh>(bar.awardSprites[i].transform, "Num");
             }
             Fill(bar, 1);
         });
@@ -351,25 +351,6 @@ public static partial class Scenes
         return links;
     }
 
-    /// <summary>The component T on the object at path under parent (made as needed, its fields filled).</summary>
-    static T ShopAt<T>(Transform parent, string path) where T : Component
-    {
-        Transform t = Path(parent, path);
-        T c = t.GetComponent<T>();
-        if (c == null)
-        {
-            c = t.gameObject.AddComponent<T>();
-            Fill(c, 1);
-        }
-        return c;
-    }
-
-    /// <summary>A button with its sprite at path under parent.</summary>
-    static tk2dUIItem ShopButton(Transform parent, string path)
-    {
-        return ShopSprite(ShopAt<tk2dUIItem>(parent, path));
-    }
-
     /// <summary>The button, given the sprite it shows (unless it has one).</summary>
     static tk2dUIItem ShopSprite(tk2dUIItem button)
     {
@@ -393,12 +374,5 @@ public static partial class Scenes
             UnityEngine.Object.DestroyImmediate(current.gameObject);
         }
         return prefab();
-    }
-
-    /// <summary>The prefab Resources.Load(path) gives, holding T, built by build.</summary>
-    static T ShopPrefab<T>(string path, Action<T> build) where T : Component
-    {
-        EngineHost.RegisterPrefab(path, go => build(go.AddComponent<T>()));
-        return ((GameObject)Resources.Load(path)).GetComponent<T>();
     }
 }

@@ -12,7 +12,7 @@ public static partial class Scenes
     {
         MainSceneManager main = (MainSceneManager)ui.Scenes[(int)EScene.main];
         FriendPanelControl friends = BuildFriendPanel(main);
-        SocialRoot<ReqHintManager>("ReqHintManager", r => r.reqPre = SocialPrefab<ReqHint>("UIScene/ReqHint", h => Fill(h, 1)));
+        SocialRoot<ReqHintManager>("ReqHintManager", r => r.reqPre = LoadedPrefab<ReqHint>("UIScene/ReqHint", h => Fill(h, 1)));
         ChatPanelManager chat = BuildChatPanel(ui);
         RankBtnControl rankBtns = BuildRankScreen((RankManager)ui.Scenes[(int)EScene.rank]);
         MailManager mail = (MailManager)ui.Scenes[(int)EScene.mail];
@@ -29,9 +29,9 @@ public static partial class Scenes
         {
             Transform panel = Path(f.transform, "Panel");
             f.friendFrame = panel.gameObject;
-            f.BGMask = SocialAt<tk2dSprite>(f.transform, "BGMask");
-            f.closeBtn = SocialButton(panel, "CloseBtn");
-            f.panelCloseBtn = SocialButton(f.BGMask.transform, "MaskBtn");
+            f.BGMask = At<tk2dSprite>(f.transform, "BGMask");
+            f.closeBtn = SpriteButton(panel, "CloseBtn");
+            f.panelCloseBtn = SpriteButton(f.BGMask.transform, "MaskBtn");
             string[] tabs = { "Friend", "Apply", "Add" };
             f.panels = new Transform[tabs.Length];
             f.panelSwitchBtns = new tk2dUIItem[tabs.Length];
@@ -39,25 +39,25 @@ public static partial class Scenes
             {
                 f.panels[i] = Path(panel, tabs[i] + "Panel");
                 f.panels[i].localPosition = new Vector3(0, 0, i == 0 ? 0 : 1);
-                f.panelSwitchBtns[i] = SocialButton(panel, "Tabs/" + tabs[i] + "Btn");
-                SocialAt<tk2dSprite>(f.panelSwitchBtns[i].transform, "BG");
-                SocialAt<tk2dSprite>(f.panelSwitchBtns[i].transform, "Sprite");
+                f.panelSwitchBtns[i] = SpriteButton(panel, "Tabs/" + tabs[i] + "Btn");
+                At<tk2dSprite>(f.panelSwitchBtns[i].transform, "BG");
+                At<tk2dSprite>(f.panelSwitchBtns[i].transform, "Sprite");
             }
 
-            SocialChild<FriendManager>(f.panels[0], "FriendManager", m => m.friendBarPre = SocialPrefab<FriendBar>("UIScene/FriendBar", b => Fill(b, 1)), m =>
+            SocialChild<FriendManager>(f.panels[0], "FriendManager", m => m.friendBarPre = LoadedPrefab<FriendBar>("UIScene/FriendBar", b => Fill(b, 1)), m =>
             {
                 m.Content = m.scroll.contentContainer.transform;
                 m.NoFriendHintText.gameObject.AddComponent<MeshRenderer>();
             });
-            SocialChild<FriendApplyManager>(f.panels[1], "FriendApplyManager", a => a.BarPre = SocialPrefab<FriendApplyBar>("UIScene/FriendApplyBar", b => Fill(b, 1)), a =>
+            SocialChild<FriendApplyManager>(f.panels[1], "FriendApplyManager", a => a.BarPre = LoadedPrefab<FriendApplyBar>("UIScene/FriendApplyBar", b => Fill(b, 1)), a =>
             {
                 a.Content = a.scroll.contentContainer.transform;
                 a.NoApplyHintText.gameObject.AddComponent<MeshRenderer>();
                 // The count of requests shows on the request tab and on the main hall's friend button.
-                a.newApplyHint = SocialAt<NewMsgHintDot>(f.panelSwitchBtns[1].transform, "NewHint").transform;
-                a.newApplyHint_MainMenu = SocialAt<NewMsgHintDot>(main.FriendBtn.transform, "NewHint").transform;
+                a.newApplyHint = At<NewMsgHintDot>(f.panelSwitchBtns[1].transform, "NewHint").transform;
+                a.newApplyHint_MainMenu = At<NewMsgHintDot>(main.FriendBtn.transform, "NewHint").transform;
             });
-            SocialChild<FriendAddManager>(f.panels[2], "FriendAddManager", a => a.BarPre = SocialPrefab<FriendAddBar>("UIScene/FriendAddBar", b =>
+            SocialChild<FriendAddManager>(f.panels[2], "FriendAddManager", a => a.BarPre = LoadedPrefab<FriendAddBar>("UIScene/FriendAddBar", b =>
             {
                 Fill(b, 1);
                 b.checkBtn.gameObject.AddComponent<tk2dSprite>();
@@ -69,7 +69,7 @@ public static partial class Scenes
                 // The clear button shows only once something is typed.
                 a.clearInputBtn.gameObject.SetActive(false);
             });
-            SocialChild<FriendInviteManager>(panel, "FriendInvite", m => m.inviteBarPre = SocialPrefab<FriendInviteBar>("UIScene/FriendInviteBar", b => Fill(b, 1)), m =>
+            SocialChild<FriendInviteManager>(panel, "FriendInvite", m => m.inviteBarPre = LoadedPrefab<FriendInviteBar>("UIScene/FriendInviteBar", b => Fill(b, 1)), m =>
             {
                 m.content = m.scroll.contentContainer.transform;
                 m.NoEnableInviteHint.gameObject.AddComponent<MeshRenderer>();
@@ -92,12 +92,12 @@ public static partial class Scenes
         ChatPanelManager chat = null;
         SocialRoot<ChatControl>("ChatUI", c =>
         {
-            c.chatBarPre = SocialPrefab<ChatBar>("UIScene/ChatBar", b =>
+            c.chatBarPre = LoadedPrefab<ChatBar>("UIScene/ChatBar", b =>
             {
                 Fill(b, 1);
                 b.quickChatSprite.renderer.enabled = false;
             });
-            c.roomChatBubblePre = SocialPrefab<RoomChatBubble>("UIScene/RoomChatBubble", b =>
+            c.roomChatBubblePre = LoadedPrefab<RoomChatBubble>("UIScene/RoomChatBubble", b =>
             {
                 Fill(b, 1);
                 b.bubbleText.gameObject.AddComponent<MeshRenderer>();
@@ -116,8 +116,8 @@ public static partial class Scenes
                 for (int i = 0; i < tabs.Length; i++)
                 {
                     p.chatPanels[i] = Path(p.BG.transform, "Panels/" + tabs[i]);
-                    p.changePanelBtns[i] = SocialButton(p.BG.transform, "Tabs/" + tabs[i] + "Btn");
-                    SocialAt<tk2dSprite>(p.changePanelBtns[i].transform, "Sprite");
+                    p.changePanelBtns[i] = SpriteButton(p.BG.transform, "Tabs/" + tabs[i] + "Btn");
+                    At<tk2dSprite>(p.changePanelBtns[i].transform, "Sprite");
                 }
                 // The chat panel's quick phrases, and the room's with its input (its chat panel is on the room screen).
                 Transform room = Path(ui.Scenes[(int)EScene.pvpRoom].transform, "RoomInfoPanel");
@@ -131,7 +131,7 @@ public static partial class Scenes
             c.barContents = new Transform[6];
             for (int i = 0; i < c.scroll.Length; i++)
             {
-                c.scroll[i] = SocialAt<UIScrollableArea_zh>(i < 3 ? chat.chatPanels[i] : closed.transform, i < 3 ? "Scroll" : "Scroll_" + (i - 3));
+                c.scroll[i] = At<UIScrollableArea_zh>(i < 3 ? chat.chatPanels[i] : closed.transform, i < 3 ? "Scroll" : "Scroll_" + (i - 3));
                 c.barContents[i] = c.scroll[i].contentContainer.transform;
             }
         });
@@ -143,8 +143,8 @@ public static partial class Scenes
         return SocialChild<QuickChatControl>(parent, "QuickChat", q =>
         {
             q.curScene = scene;
-            q.quickWordPre = SocialPrefab<tk2dUIItem>("UIScene/QuickWord", b => SocialAt<TextMesh>(b.transform, "Text"));
-            q.quickImgPre = SocialPrefab<tk2dUIItem>("UIScene/QuickImg", b => SocialAt<tk2dSprite>(b.transform, "Sprite"));
+            q.quickWordPre = LoadedPrefab<tk2dUIItem>("UIScene/QuickWord", b => At<TextMesh>(b.transform, "Text"));
+            q.quickImgPre = LoadedPrefab<tk2dUIItem>("UIScene/QuickImg", b => At<tk2dSprite>(b.transform, "Sprite"));
         }, q =>
         {
             q.quickWordContent.parent = q.quickWordScroll.transform;
@@ -163,12 +163,12 @@ public static partial class Scenes
     {
         Transform panel = Path(rank.transform, "Panel");
         Path(rank.transform, "awardIntroduce").gameObject.SetActive(false);
-        RankBar gradeBar = SocialPrefab<GradeRankBar>("UIScene/GradeRankBar", b =>
+        RankBar gradeBar = LoadedPrefab<GradeRankBar>("UIScene/GradeRankBar", b =>
         {
             SocialFillBar(b);
-            SocialAt<tk2dSprite>(b.transform, "BG");
+            At<tk2dSprite>(b.transform, "BG");
         });
-        RankBar awardBar = SocialPrefab<RankAwardBar>("UIScene/RankAwardBar", SocialFillBar);
+        RankBar awardBar = LoadedPrefab<RankAwardBar>("UIScene/RankAwardBar", SocialFillBar);
         rank.rankPanels = new RankScollBase[4];
         for (int i = 0; i < rank.rankPanels.Length; i++)
         {
@@ -187,13 +187,13 @@ public static partial class Scenes
 
         RankBtnControl btns = Child<RankBtnControl>(rank.transform, "RankBtns");
         btns.playerMainRankBtn.gameObject.AddComponent<tk2dSprite>();
-        SocialAt<tk2dSprite>(btns.playerMainRankBtn.transform, "Sprite");
+        At<tk2dSprite>(btns.playerMainRankBtn.transform, "Sprite");
         btns.friendMainRankBtn.gameObject.AddComponent<tk2dSprite>();
-        SocialAt<tk2dSprite>(btns.friendMainRankBtn.transform, "Sprite");
+        At<tk2dSprite>(btns.friendMainRankBtn.transform, "Sprite");
         Transform playerList = Path(btns.playerRankBtnContent, "PlayerBtnPanel");
         Transform friendList = Path(btns.friendRankBtnContent, "FriendBtnPanel");
-        btns.playerRankBtns = new tk2dUIItem[] { SocialButton(playerList, "LadderBtn"), SocialButton(playerList, "WeekBtn") };
-        btns.friendRankBtns = new tk2dUIItem[] { SocialButton(friendList, "LadderBtn"), SocialButton(friendList, "WeekBtn") };
+        btns.playerRankBtns = new tk2dUIItem[] { SpriteButton(playerList, "LadderBtn"), SpriteButton(playerList, "WeekBtn") };
+        btns.friendRankBtns = new tk2dUIItem[] { SpriteButton(friendList, "LadderBtn"), SpriteButton(friendList, "WeekBtn") };
         friendList.gameObject.SetActive(false);
         // The last-week and reward buttons sit on the screen itself, where the TV layout hides them by name.
         btns.lastWeekRankBtn.name = "LastWeekBtn";
@@ -232,14 +232,14 @@ public static partial class Scenes
     /// <summary>The mail screen: the system and friend mail lists with their tabs, and the system mail's panel.</summary>
     static void BuildMailScreen(MailManager mail)
     {
-        MailBarBase barPre = SocialPrefab<SysMailBar>("UIScene/SysMailBar", b =>
+        MailBarBase barPre = LoadedPrefab<SysMailBar>("UIScene/SysMailBar", b =>
         {
             Fill(b, 1);
             // As many attachment slots as the award panel shows.
             for (int i = 0; i < 6; i++)
             {
-                tk2dSprite award = SocialAt<tk2dSprite>(b.transform, "AwardPanel/Award_" + i);
-                SocialAt<EasyFontTextMesh>(award.transform, "Num");
+                tk2dSprite award = At<tk2dSprite>(b.transform, "AwardPanel/Award_" + i);
+                At<EasyFontTextMesh>(award.transform, "Num");
                 award.gameObject.SetActive(false);
             }
         });
@@ -249,9 +249,9 @@ public static partial class Scenes
         for (int i = 0; i < names.Length; i++)
         {
             GameObject panel = Path(mail.transform, "Panels/" + names[i]).gameObject;
-            UIScrollableArea_zh scroll = SocialAt<UIScrollableArea_zh>(panel.transform, "Scroll");
+            UIScrollableArea_zh scroll = At<UIScrollableArea_zh>(panel.transform, "Scroll");
             mail.MailPanels[i] = new MailManager.MailPanel { panel = panel, scroll = scroll, barContent = scroll.contentContainer.transform, mailBarPre = barPre };
-            mail.panelBtns[i] = SocialButton(mail.transform, "Tabs/" + names[i] + "Btn");
+            mail.panelBtns[i] = SpriteButton(mail.transform, "Tabs/" + names[i] + "Btn");
         }
         foreach (Component part in new Component[] { mail.sysInfoTitleText, mail.sysInfoContentText, mail.sysInfoSenderText, mail.sysInfoGetBtn })
         {
@@ -348,35 +348,5 @@ public static partial class Scenes
         }
         return c;
     }
-
-    /// <summary>The component T on the object at path under parent (made as needed, its fields filled).</summary>
-    static T SocialAt<T>(Transform parent, string path) where T : Component
-    {
-        Transform t = Path(parent, path);
-        T c = t.GetComponent<T>();
-        if (c == null)
-        {
-            c = t.gameObject.AddComponent<T>();
-            Fill(c, 1);
-        }
-        return c;
-    }
-
-    /// <summary>A button with its sprite at path under parent.</summary>
-    static tk2dUIItem SocialButton(Transform parent, string path)
-    {
-        tk2dUIItem b = SocialAt<tk2dUIItem>(parent, path);
-        if (b.GetComponent<tk2dSprite>() == null)
-        {
-            b.gameObject.AddComponent<tk2dSprite>();
-        }
-        return b;
-    }
-
-    /// <summary>The prefab Resources.Load(path) gives, holding T, built by build.</summary>
-    static T SocialPrefab<T>(string path, Action<T> build) where T : Component
-    {
-        EngineHost.RegisterPrefab(path, go => build(go.AddComponent<T>()));
-        return ((GameObject)Resources.Load(path)).GetComponent<T>();
-    }
 }
+

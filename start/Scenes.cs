@@ -91,6 +91,37 @@ public static partial class Scenes
         return c;
     }
 
+    /// <summary>The component T on the object at path under parent (made as needed, its fields filled).</summary>
+    public static T At<T>(Transform parent, string path) where T : Component
+    {
+        Transform t = Path(parent, path);
+        T c = t.GetComponent<T>();
+        if (c == null)
+        {
+            c = t.gameObject.AddComponent<T>();
+            Fill(c, 1);
+        }
+        return c;
+    }
+
+    /// <summary>A button with its sprite at path under parent.</summary>
+    public static tk2dUIItem SpriteButton(Transform parent, string path)
+    {
+        tk2dUIItem b = At<tk2dUIItem>(parent, path);
+        if (b.GetComponent<tk2dSprite>() == null)
+        {
+            b.gameObject.AddComponent<tk2dSprite>();
+        }
+        return b;
+    }
+
+    /// <summary>The prefab Resources.Load(path) gives, holding T, built by build.</summary>
+    public static T LoadedPrefab<T>(string path, Action<T> build) where T : Component
+    {
+        EngineHost.RegisterPrefab(path, go => build(go.AddComponent<T>()));
+        return ((GameObject)Resources.Load(path)).GetComponent<T>();
+    }
+
     public static Transform Path(Transform root, string path)
     {
         foreach (string part in path.Split('/'))

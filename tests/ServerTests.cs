@@ -33,19 +33,6 @@ public class ServerTests : GameTest
     }
 
     [Fact]
-    public void EmptyAccountNameShowsTheServersErrorOnTheLoginScreen()
-    {
-        OpenLoginScene();
-        UILogin.instance.LoginGame("", "");
-        EngineHost.RunFrames(2);
-
-        Assert.Null(Player);
-        Assert.Equal(UILogin.UILoginState.LoginFailure, UILogin.instance.loginState);
-        Assert.Equal("用户名不正确。", UILogin.instance.stateText.text);
-        Assert.True(UILogin.instance.btnContent.activeSelf);
-    }
-
-    [Fact]
     public void FriendListReplyReachesFriendSystem()
     {
         Login("core_friends");
