@@ -79,6 +79,11 @@ public class CharacterAttribute : MonoBehaviour
     /// </summary>
     public void Init()
     {
+        // A level computer has no role, whatever role the racer prefab starts with.
+        if (npc != 0)
+        {
+            roleID = BaseCharacterID.none;
+        }
         roleData = null;
         if (roleID != 0)
         {

@@ -104,7 +104,7 @@ public static partial class Scenes
             l.FailedPanel.SetActive(false);
         });
         // The PVP results: a panel with the rows' list, the title's credit change and the win mark, and the row prefab.
-        RootWithPrefabs<PVPEndStat>("PVPEndStat", p =>
+        PVPEndStat end = RootWithPrefabs<PVPEndStat>("PVPEndStat", p =>
         {
             p.pvpPlayerResultBarPre = Prefab<PVPPlayerResultBar>("PVPPlayerResultBar", BuildResultBar);
             p.panel = Child<Transform>(p.transform, "Panel");
@@ -114,11 +114,19 @@ public static partial class Scenes
             Child<tk2dSprite>(p.panel, "BG");
             p.panel.gameObject.SetActive(false);
         });
-        // The TV remote's cursor and its hint sprite.
+        // The TV remote's cursor and its hint sprite, and the PVP results' links: slot 1 the confirm button, 2 to 9 each
+        // row's info and add-friend buttons, 10 to 12 the player card's, 13 add-all.
         Root<TVCtrl_Game>("TVCtrl_Game", t =>
         {
             t.TVCursorTrans.gameObject.AddComponent<MeshRenderer>();
             t.YKQSprite.gameObject.AddComponent<MeshRenderer>();
+            t.endBtnLink.btnArr = new System.Collections.Generic.List<BtnLink>();
+            for (int i = 0; i < 14; i++)
+            {
+                t.endBtnLink.btnArr.Add(new BtnLink());
+            }
+            t.endBtnLink.btnArr[1].keyBtn = end.confirmBtn_s;
+            t.endBtnLink.btnArr[13].keyBtn = end.addAllFriend;
         });
     }
 
@@ -171,6 +179,12 @@ public static partial class Scenes
     /// the race code looks up (the body "People" with its name label, the smoke and fast-run effects).</summary>
     static void BuildRacer(GameObject go)
     {
+        // The prefab's own role and speeds (Dust at level 1): a racer set up after its Start (a PVP joiner, a robot
+        // after the first) starts as this, so its Start finds a rag doll and a speed.
+        CharacterAttribute attribute = go.GetComponent<CharacterAttribute>();
+        attribute.roleID = BaseCharacterID.Dust;
+        attribute.velocity = 8f;
+        attribute.maxVelocity = 12f;
         // The controller's shape is the one a mount gives back when the ride ends (CarCrol.OnFinish).
         go.tag = "character";
         CharacterController cc = go.AddComponent<CharacterController>();
