@@ -5,10 +5,6 @@ namespace KBEngine
 
 	public class Dbg
 	{
-		public static void INFO_MSG(object s)
-		{
-			Debug.Log(s);
-		}
 
 		public static void DEBUG_MSG(object s)
 		{

@@ -16,8 +16,6 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 
         /// <summary>
         /// The first enabled camera on an active GameObject tagged "MainCamera"; when there is none, the
@@ -50,20 +48,6 @@ namespace UnityEngine
             return new Vector3(cam.x + (position.x - Screen.width * 0.5f) * upp,
                                cam.y + (position.y - Screen.height * 0.5f) * upp,
                                cam.z + position.z);
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 cam = transform.position;
-            float upp = UnitsPerPixel;
-            return new Vector3((position.x - cam.x) / upp + Screen.width * 0.5f,
-                               (position.y - cam.y) / upp + Screen.height * 0.5f,
-                               position.z - cam.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
         }
     }
 }

@@ -30,11 +30,6 @@ namespace UnityEngine
             Write(LogType.Error, message);
         }
 
-        public static void LogException(Exception exception)
-        {
-            Write(LogType.Exception, exception);
-        }
-
         public static void DrawRay(Vector3 start, Vector3 dir)
         {
         }

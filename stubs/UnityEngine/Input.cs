@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-
         public static bool GetMouseButton(int button) { return false; }
 
         public static bool GetMouseButtonDown(int button) { return false; }

@@ -16,7 +16,6 @@ namespace UnityEngine
         public bool castShadows { get; set; } = true;
         public bool receiveShadows { get; set; } = true;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
 
         /// <summary>The material (made on first use when none is set), possibly shared with other renderers.</summary>
         public Material sharedMaterial
@@ -45,12 +44,6 @@ namespace UnityEngine
                 return m_SharedMaterial;
             }
             set { m_SharedMaterial = value; m_OwnsMaterial = true; }
-        }
-
-        public Material[] materials
-        {
-            get { return new Material[] { material }; }
-            set { material = value != null && value.Length > 0 ? value[0] : null; }
         }
 
         /// <summary>
@@ -82,6 +75,5 @@ namespace UnityEngine
     {
         public float time { get; set; } = 5f;
         public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
     }
 }

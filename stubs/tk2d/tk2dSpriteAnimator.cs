@@ -40,11 +40,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
     private bool playing;
     private float clipTime;
 
-    public tk2dSpriteAnimationClip CurrentClip
-    {
-        get { return currentClip; }
-    }
-
     /// <summary>Plays the default clip from its start.</summary>
     public void Play()
     {

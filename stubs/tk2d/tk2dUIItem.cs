@@ -13,8 +13,6 @@ public class tk2dUIItem : MonoBehaviour
     public event Action<tk2dUIItem> OnDownUIItem;
     public event Action OnUp;
     public event Action<tk2dUIItem> OnUpUIItem;
-    public event Action OnRelease;
-    public event Action<tk2dUIItem> OnReleaseUIItem;
     public event Action OnClick;
     public event Action<tk2dUIItem> OnClickUIItem;
 
@@ -48,8 +46,6 @@ public class tk2dUIItem : MonoBehaviour
         if (OnDownUIItem != null) OnDownUIItem(this);
         if (OnUp != null) OnUp();
         if (OnUpUIItem != null) OnUpUIItem(this);
-        if (OnRelease != null) OnRelease();
-        if (OnReleaseUIItem != null) OnReleaseUIItem(this);
         if (OnClick != null) OnClick();
         if (OnClickUIItem != null) OnClickUIItem(this);
     }
