@@ -7,7 +7,8 @@ using UnityEngine;
 public class PropBoxParticle : MonoBehaviour
 {
     public ParticleSystem ps;
-    private const float LIFE_TIME = 1f;
+    /// <summary>How long the burst may play at the most.</summary>
+    protected virtual float LifeTime { get { return 1f; } }
     private float passTime;
 
     void OnEnable()
@@ -22,7 +23,7 @@ public class PropBoxParticle : MonoBehaviour
     void Update()
     {
         passTime += Time.deltaTime;
-        if ((ps != null && !ps.isPlaying) || passTime >= LIFE_TIME)
+        if ((ps != null && !ps.isPlaying) || passTime >= LifeTime)
         {
             MonoSingleton<AssembleModel>.Instance.Despawn(transform, "prefabs");
         }

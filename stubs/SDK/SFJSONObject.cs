@@ -1,9 +1,6 @@
-// Stand-in for SFJSONObject (YiJie channel SDK's Unity helper): a JSON object over a dictionary; written from src's callers.
+// Stand-in for SFJSONObject (YiJie channel SDK's Unity helper): a JSON object over a dictionary, read and written
+// through the MiniJSON stand-in; written from src's callers.
 using System.Collections.Generic;
-using System.IO;
-using System.Text;
-using System.Text.Encodings.Web;
-using System.Text.Json;
 
 public class SFJSONObject
 {
@@ -14,27 +11,19 @@ public class SFJSONObject
     }
 
     /// <summary>
-    /// Reads a JSON object: nested objects become SFJSONObject, strings string, numbers long or double,
-    /// arrays List&lt;object&gt;. Text that is not a JSON object leaves it empty.
+    /// Reads a JSON object: nested objects become SFJSONObject, the rest as MiniJSON gives them. Text that is not a
+    /// JSON object leaves it empty.
     /// </summary>
     public SFJSONObject(string json)
     {
-        if (string.IsNullOrEmpty(json))
+        Dictionary<string, object> read = string.IsNullOrEmpty(json) ? null : MiniJSON.Json.Deserialize(json) as Dictionary<string, object>;
+        if (read != null)
         {
-            return;
-        }
-        try
-        {
-            using (JsonDocument doc = JsonDocument.Parse(json))
+            foreach (KeyValuePair<string, object> pair in read)
             {
-                if (doc.RootElement.ValueKind == JsonValueKind.Object)
-                {
-                    Fill(this, doc.RootElement);
-                }
+                Dictionary<string, object> child = pair.Value as Dictionary<string, object>;
+                values[pair.Key] = child != null ? new SFJSONObject(MiniJSON.Json.Serialize(child)) : pair.Value;
             }
-        }
-        catch (JsonException)
-        {
         }
     }
 
@@ -53,109 +42,12 @@ public class SFJSONObject
     /// <summary>The object as JSON text.</summary>
     public override string ToString()
     {
-        using (MemoryStream stream = new MemoryStream())
+        Dictionary<string, object> plain = new Dictionary<string, object>();
+        foreach (KeyValuePair<string, object> pair in values)
         {
-            JsonWriterOptions options = new JsonWriterOptions();
-            options.Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping;
-            using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, options))
-            {
-                Write(writer, this);
-            }
-            return Encoding.UTF8.GetString(stream.ToArray());
+            SFJSONObject child = pair.Value as SFJSONObject;
+            plain[pair.Key] = child != null ? MiniJSON.Json.Deserialize(child.ToString()) : pair.Value;
         }
-    }
-
-    private static void Fill(SFJSONObject target, JsonElement element)
-    {
-        foreach (JsonProperty property in element.EnumerateObject())
-        {
-            target.values[property.Name] = Read(property.Value);
-        }
-    }
-
-    private static object Read(JsonElement element)
-    {
-        switch (element.ValueKind)
-        {
-            case JsonValueKind.Object:
-                {
-                    SFJSONObject child = new SFJSONObject();
-                    Fill(child, element);
-                    return child;
-                }
-            case JsonValueKind.Array:
-                {
-                    List<object> list = new List<object>();
-                    foreach (JsonElement item in element.EnumerateArray())
-                    {
-                        list.Add(Read(item));
-                    }
-                    return list;
-                }
-            case JsonValueKind.String:
-                return element.GetString();
-            case JsonValueKind.Number:
-                {
-                    long whole;
-                    if (element.TryGetInt64(out whole))
-                    {
-                        return whole;
-                    }
-                    return element.GetDouble();
-                }
-            case JsonValueKind.True:
-                return true;
-            case JsonValueKind.False:
-                return false;
-            default:
-                return null;
-        }
-    }
-
-    private static void Write(Utf8JsonWriter writer, object value)
-    {
-        if (value == null)
-        {
-            writer.WriteNullValue();
-        }
-        else if (value is SFJSONObject)
-        {
-            writer.WriteStartObject();
-            foreach (KeyValuePair<string, object> pair in ((SFJSONObject)value).values)
-            {
-                writer.WritePropertyName(pair.Key);
-                Write(writer, pair.Value);
-            }
-            writer.WriteEndObject();
-        }
-        else if (value is List<object>)
-        {
-            writer.WriteStartArray();
-            foreach (object item in (List<object>)value)
-            {
-                Write(writer, item);
-            }
-            writer.WriteEndArray();
-        }
-        else if (value is string)
-        {
-            writer.WriteStringValue((string)value);
-        }
-        else if (value is bool)
-        {
-            writer.WriteBooleanValue((bool)value);
-        }
-        else if (value is long)
-        {
-            writer.WriteNumberValue((long)value);
-        }
-        else if (value is double)
-        {
-            writer.WriteNumberValue((double)value);
-        }
-        else
-        {
-            writer.WriteStringValue(value.ToString());
-        }
+        return MiniJSON.Json.Serialize(plain);
     }
 }
