@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Pathfinding.Serialization.JsonFx;
 using SRDebugger.Services;
 using SRF;
+using Debugger = Debuger;
 using KBEngine;
 
 /// <summary>

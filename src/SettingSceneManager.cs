@@ -1,4 +1,5 @@
 using UnityEngine; 
+using Debugger = Debuger;
 
 public class SettingSceneManager : SceneModuleMove
 {
@@ -378,14 +379,14 @@ public class SettingSceneManager : SceneModuleMove
 	
 	private void CallBackBtnClick()
 	{
-		Debuger.Log("反馈");
+		Debugger.Log("反馈");
 		UIHintManager.instance.CreateHint("策划正在思考怎么给你们提供帮助 !");
 	}
 	
 	private void HelpBtnClick()
 	{
 		UIHintManager.instance.CreateHint("策划正在思考怎么给你们提供帮助 !");
-		Debuger.Log("帮助");
+		Debugger.Log("帮助");
 	}
 	
 	private void TutorialBtnClick()

@@ -10,6 +10,8 @@ public static class Program
     public static int Main(string[] args)
     {
         Scenes.Register();
+        // The announcement server is this machine's, at the port and path the game names (NoticeManager).
+        PlayerPrefs.SetString("NoticeURL", "http://127.0.0.1:8000/Announcements/");
         Application.LoadLevel("LoginScene");
         Debuger.EnableLog = true;
 

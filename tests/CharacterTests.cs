@@ -11,30 +11,29 @@ using Xunit;
 /// </summary>
 public class CharacterTests : GameTest
 {
-    /// <summary>
-    /// Logs in as a guest and reaches the main hall. The server first sends the account's coins and diamonds, the
-    /// first character and mount in use, the saves the test gives, and the guide progress that opens the lobby.
-    /// </summary>
-    static void EnterLobby(string progress = "44,3,3,0,0", int gold = 0, int diamond = 0, Action saves = null)
+    public CharacterTests()
     {
         // The save outlives a test: start from a new account's (nothing bought, no mounts, no eggs), and let the
         // skill rules read that save.
         LoadingSaveData.GetInstance().ClearData();
         Skill_LevelUp.GetInstance().ClearData();
-        LoginWith(l => l.Btn_other);
-        GameServer.CallClient(Player, "onGold", (UInt32)gold);
-        GameServer.CallClient(Player, "onDiamond", (UInt32)diamond);
-        GameServer.CallClient(Player, "onSelectItem", 1, 0);
-        GameServer.CallClient(Player, "onCurrentTime", 1700000000);
-        if (saves != null)
+    }
+
+    /// <summary>What the server sends at login before the progress: the account's coins and diamonds, the first
+    /// character and mount in use, and the saves the test gives.</summary>
+    static Action LoginPushes(int gold = 0, int diamond = 0, Action saves = null)
+    {
+        return () =>
         {
-            saves();
-        }
-        GameServer.CallClient(Player, "onSpecialData", progress);
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene" && MainSceneManager.instance != null, 600));
-        EngineHost.RunFrames(10);
-        // A request still waiting from before (only one is sent at a time) times out first.
-        Assert.True(EngineHost.RunUntil(() => !SvrEventReceiver.IsConnetSvr, 300));
+            GameServer.CallClient(Player, "onGold", (UInt32)gold);
+            GameServer.CallClient(Player, "onDiamond", (UInt32)diamond);
+            GameServer.CallClient(Player, "onSelectItem", 1, 0);
+            GameServer.CallClient(Player, "onCurrentTime", 1700000000);
+            if (saves != null)
+            {
+                saves();
+            }
+        };
     }
 
     static void SendList(string method, params string[] items)
@@ -52,14 +51,6 @@ public class CharacterTests : GameTest
     {
         GameServer.Call pay = Last("reqUseEvent");
         return pay == null ? null : (string)pay.Args[0];
-    }
-
-    /// <summary>The server answers the last purchase (1 paid, 3 not enough coins) with its order id and param.</summary>
-    static void ServerAnswersPay(int flag)
-    {
-        GameServer.Call pay = Last("reqUseEvent");
-        GameServer.CallClient(Player, "onUseEvent", pay.Args[0], flag, pay.Args[1], pay.Args[2]);
-        EngineHost.RunFrames(2);
     }
 
     static string LastHint()
@@ -85,7 +76,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void BuyingALockedCharacterUnlocksItAndTappingItThenChoosesIt()
     {
-        EnterLobby(gold: 6000);
+        EnterHall(LoginPushes(gold: 6000));
         Tap(MainSceneManager.instance.CharacterBtn, 5);
         Assert.Equal(EScene.character, UISceneManager.Instance.curScene);
         Assert.Equal(1, CharacterSceneManager.instance.CurrentPageNum);
@@ -100,7 +91,7 @@ public class CharacterTests : GameTest
 
         Tap(attribute.UpgradeBtn);
         Assert.Equal("0:1:5000:1000", LastPay());
-        ServerAnswersPay(1);
+        AnswerEvent(1);
         GameServer.Call saved = Last("reqUpdateCharacterInfo");
         Assert.Equal(1, saved.Args[0]);
         Assert.Equal("1", ((string)saved.Args[1]).Split(',')[8]);
@@ -122,7 +113,7 @@ public class CharacterTests : GameTest
     public void UpgradingACharacterAndItsSkillPaysTheirPricesAndSavesTheNewLevels()
     {
         // Dust at level 2 may raise its first four skills to level 2.
-        EnterLobby(gold: 5000, saves: () => SendList("onCharacterList", "1,2,0,101,101,101,0,1,1,1,1,1,1,1,0,0"));
+        EnterHall(LoginPushes(gold: 5000, saves: () => SendList("onCharacterList", "1,2,0,101,101,101,0,1,1,1,1,1,1,1,0,0")));
         Tap(MainSceneManager.instance.CharacterBtn, 5);
         CharacterAttribute_UI attribute = CharacterAttribute_UI.instance;
         int dailyUpgrades = LoadingSaveData.GetInstance().dailyTaskSaveData.roleUpgrade;
@@ -130,7 +121,7 @@ public class CharacterTests : GameTest
         // Level 2 to 3 costs the level 2 row's price.
         Tap(attribute.UpgradeBtn);
         Assert.Equal("0:1:1000:4000", LastPay());
-        ServerAnswersPay(1);
+        AnswerEvent(1);
         Assert.Equal(1, CallsOf("reqCharacterUpgradeNums"));
         Assert.StartsWith("1,3,", (string)Last("reqUpdateCharacterInfo").Args[1]);
         Assert.Equal("3", attribute.CharacterLevelText.text);
@@ -142,7 +133,7 @@ public class CharacterTests : GameTest
         // The first skill (MasterBall) from level 1 to 2 costs its level 1 row's price: 100 coins.
         Tap(attribute.GetSkillUpGradeBtn()[0]);
         Assert.Equal("0:1:100:4900", LastPay());
-        ServerAnswersPay(1);
+        AnswerEvent(1);
         Assert.Equal("1,3,0,101,101,101,0,1,1,1,2,1,1,1,0,0", Last("reqUpdateCharacterInfo").Args[1]);
     }
 
@@ -150,7 +141,7 @@ public class CharacterTests : GameTest
     public void TryingOnACostumeShowsItsPriceAndBuyingItWearsIt()
     {
         // The arena has earned the 1000 coins that open the dressing room.
-        EnterLobby(progress: "44,3,3,1000,0", gold: 5000);
+        EnterHall(LoginPushes(gold: 5000), "44,3,3,1000,0");
         Tap(MainSceneManager.instance.ClothesBtn, 5);
         Assert.Equal(2, CharacterSceneManager.instance.CurrentPageNum);
         DressSceneManager dress = DressSceneManager.instance;
@@ -166,7 +157,7 @@ public class CharacterTests : GameTest
 
         Tap(dress.ClothesBuyBtn);
         Assert.Equal("0:1:" + viking.currencyNumber + ":" + (5000 - viking.currencyNumber), LastPay());
-        ServerAnswersPay(1);
+        AnswerEvent(1);
         Assert.Equal(new object[] { ConstItem.COSTUME_Body, (int)ClothID.Viking, 1 }, Last("reqUpdateCostumeInfo").Args);
         Assert.Equal(((int)ClothID.Viking).ToString(), ((string)Last("reqUpdateCharacterInfo").Args[1]).Split(',')[3]);
         Assert.Equal((int)ClothID.Viking, GlobalData.DressIDArr[(int)DressType.Clothes]);
@@ -177,7 +168,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void TappingAMountChoosesItAndUpgradingItPaysItsLevelsPrice()
     {
-        EnterLobby(gold: 5000, saves: () => SendList("onMountList", "0,1,1,1", "1,2,3,1"));
+        EnterHall(LoginPushes(gold: 5000, saves: () => SendList("onMountList", "0,1,1,1", "1,2,3,1")));
         Tap(MainSceneManager.instance.PetBtn);
         Assert.Equal(3, CharacterSceneManager.instance.CurrentPageNum);
         PetAttribute attribute = PetAttribute.instance;
@@ -194,7 +185,7 @@ public class CharacterTests : GameTest
 
         Tap(attribute.AttriUpGradeBtn);
         Assert.Equal("0:1:600:4400", LastPay());
-        ServerAnswersPay(1);
+        AnswerEvent(1);
         Assert.Equal(new object[] { 1, "1,2,4,1" }, Last("reqUpdateMountInfo").Args);
         Assert.Equal(1, CallsOf("reqMountUpgradeNums"));
         Assert.Equal("4", attribute.PetLevelText.text);
@@ -205,7 +196,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void ABoughtEggHatchesAndOpensIntoANewMount()
     {
-        EnterLobby(gold: 5000, diamond: 100);
+        EnterHall(LoginPushes(gold: 5000, diamond: 100));
         Tap(MainSceneManager.instance.PetBtn, 10);
         Tap(CharacterSceneManager.instance.EggPanelBtn, 10);
         Assert.Equal(4, CharacterSceneManager.instance.CurrentPageNum);
@@ -215,7 +206,7 @@ public class CharacterTests : GameTest
         // The cheapest egg (quality C) for 1000 coins lands in the nest, waiting to hatch.
         Tap(info.BuyEggBtns[0]);
         Assert.Equal("0:1:1000:4000", LastPay());
-        ServerAnswersPay(1);
+        AnswerEvent(1);
         EngineHost.RunSeconds(2);
         Assert.Equal(1, LoadingSaveData.GetInstance().eggData.Count);
         Assert.StartsWith("0,1,", (string)Last("reqUpdateMountEggs").Args[0]);
@@ -228,7 +219,7 @@ public class CharacterTests : GameTest
         // Speeding it up costs the hatch price of each hour begun (C: 10 diamonds an hour).
         Tap(info.FinishHatchEggBtn);
         Assert.Equal("0:2:10:90", LastPay());
-        ServerAnswersPay(1);
+        AnswerEvent(1);
         Assert.Equal(mounts + 1, LoadingSaveData.GetInstance().mountData.Count);
         MountData hatched = LoadingSaveData.GetInstance().mountData[mounts];
         Assert.Contains((int)hatched.mountId, PetManager.instance.typeC);
@@ -249,14 +240,14 @@ public class CharacterTests : GameTest
     [InlineData(DressType.Effect, 6)]
     public void ABoughtAccessoryIsWornAndSaved(DressType type, int savedField)
     {
-        EnterLobby(progress: "44,3,3,1000,0", gold: 5000);
+        EnterHall(LoginPushes(gold: 5000), "44,3,3,1000,0");
         Tap(MainSceneManager.instance.ClothesBtn, 5);
         DressSceneManager dress = DressSceneManager.instance;
         Tap(dress.SwitchBtns[(int)type], 3);
 
         Tap(dress.DressMgrBaseArr[(int)type].GetDressItem(1).itemBtn);
         Tap(dress.ClothesBuyBtn);
-        ServerAnswersPay(1);
+        AnswerEvent(1);
 
         Assert.Equal(new object[] { type == DressType.Hat ? ConstItem.COSTUME_Head : type == DressType.Face ? ConstItem.COSTUME_Face : ConstItem.COSTUME_Exhaust, 1, 1 },
             Last("reqUpdateCostumeInfo").Args);
@@ -267,7 +258,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void NotEnoughCoinsOpensTheBuyHintWhichLeadsToTheCoinShop()
     {
-        EnterLobby(gold: 100);
+        EnterHall(LoginPushes(gold: 100));
         EasyFontTextMesh hintText = BuyHint.instance.windows_fail.transform.FindChild("InfoText").GetComponent<EasyFontTextMesh>();
 
         // The main hall's one-key upgrade finds nothing it can pay for (level 2 costs 500) and asks nothing of the server.
@@ -285,7 +276,7 @@ public class CharacterTests : GameTest
         Tap(CharacterScroll.instance.GetHeadBtns()[1]);
         Tap(CharacterAttribute_UI.instance.UpgradeBtn);
         Assert.Equal("0:1:5000:-4900", LastPay());
-        ServerAnswersPay(3);
+        AnswerEvent(3);
         Assert.True(BuyHint.instance.isOpen);
         Assert.Equal(" 金币不足！", hintText.text);
         Assert.False(LoadingSaveData.GetInstance().roleDynamicData[BaseCharacterID.Ninja].isUnlock);
@@ -300,7 +291,7 @@ public class CharacterTests : GameTest
     [InlineData("44,3,1,0,0", false, "先解锁竞技场才能解锁时装哦！")]
     public void LockedPagesStayClosedWithAHint(string progress, bool mounts, string hint)
     {
-        EnterLobby(progress: progress);
+        EnterHall(LoginPushes(), progress);
         Tap(mounts ? MainSceneManager.instance.PetBtn : MainSceneManager.instance.ClothesBtn);
         Assert.Equal(EScene.main, UISceneManager.Instance.curScene);
         Assert.Equal(hint, LastHint());
@@ -310,7 +301,7 @@ public class CharacterTests : GameTest
     public void SkillsCannotPassTheLimitOfTheCharactersLevel()
     {
         // At level 1 every skill is at the level its character allows.
-        EnterLobby(gold: 5000);
+        EnterHall(LoginPushes(gold: 5000));
         Tap(MainSceneManager.instance.CharacterBtn, 5);
         CharacterAttribute_UI attribute = CharacterAttribute_UI.instance;
         Tap(attribute.GetSkillUpGradeBtn()[0]);
@@ -326,13 +317,13 @@ public class CharacterTests : GameTest
     [Fact]
     public void SpeedingUpAnEggCostsEachHourBegun()
     {
-        EnterLobby(gold: 5000, diamond: 100);
+        EnterHall(LoginPushes(gold: 5000, diamond: 100));
         Tap(MainSceneManager.instance.PetBtn, 10);
         Tap(CharacterSceneManager.instance.EggPanelBtn, 10);
         EggInfoManager info = EggInfoManager.instance;
         Tap(info.BuyEggBtns[(int)EggQuality.Level_B]);
         Assert.Equal("0:1:3000:2000", LastPay());
-        ServerAnswersPay(1);
+        AnswerEvent(1);
         EngineHost.RunSeconds(2);
         Tap(info.StartHatchEggBtn, 5);
         Assert.Equal("40", info.HatchPriceText.text);
@@ -342,6 +333,6 @@ public class CharacterTests : GameTest
         Assert.Equal("20", info.HatchPriceText.text);
         Tap(info.FinishHatchEggBtn);
         Assert.Equal("0:2:20:80", LastPay());
-        ServerAnswersPay(1);
+        AnswerEvent(1);
     }
 }

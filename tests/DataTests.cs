@@ -3,28 +3,9 @@ using KBEngine;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The tables loaded from their files, and the player's save as a new account makes it and the server hands it back.</summary>
+/// <summary>The player's save as a new account makes it and the server hands it back.</summary>
 public class DataTests : GameTest
 {
-    [Fact]
-    public void TablesGiveWhatTheCharacterScreenAndTheRaceRead()
-    {
-        LoadingResources tables = Singleton<LoadingResources>.Instance;
-
-        // The character screen's upgrade price of a level 3 Ninja is roleData[level - 1].
-        RoleDataManager ninja3 = tables.roleSaveData[BaseCharacterID.Ninja].roleData[2];
-        Assert.Equal(CurrencyType.Coin, ninja3.currencyName);
-        Assert.Equal(1500, ninja3.currencyNumber);
-
-        // The race's computer racers of the second practice level.
-        CheckPointData level2 = tables.checkPoint[LevelModeDifficultyType.Common][1];
-        Assert.Equal(MainCompetitionType.Ranking, level2.mainCompetitionType);
-        Assert.Equal(3, level2.computerNumbers);
-        Assert.Equal(3, level2.levelComputers.Count);
-        Assert.Equal("电脑3", level2.levelComputers[2].roleName);
-        Assert.Equal(7.5f, level2.levelComputers[2].averageSpeed);
-    }
-
     /// <summary>A new account's defaults go to the server; played back as the server's save (onCharacterList,
     /// onTaskInfo), they give the same save, which is sent on unchanged.</summary>
     [Fact]

@@ -13,6 +13,8 @@ public abstract class GameTest
         KBEngine.Event.clear();
         GameServer.Reset();
         Scenes.Register();
+        // The announcement server is this machine's, at the port and path the game names.
+        PlayerPrefs.SetString("NoticeURL", "http://127.0.0.1:8000/Announcements/");
     }
 
     protected static Account Player
@@ -28,6 +30,35 @@ public abstract class GameTest
         button(UILogin.instance).Tap();
         Assert.True(EngineHost.RunUntil(() => Player != null, 60));
         EngineHost.RunFrames(2);
+    }
+
+    /// <summary>A guest logs in; the server pushes what it sends at login (pushes), then the progress that sends the
+    /// player to the main hall (the guide done by default). The player waits there until the hall is idle.</summary>
+    protected static void EnterHall(System.Action pushes = null, string progress = "44,3,3,0,0")
+    {
+        LoginWith(l => l.Btn_other);
+        if (pushes != null)
+        {
+            pushes();
+        }
+        GameServer.CallClient(Player, "onSpecialData", progress);
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene" && MainSceneManager.instance != null, 600));
+        EngineHost.RunSeconds(1);
+        // A server event an earlier session left unanswered times out before the player starts.
+        Assert.True(EngineHost.RunUntil(() => !SvrEventReceiver.IsConnetSvr, 300));
+        if (PromotionManager.instance != null && PromotionManager.instance.isOpen)
+        {
+            PromotionManager.instance.closeBtn.Tap();
+            EngineHost.RunSeconds(0.5f);
+        }
+    }
+
+    /// <summary>The server's answer to the last server-event request (reqUseEvent, SvrEventReceiver.ReqEvent).</summary>
+    protected static void AnswerEvent(int flag)
+    {
+        GameServer.Call call = GameServer.Calls.FindLast(c => c.Method == "reqUseEvent");
+        GameServer.CallClient(Player, "onUseEvent", call.Args[0], flag, call.Args[1], call.Args[2]);
+        EngineHost.RunFrames(3);
     }
 
     protected static int CallsOf(string method)

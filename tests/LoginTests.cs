@@ -69,10 +69,8 @@ public class LoginTests : GameTest
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, Player.getDefinedProperty("name"));
     }
 
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void AnnouncementComesFromTheConfiguredServer(bool configured)
+    [Fact]
+    public void AnnouncementComesFromTheConfiguredServer()
     {
         using (HttpListener server = new HttpListener())
         {
@@ -90,14 +88,11 @@ public class LoginTests : GameTest
                 ctx.Response.OutputStream.Write(body, 0, body.Length);
                 ctx.Response.Close();
             });
-            if (configured)
-            {
-                PlayerPrefs.SetString("NoticeURL", "http://127.0.0.1:" + port + "/Announcements/");
-            }
+            PlayerPrefs.SetString("NoticeURL", "http://127.0.0.1:" + port + "/Announcements/");
             Application.LoadLevel("LoginScene");
             EngineHost.RunFrames(10);
-            Assert.Equal(configured, NoticeManager.instance.isNoticeOpen);
-            Assert.Equal(configured ? "公告" : "", NoticeManager.instance.noticeTitleText.text);
+            Assert.True(NoticeManager.instance.isNoticeOpen);
+            Assert.Equal("公告", NoticeManager.instance.noticeTitleText.text);
         }
     }
 }

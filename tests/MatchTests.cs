@@ -17,22 +17,10 @@ public class MatchTests : GameTest
         get { return System.Convert.ToInt64(Player.getDefinedProperty("dbid")); }
     }
 
-    /// <summary>A guest logs in and reaches the main hall (as in LoginTests), the server pushing the friend list.</summary>
-    static void EnterHall(params Dictionary<string, object>[] friends)
+    /// <summary>The server's push of the friend list at login.</summary>
+    static System.Action FriendList(params Dictionary<string, object>[] friends)
     {
-        LoginWith(l => l.Btn_other);
-        GameServer.CallClient(Player, "onFriendListResp", new Dictionary<string, object> { { "values", new List<object>(friends) } }, 0);
-        GameServer.CallClient(Player, "onSpecialData", "44,3,3,0,0");
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene" && MainSceneManager.instance != null, 600));
-        EngineHost.RunFrames(30);
-    }
-
-    /// <summary>The server's answer to the last reqUseEvent.</summary>
-    static void AnswerEvent(int flag)
-    {
-        GameServer.Call req = GameServer.Calls.FindLast(c => c.Method == "reqUseEvent");
-        GameServer.CallClient(Player, "onUseEvent", req.Args[0], flag, req.Args[1], "");
-        EngineHost.RunFrames(3);
+        return () => GameServer.CallClient(Player, "onFriendListResp", new Dictionary<string, object> { { "values", new List<object>(friends) } }, 0);
     }
 
     static Dictionary<string, object> RoomPlayer(long dbid, string name)
@@ -59,7 +47,7 @@ public class MatchTests : GameTest
     [Fact]
     public void FriendMatchOpensARoomInvitesAFriendAndStartsTheGame()
     {
-        EnterHall(Friend(20001, "pal"));
+        EnterHall(FriendList(Friend(20001, "pal")));
         MainSceneManager.instance.NormalModeBtn.Tap();
         Assert.Equal("2", Last("reqUseEvent", 0));
         AnswerEvent(1);
@@ -131,7 +119,7 @@ public class MatchTests : GameTest
     [Fact]
     public void AMemberJoinsByInviteWaitsForTheOwnerAndTakesOverWhenTheOwnerLeaves()
     {
-        EnterHall(Friend(20001, "host"));
+        EnterHall(FriendList(Friend(20001, "host")));
         GameServer.CallClient(Player, "onEnergy", (uint)10);
         GameServer.CallClient(Player, "onFriendInvite", new Dictionary<string, object> { { "dbid", 20001L }, { "name", "host" } }, 0);
         EngineHost.RunFrames(3);
@@ -259,7 +247,7 @@ public class MatchTests : GameTest
     /// whose Account the server drives): the room, the match, the loading and both racers ready.</summary>
     static Account RaceAgainstPal()
     {
-        EnterHall(Friend(20001, "pal"));
+        EnterHall(FriendList(Friend(20001, "pal")));
         MainSceneManager.instance.NormalModeBtn.Tap();
         AnswerEvent(1);
         UpdateRoom(1, MyDbid, RoomPlayer(MyDbid, "me"), RoomPlayer(20001, "pal"));

@@ -7,23 +7,15 @@ using Xunit;
 /// the racers' rank order, a racer's death and rebirth, and buffs.</summary>
 public class RaceTests : GameTest, System.IDisposable
 {
+    public RaceTests()
+    {
+        GlobalData.isTVMode = false;
+    }
+
     /// <summary>The TV build is the game's default; the practice tests run as the phone build.</summary>
     public void Dispose()
     {
         GlobalData.isTVMode = true;
-    }
-
-    /// <summary>Logs in as a guest whose guide is done and waits in the main hall (phone build: no TV remote).</summary>
-    static void ToMainHall()
-    {
-        GlobalData.isTVMode = false;
-        LoginWith(l => l.Btn_other);
-        // The server's pushes: the guide is done, the first role is chosen and no mount (the pet page was never opened).
-        GameServer.CallClient(Player, "onSpecialData", "44,3,3,0,0");
-        GameServer.CallClient(Player, "onSelectItem", 1, 0);
-        GlobalData.PetType = 0;
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene" && MainSceneManager.instance != null, 600));
-        EngineHost.RunFrames(5);
     }
 
     /// <summary>From the main hall: the level button, the hint's confirm, and the race scene once loaded.</summary>
@@ -39,7 +31,9 @@ public class RaceTests : GameTest, System.IDisposable
     /// <summary>A practice race under way: tapped to start and past the countdown.</summary>
     static Character StartPracticeRace()
     {
-        ToMainHall();
+        // The server's pushes: the first role is chosen and no mount (the pet page was never opened).
+        EnterHall(() => GameServer.CallClient(Player, "onSelectItem", 1, 0));
+        GlobalData.PetType = 0;
         EnterPractice();
         TaskShowManager.instance.AnyClickToStart.Tap();
         EngineHost.RunSeconds(4);
@@ -59,7 +53,9 @@ public class RaceTests : GameTest, System.IDisposable
     [Fact]
     public void PracticeRaceFromTheMainHallRunsToTheResultsAndBack()
     {
-        ToMainHall();
+        // The server's pushes: the first role is chosen and no mount (the pet page was never opened).
+        EnterHall(() => GameServer.CallClient(Player, "onSelectItem", 1, 0));
+        GlobalData.PetType = 0;
         EnterPractice();
         Assert.Equal(GameModeType.Practice, GlobalData.gameModeType);
         Character[] racers = Racers;
@@ -325,7 +321,9 @@ public class RaceTests : GameTest, System.IDisposable
     [Fact]
     public void StarsFillThePetGaugeAndThePetButtonRidesTheMountThenFiresItsAttack()
     {
-        ToMainHall();
+        // The server's pushes: the first role is chosen and no mount (the pet page was never opened).
+        EnterHall(() => GameServer.CallClient(Player, "onSelectItem", 1, 0));
+        GlobalData.PetType = 0;
         // The server's mount list holds a car, and the pet page has chosen it.
         var mounts = new System.Collections.Generic.Dictionary<string, object> { { "values", new System.Collections.Generic.List<object> { "0,8,1" } } };
         GameServer.CallClient(Player, "onMountList", mounts);

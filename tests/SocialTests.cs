@@ -37,20 +37,6 @@ public class SocialTests : GameTest
         get { return System.Convert.ToInt64(Player.getDefinedProperty("dbid")); }
     }
 
-    /// <summary>A guest logs in; the server pushes what it pushes at login (pushes), then the progress that sends
-    /// the player to the main hall.</summary>
-    static void EnterHall(System.Action pushes = null)
-    {
-        LoginWith(l => l.Btn_other);
-        if (pushes != null)
-        {
-            pushes();
-        }
-        GameServer.CallClient(Player, "onSpecialData", "44,3,3,0,0");
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene" && MainSceneManager.instance != null, 600));
-        EngineHost.RunFrames(30);
-    }
-
     static void Server(string method, params object[] args)
     {
         Assert.True(GameServer.CallClient(Player, method, args));
