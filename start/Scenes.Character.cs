@@ -375,6 +375,8 @@ public static partial class Scenes
             eggInfo.StartHatchEggBtn, eggInfo.FinishHatchEggBtn, eggInfo.OpenEggBtn);
         // 18: another player's card: add friend, chat, close (ShowPlayerInfoMgr).
         tv.scenesArr[18] = Links(null, null, null);
+        // 19: the naming panel of the lobby guide: the input, the random name and confirm buttons (GetPlayerName).
+        tv.scenesArr[19] = Links(null, null, null);
         tv.CheckSwitchBtnList = new List<TVCtrl_UI.checkSwitchBtn>();
     }
 

@@ -59,6 +59,19 @@ public static partial class Scenes
             BuildSocialParts(u);
             BuildRoomParts(u);
         });
+        // The lobby guide's overlay and its naming panel, loaded from Resources on first use.
+        EngineHost.RegisterPrefab("Guide/GuideInUICtrl", go =>
+        {
+            go.AddComponent<GuideInUICtrl>();
+            Child<tk2dSprite>(go.transform, "MaskBG");
+            Child<tk2dUIItem>(go.transform, "TargetBtn");
+            Child<Transform>(go.transform, "Finger");
+            Transform dialog = Child<Transform>(go.transform, "Dialog");
+            Child<EasyFontTextMesh>(dialog, "word");
+            Child<tk2dSprite>(dialog, "HeadSprite");
+            Child<tk2dUIItem>(dialog, "DialogBtn");
+        });
+        EngineHost.RegisterPrefab("Guide/GetPlayerName", go => Fill(go.AddComponent<GetPlayerName>(), 2));
     }
 
     // Each part of the lobby (the pages and panels of a group of jobs) is built in its own file.

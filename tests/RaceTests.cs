@@ -139,6 +139,56 @@ public class RaceTests : GameTest, System.IDisposable
         EngineHost.RunFrames(1);
         Assert.Equal(1, CallsOf("reqLeaveGameScene"));
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene", 600));
+
+        // In the lobby at step 1 the guide asks for a name: a banned word is refused, a valid name is taken.
+        Assert.True(EngineHost.RunUntil(() => GuideInUICtrl.isGuide, 600));
+        GetPlayerName naming = GetPlayerName.Instance;
+        Assert.NotEqual("", naming.textInput.emptyDisplayLabel.text);
+        naming.textInput.Text = "admin";
+        naming.ConfirmBtn.Tap();
+        EngineHost.RunSeconds(1);
+        Assert.Equal("检测到敏感词汇!", UIHintManager.instance.transform.Cast<Transform>().Last().GetComponent<UIHint>().hintStr);
+        Assert.Equal(1, AccountInformation.Instance.guideStep);
+        naming.textInput.Text = "飞毛腿";
+        naming.ConfirmBtn.Tap();
+        EngineHost.RunSeconds(1);
+        Assert.Equal("飞毛腿", GameServer.Calls.Last(c => c.Method == "reqUpdatePlayerInfo").Args[0]);
+        Assert.Equal("飞毛腿", UpBarManager.instance.PlayerNameText.text);
+        // The next step points at the friend match.
+        Assert.Equal(2, AccountInformation.Instance.guideStep);
+        Assert.True(GuideInUICtrl.Instance.GetTargetBtn().gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void LobbyGuideTakesTheOfferedNameAndLeadsThroughEachUnlockToThePlainLobby()
+    {
+        // The server's push of the account's progress: the guide race done and the name still to give; the friend
+        // matches, wins and arena coins that open mounts, the arena and clothes counted.
+        EnterHall(null, "1,3,2,1000,0");
+        GetPlayerName naming = GetPlayerName.Instance;
+        string offered = naming.textInput.emptyDisplayLabel.text;
+        naming.ConfirmBtn.Tap();
+        EngineHost.RunSeconds(1);
+        Assert.Equal(offered, GameServer.Calls.Last(c => c.Method == "reqUpdatePlayerInfo").Args[0]);
+
+        // The friend match the guide points at opens its room on the server's answer.
+        GuideInUICtrl.Instance.GetTargetBtn().Tap();
+        AnswerEvent(1);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(EScene.pvpRoom, UISceneManager.Instance.curScene);
+
+        // Each step points at a lobby button, which its target passes the press on to, or shows a line to close.
+        var seen = new System.Collections.Generic.List<string>();
+        while (GuideInUICtrl.isGuide && seen.Count < 12)
+        {
+            tk2dUIItem target = GuideInUICtrl.Instance.GetTargetBtn();
+            (target.gameObject.activeSelf ? target : GuideInUICtrl.Instance.GetDialogBtn()).Tap();
+            EngineHost.RunSeconds(1);
+            seen.Add(AccountInformation.Instance.guideStep + ":" + UISceneManager.Instance.curScene);
+        }
+        Assert.Equal(new[] { "4:pvpRoom", "16:pvpRoom", "24:character", "25:main", "28:main", "29:character", "43:task", "44:task" }, seen);
+        Assert.Equal(1, CallsOf("reqMatch"));
+        Assert.Equal("44,3,2,1000,0", GameServer.Calls.Last(c => c.Method == "reqSpecialData").Args[0]);
     }
 
     /// <summary>A nail trap on the track at x, whose racers come back 2 further on.</summary>
