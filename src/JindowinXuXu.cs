@@ -31,7 +31,7 @@ public class JindowinXuXu : SkillManager {
 		character = conjure.GetComponent<Character>();
 		characterSpriteAnimationHelperLWF = conjure.GetComponent<CharacterSpriteAnimationHelperLWF>();
 		sprite = GetComponent<tk2dSprite>();
-		level = conjure.GetComponent<CharacterAttribute>().skillLevels[(int)SkillName.Jindowin];
+		level = conjure.GetComponent<CharacterAttribute>().skillLevels[2];
 		// skillLevels must be at least 1 here, because level 0 would index -1.
 		List<string> skillParam = Singleton<LoadingResources>.Instance.skillData[SkillName.Jindowin].skilldata[level - 1].skillAttribute;
 		transform.localPosition = characterSpriteAnimationHelperLWF.GetHeldItemLocalPosition() + LocalPosition;

@@ -32,7 +32,7 @@ public class Kaqiu : SkillManager {
 		{
 			// The level is capped at 30 and raised to at least 1 so that it indexes the skill data
 			// table.
-			level = System.Math.Min(30, conjure.GetComponent<CharacterAttribute>().skillLevels[(int)SkillName.Kaqiu]);
+			level = System.Math.Min(30, conjure.GetComponent<CharacterAttribute>().skillLevels[4]);
 			if (level <= 0)
 			{
 				level = 1;

@@ -22,7 +22,7 @@ public class Leafattacks : SkillManager
 		this.CacheTransform.parent = conjure;
 		// The level is capped at 30. Only 0 is raised to 1, so a negative level would index out of
 		// range.
-		level = System.Math.Min(30, conjure.gameObject.GetComponent<CharacterAttribute>().skillLevels[(int)SkillName.Leafattack]);
+		level = System.Math.Min(30, conjure.gameObject.GetComponent<CharacterAttribute>().skillLevels[3]);
 		Debug.Log("Leafattacks level : " + level);
 		if (level == 0)
 		{

@@ -40,14 +40,24 @@ public static partial class Scenes
         GameObject init = new GameObject("GameEnterInitialize");
         Fill(init.AddComponent<CharacterMessage>(), 1);
         Fill(init.AddComponent<CharacterAttributeOfMainPlayer>(), 1);
-        // The skill prefabs, six a role in role order: Dust's launchers (its sixth, Electric, has no script).
+        // The skill prefabs, six a role in role order (SkillName), each with its slot's launcher; a skill with no script of
+        // its own is a blank prefab. The practice computers, which have no role, carry the first role's six each.
         CharacterMessage message = init.GetComponent<CharacterMessage>();
-        message.skillObj = new GameObject[30];
-        message.skillObj[0] = Prefab<MasterBalls>("Skill/MasterBalls", go => { }).gameObject;
-        message.skillObj[1] = Prefab<Mines>("Skill/Mines", go => { }).gameObject;
-        message.skillObj[2] = Prefab<Skateboard>("Skill/Skateboard", go => go.AddComponent<Rigidbody>().useGravity = false).gameObject;
-        message.skillObj[3] = Prefab<Leafattacks>("Skill/Leafattacks", go => go.AddComponent<tk2dSpriteAnimator>()).gameObject;
-        message.skillObj[4] = Prefab<Kaqiu>("Skill/Kaqiu", go => Trigger(go, new Vector3(0.5f, 0.5f, 30), Vector3.zero)).gameObject;
+        Type[] launchers = { typeof(MasterBalls), typeof(Mines), typeof(Skateboard), typeof(Leafattacks), typeof(Kaqiu), null,
+            typeof(Shurikens), typeof(Darts), null, typeof(Silentmagic), typeof(Lasers), null,
+            null, typeof(Messfileds), null, typeof(Machinehook), null, typeof(Hotfire),
+            typeof(BananaPals), typeof(ChiWave), typeof(JindowinXuXu), typeof(ScalingCudgel), typeof(JinZhongZhao), null,
+            null, null, null, null, null, null };
+        message.skillObj = new GameObject[launchers.Length];
+        for (int i = 0; i < launchers.Length; i++)
+        {
+            message.skillObj[i] = SkillPrefab((SkillName)(i + 1), launchers[i]);
+        }
+        message.npcSkillObj = new GameObject[3 * 6];
+        for (int i = 0; i < message.npcSkillObj.Length; i++)
+        {
+            message.npcSkillObj[i] = message.skillObj[i % 6];
+        }
         GameEnterInitialize enter = init.AddComponent<GameEnterInitialize>();
         Fill(enter, 1);
         enter.gamePlayer = Prefab<CharacterAttribute>("GamePlayer", BuildRacer);
@@ -155,6 +165,55 @@ public static partial class Scenes
             Fill(c, 1);
         });
         return ((GameObject)Resources.Load(ScenePrefabs + name)).GetComponent<T>();
+    }
+
+    /// <summary>A skill's prefab with its launcher and the parts the launcher's code reaches.</summary>
+    static GameObject SkillPrefab(SkillName skill, Type launcher)
+    {
+        EngineHost.RegisterPrefab(ScenePrefabs + "Skill/" + skill, go =>
+        {
+            if (launcher == null)
+            {
+                return;
+            }
+            Component c = go.AddComponent(launcher);
+            if (launcher == typeof(Skateboard))
+            {
+                go.AddComponent<Rigidbody>().useGravity = false;
+            }
+            else if (launcher == typeof(Leafattacks))
+            {
+                go.AddComponent<tk2dSpriteAnimator>();
+            }
+            else if (launcher == typeof(JindowinXuXu))
+            {
+                // The jetpack's exhaust fades through the particles under its blow.
+                go.AddComponent<tk2dSprite>();
+                go.AddComponent<Rigidbody>().useGravity = false;
+                JindowinXuXu jetpack = (JindowinXuXu)c;
+                jetpack.BlowParticle = Child<ParticleSystem>(go.transform, "BlowParticle");
+                Child<ParticleSystem>(jetpack.BlowParticle.transform, "Blow_0");
+                Child<ParticleSystem>(jetpack.BlowParticle.transform, "Blow_1");
+            }
+            else if (launcher == typeof(ScalingCudgel))
+            {
+                go.AddComponent<tk2dSlicedSprite>();
+                Child<tk2dSpriteAnimator>(go.transform, "tx");
+                go.AddComponent<Rigidbody>().useGravity = false;
+                Trigger(go, new Vector3(0.5f, 2, 30), Vector3.zero);
+            }
+            else if (launcher == typeof(ChiWave))
+            {
+                go.AddComponent<Rigidbody>().useGravity = false;
+                Trigger(go, new Vector3(0.5f, 0.5f, 30), Vector3.zero);
+            }
+            else if (launcher == typeof(Kaqiu) || launcher == typeof(Silentmagic))
+            {
+                Trigger(go, new Vector3(0.5f, 0.5f, 30), Vector3.zero);
+            }
+            Fill(c, 1);
+        });
+        return (GameObject)Resources.Load(ScenePrefabs + "Skill/" + skill);
     }
 
     static BoxCollider Trigger(GameObject go, Vector3 size, Vector3 center)
@@ -295,6 +354,12 @@ public static partial class Scenes
         {
             Fill(go.AddComponent<Leafattack>(), 1);
             Trigger(go, new Vector3(0.5f, 0.5f, 30), Vector3.zero);
+        });
+        EngineHost.RegisterPrefab("Prefab/MonkeyKing/BananaPal/BananaPal", go =>
+        {
+            Fill(go.AddComponent<BananaPal>(), 1);
+            go.AddComponent<Rigidbody>();
+            Trigger(go, new Vector3(0.4f, 0.4f, 30), Vector3.zero);
         });
         EngineHost.RegisterPrefab("CarSheel/CarSheel", go => Child<BoxCollider>(go.transform, "Sheel").gameObject.AddComponent<CarSheel>().collider.isTrigger = true);
         EngineHost.RegisterPrefab("Soul", go => go.AddComponent<Reborn>().RebornTime = 2f);

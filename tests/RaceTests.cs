@@ -77,11 +77,12 @@ public class RaceTests : GameTest, System.IDisposable
 
         // The race runs to its end; every racer takes a place and the results screen shows the player's.
         GameObject panel = LevelEndStat.instance.transform.FindChild("Panel").gameObject;
-        Assert.True(EngineHost.RunUntil(() => panel.activeSelf && LevelEndStat.instance.RankNumSprite.CurrentSprite.name != "", 60 * 90));
+        // The computers' skills go off too, so the player may come in last: the failed panel shows then.
+        Assert.True(EngineHost.RunUntil(() => panel.activeSelf && (LevelEndStat.instance.FailedPanel.activeSelf || LevelEndStat.instance.RankNumSprite.CurrentSprite.name != ""), 60 * 90));
         Assert.Equal(new[] { 1, 2, 3, 4 }, Racers.Select(r => r.rank).OrderBy(r => r).ToArray());
         int rank = CharacterAttributeOfMainPlayer.instance.rank;
         Assert.Equal(Main.rank, rank);
-        Assert.Equal("Rank_" + rank, LevelEndStat.instance.RankNumSprite.CurrentSprite.name);
+        Assert.Equal(rank < 4 ? "Rank_" + rank : "", LevelEndStat.instance.RankNumSprite.CurrentSprite.name);
         // The daily task records the role raced with and goes to the server.
         GameServer.Call daily = GameServer.Calls.Last(c => c.Method == "reqUpdateTaskInfo" && (int)c.Args[0] == 0);
         Assert.StartsWith("1:1,", ((string)daily.Args[1]).Split('/')[1]);
@@ -366,6 +367,51 @@ public class RaceTests : GameTest, System.IDisposable
         float x = target.transform.position.x;
         EngineHost.RunSeconds(1);
         Assert.True(target.transform.position.x > x + 3);
+    }
+
+    [Fact]
+    public void OnASecondRoleThePlayersAndTheComputersSkillsGoOffAndJindowinSpeedsThePlayer()
+    {
+        // The server's pushes: the fourth role, the monkey king, is chosen and no mount.
+        EnterHall(() => GameServer.CallClient(Player, "onSelectItem", 4, 0));
+        GlobalData.PetType = 0;
+        EnterPractice();
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        Debuger.EnableLog = true;
+        try
+        {
+            TaskShowManager.instance.AnyClickToStart.Tap();
+            EngineHost.RunSeconds(4);
+            Character main = Main;
+            CharacterMainPlayrtInputAndOutput hud = CharacterMainPlayrtInputAndOutput.instance;
+            float speed = main.characterConstantVelocity;
+            // Each slot the role has opened goes off from the HUD (once a prop box's skill the player holds is fired);
+            // slot 3, Jindowin, carries the player faster.
+            for (int slot = 1; slot <= 4; slot++)
+            {
+                Assert.True(EngineHost.RunUntil(() => { hud.skillBtn.Tap(); return !hud.skillSprite.gameObject.activeSelf; }, 300));
+                CharacterControlOfMianPlayer.instance.SkillChoose(slot);
+                // A racer that is down fires nothing; the player taps again once up.
+                Assert.True(EngineHost.RunUntil(() => { hud.skillBtn.Tap(); return !hud.skillSprite.gameObject.activeSelf; }, 300));
+                Assert.Contains("SkillManager " + main.name + " skill " + slot + " : " + (SkillName)(18 + slot), log.ToString());
+                if (slot == 3)
+                {
+                    EngineHost.RunSeconds(0.5f);
+                    Assert.True(Speed(main) > speed + 2);
+                }
+                EngineHost.RunSeconds(3);
+            }
+            // The computers fire the skills of the prop boxes they run through.
+            Assert.True(EngineHost.RunUntil(() => new[] { "电脑1", "电脑2", "电脑3" }.All(n => log.ToString().Contains("SkillManager " + n + " skill")), 60 * 60));
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.DoesNotContain("no skill prefab", log.ToString());
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
