@@ -46,32 +46,7 @@ public class ResourceLoading
         {
             instance = new ResourceLoading();
         }
-        else if (!instance.IsLoaded())
-        {
-            // The engine was reset since (a reset destroys the loaded prefabs too).
-            instance.Setup();
-        }
         return instance;
-    }
-
-    // Whether every loaded prefab is still there.
-    private bool IsLoaded()
-    {
-        foreach (GameObject effect in specialEffects.Values)
-        {
-            if (effect == null)
-            {
-                return false;
-            }
-        }
-        foreach (ParticleSystem exhaust in Exhausts.Values)
-        {
-            if (exhaust == null)
-            {
-                return false;
-            }
-        }
-        return true;
     }
 
     /// <summary>

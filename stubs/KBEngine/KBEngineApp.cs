@@ -16,15 +16,6 @@ namespace KBEngine
 		public Int32 entity_id = 0;
 		public Dictionary<Int32, Entity> entities = new Dictionary<Int32, Entity>();
 
-		// Texts of the server's error codes (KBEngine's SERVER_ERR_* order).
-		static readonly string[] serverErrs = {
-			"success", "server is not ready", "server is overloaded", "illegal login", "name or password is wrong",
-			"name is wrong", "password is wrong", "failed to create account (already exists)", "operation too busy",
-			"account is logged in elsewhere", "already logged in", "proxy destroyed on the server", "entityDefs mismatch",
-			"server is shutting down", "email address is wrong", "account is frozen", "account has expired",
-			"account is not activated", "version mismatch with the server", "operation failed", "server is starting"
-		};
-
 		public KBEngineApp(KBEngineArgs args)
 		{
 			_args = args;
@@ -44,11 +35,10 @@ namespace KBEngine
 			return null;
 		}
 
+		/// <summary>The text of a server error code: the code itself, as no server is here to name it.</summary>
 		public string serverErr(UInt16 id)
 		{
-			if (id < serverErrs.Length)
-				return serverErrs[id];
-			return "unknown server error " + id;
+			return "server error " + id;
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for namespaces that src only imports and uses nothing from: SRDebugger.Services and SRF (SRDebugger),
-// mosaicLib, UnityLibrary, Pathfinding.Serialization.JsonFx (A* Pathfinding's JsonFx) and DeJson.
+// mosaicLib, Pathfinding.Serialization.JsonFx (A* Pathfinding's JsonFx) and DeJson.
 namespace SRDebugger.Services
 {
     internal static class SRDebuggerServicesNamespace
@@ -17,13 +17,6 @@ namespace SRF
 namespace mosaicLib
 {
     internal static class MosaicLibNamespace
-    {
-    }
-}
-
-namespace UnityLibrary
-{
-    internal static class UnityLibraryNamespace
     {
     }
 }

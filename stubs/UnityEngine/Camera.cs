@@ -13,7 +13,6 @@ namespace UnityEngine
             s_All.Add(this);
         }
 
-        public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
 

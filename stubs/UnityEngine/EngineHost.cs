@@ -152,16 +152,18 @@ namespace UnityEngine
             return done();
         }
 
-        /// <summary>Destroys every object (with OnDisable/OnDestroy, as an unloaded scene, so nothing stays subscribed to
-        /// the game's static events) and clears the scenes and prefabs registered, PlayerPrefs, Time, Input, pending
-        /// Invokes, coroutines, destroys and loads; for tests.</summary>
+        /// <summary>Destroys every scene object (with OnDisable/OnDestroy, as an unloaded scene, so nothing stays subscribed
+        /// to the game's static events) and clears the scenes and prefab builders registered, PlayerPrefs, Time, Input,
+        /// pending Invokes, coroutines, destroys and loads; for tests. The assets Resources.Load gave stay loaded, as they
+        /// do across scene loads, so what the game keeps of them in its statics stays valid.</summary>
         public static void Reset()
         {
             foreach (GameObject g in objects.ToArray())
-                if (!g.destroyed && (object)g.transform.parent == null) g.DestroyTree(true);
-            foreach (GameObject g in objects) g.destroyed = true;
-            objects.Clear();
-            behaviours.Clear();
+                if (!g.destroyed && (object)g.transform.parent == null && !g.isAsset) g.DestroyTree(true);
+            foreach (GameObject g in objects)
+                if (!g.transform.root.gameObject.isAsset) g.destroyed = true;
+            objects.RemoveAll(g => g.destroyed);
+            behaviours.RemoveAll(b => b.destroyed);
             coroutines.Clear();
             invokes.Clear();
             destroys.Clear();
@@ -173,7 +175,6 @@ namespace UnityEngine
             scenes.Clear();
             sceneOrder.Clear();
             prefabs.Clear();
-            Resources.Clear();
             PlayerPrefs.DeleteAll();
             Time.Reset();
             Input.Reset();

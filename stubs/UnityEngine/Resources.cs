@@ -59,10 +59,5 @@ namespace UnityEngine
         {
             return Load(path, typeof(T)) as T;
         }
-
-        internal static void Clear()
-        {
-            loaded.Clear();
-        }
     }
 }

@@ -12,7 +12,6 @@ public class tk2dUIItem : MonoBehaviour
     public event Action OnDown;
     public event Action<tk2dUIItem> OnDownUIItem;
     public event Action OnUp;
-    public event Action<tk2dUIItem> OnUpUIItem;
     public event Action OnClick;
     public event Action<tk2dUIItem> OnClickUIItem;
 
@@ -45,7 +44,6 @@ public class tk2dUIItem : MonoBehaviour
         if (OnDown != null) OnDown();
         if (OnDownUIItem != null) OnDownUIItem(this);
         if (OnUp != null) OnUp();
-        if (OnUpUIItem != null) OnUpUIItem(this);
         if (OnClick != null) OnClick();
         if (OnClickUIItem != null) OnClickUIItem(this);
     }
