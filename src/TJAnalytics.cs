@@ -130,7 +130,7 @@ public class TJAnalytics : MonoSingleton<TJAnalytics>
     {
         // EscapeUriString leaves '&', '=' and '?' intact, so the field separators survive
         // escaping.
-        string URL = System.Uri.EscapeUriString(TJLogUrl + logString);
+        string URL = System.Uri.EscapeUriString(PlayerPrefs.GetString("TJLogUrl", TJLogUrl) + logString);
 
         WWW req = new WWW(URL);
 

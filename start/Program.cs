@@ -10,8 +10,10 @@ public static class Program
     public static int Main(string[] args)
     {
         Scenes.Register();
-        // The announcement server is this machine's, at the port and path the game names (NoticeManager).
+        // The announcement and analytics servers are this machine's, at the ports and paths the game names
+        // (NoticeManager, TJAnalytics).
         PlayerPrefs.SetString("NoticeURL", "http://127.0.0.1:8000/Announcements/");
+        PlayerPrefs.SetString("TJLogUrl", "http://127.0.0.1:8010/log/index?");
         Application.LoadLevel("LoginScene");
         Debuger.EnableLog = true;
 

@@ -13,8 +13,9 @@ public abstract class GameTest
         KBEngine.Event.clear();
         GameServer.Reset();
         Scenes.Register();
-        // The announcement server is this machine's, at the port and path the game names.
+        // The announcement and analytics servers are this machine's, at the ports and paths the game names.
         PlayerPrefs.SetString("NoticeURL", "http://127.0.0.1:8000/Announcements/");
+        PlayerPrefs.SetString("TJLogUrl", "http://127.0.0.1:8010/log/index?");
     }
 
     protected static Account Player
