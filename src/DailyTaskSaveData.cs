@@ -4,10 +4,11 @@ using System.Collections.Generic;
 /// <summary>
 /// 每日任务数据存储类, the player's daily task progress (LoadingSaveData.dailyTaskSaveData).
 /// dailyTaskData[type][id] is the progress of task id of a task type; -1 marks a reward that was
-/// claimed, and a claimed slot no longer counts. The counters below each feed one slot:
+/// claimed, and a claimed slot no longer counts. Each type has the ids 0 to 2, as many as the task
+/// panel has pictures a type (TaskBar.dailySpriteID). The counters below each feed one slot:
 ///   type 0 upgrades: 0 roleUpgrade, 1 mountUpgrade, 2 roleOrMountUpgrade
-///   type 1 races with a character: id is the BaseCharacterID number (setUseRole_Game)
-///   type 2 mounts in races: 0 mountSkill_Game, else the MOUNTID number (setUseMount_Game)
+///   type 1 races with a character: the id of the character in taskRoles (setUseRole_Game)
+///   type 2 mounts in races: 0 mountSkill_Game, 1 and 2 the mount in taskMounts (setUseMount_Game)
 ///   type 3 PVP: 0 gameNumber_PVP, 1 killNumber_PVP, 2 getFirst_PVP
 ///   type 4 ladder: 0 getCoins_PVPLadder, 1 getDiamonds_PVPLadder, 2 getScores_PVPLadder
 ///   type 5 the bonus box: 0 completeTaskNumber (-1 once the box is opened)
@@ -23,6 +24,12 @@ public class DailyTaskSaveData
     private const int LadderType = 4;
     private const int BoxType = 5;
 
+    /// <summary>The character that the task of each id of type 1 names.</summary>
+    public static readonly BaseCharacterID[] taskRoles = { BaseCharacterID.Dust, BaseCharacterID.Ninja, BaseCharacterID.Chip };
+
+    /// <summary>The mount that the task of ids 1 and 2 of type 2 names (id 0 is the mount skill task).</summary>
+    public static readonly MOUNTID[] taskMounts = { MOUNTID.None, MOUNTID.Alpaca, MOUNTID.Bear };
+
     public Dictionary<int, Dictionary<int, int>> dailyTaskData = new Dictionary<int, Dictionary<int, int>>();
 
     /// <summary>
@@ -33,29 +40,11 @@ public class DailyTaskSaveData
         for (int type = 0; type < TypeCount; type++)
         {
             dailyTaskData.Add(type, new Dictionary<int, int>());
-        }
-        for (int id = 0; id < 3; id++)
-        {
-            dailyTaskData[UpgradeType].Add(id, 0);
-            dailyTaskData[PVPType].Add(id, 0);
-            dailyTaskData[LadderType].Add(id, 0);
-        }
-        foreach (int role in Enum.GetValues(typeof(BaseCharacterID)))
-        {
-            if (role > 0)
+            for (int id = 0; id < (type == BoxType ? 1 : 3); id++)
             {
-                dailyTaskData[RoleType].Add(role, 0);
+                dailyTaskData[type].Add(id, 0);
             }
         }
-        dailyTaskData[MountType].Add(0, 0);
-        foreach (int mount in Enum.GetValues(typeof(MOUNTID)))
-        {
-            if (mount > 0)
-            {
-                dailyTaskData[MountType].Add(mount, 0);
-            }
-        }
-        dailyTaskData[BoxType].Add(0, 0);
     }
 
     /// <summary>
@@ -150,18 +139,23 @@ public class DailyTaskSaveData
         set { SetSlot(LadderType, 2, value); }
     }
 
-    /// <summary>Counts one finished race with the given character.</summary>
+    /// <summary>Counts one finished race with the given character, if a task names it (taskRoles).</summary>
     public void setUseRole_Game(BaseCharacterID roleID)
     {
-        SetSlot(RoleType, (int)roleID, GetSlot(RoleType, (int)roleID) + 1);
+        int id = Array.IndexOf(taskRoles, roleID);
+        if (id >= 0)
+        {
+            SetSlot(RoleType, id, GetSlot(RoleType, id) + 1);
+        }
     }
 
-    /// <summary>Counts one finished race with the given mount.</summary>
+    /// <summary>Counts one finished race with the given mount, if a task names it (taskMounts).</summary>
     public void setUseMount_Game(MOUNTID mountID)
     {
-        if ((int)mountID > 0)
+        int id = Array.IndexOf(taskMounts, mountID);
+        if (id > 0)
         {
-            SetSlot(MountType, (int)mountID, GetSlot(MountType, (int)mountID) + 1);
+            SetSlot(MountType, id, GetSlot(MountType, id) + 1);
         }
     }
 

@@ -11,6 +11,14 @@ public class EggData
     /// <summary>Hatching state shown by the egg item (EggItem.SetStateNum).</summary>
     public int state;
 
-    /// <summary>When the egg finishes hatching.</summary>
-    public DateTime time;
+    /// <summary>When the egg finishes hatching. An egg still waiting has no end of its own: it would finish a
+    /// full hatching time from now (MountSystemManager.HatchEndTime), which is what the egg page reads as it
+    /// starts hatching the egg.</summary>
+    public DateTime time
+    {
+        get { return state == 1 ? MountSystemManager.instance.HatchEndTime(quality) : endTime; }
+        set { endTime = value; }
+    }
+
+    private DateTime endTime;
 }

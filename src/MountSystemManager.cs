@@ -115,16 +115,13 @@ public class MountSystemManager
 
     #region 坐骑蛋
     /// <summary>
-    /// A new egg of that quality (an EggQuality value) at the end of the nest, waiting to hatch. Its
-    /// time is set as if hatching started now, because the egg page reads the time of an egg as it
-    /// starts hatching it, before it calls SetEggState.
+    /// A new egg of that quality (an EggQuality value) at the end of the nest, waiting to hatch.
     /// </summary>
     public void BuyOneEgg(int quality)
     {
         EggData egg = new EggData();
         egg.quality = quality;
         egg.state = EGG_WAITING;
-        egg.time = HatchEndTime(quality);
         Eggs.Add(egg);
         LoadingSaveData.GetInstance().NestDeal();
     }
@@ -140,7 +137,8 @@ public class MountSystemManager
 
     /// <summary>
     /// Sets the state of egg eggNum (1 waiting, 2 hatching, 3 ready to open); an egg that starts
-    /// hatching finishes its hatching time from now.
+    /// hatching keeps the end a full hatching time from now, which the egg page read as it started
+    /// it (EggData.time of a waiting egg).
     /// </summary>
     public void SetEggState(int eggNum, int state)
     {
@@ -153,8 +151,8 @@ public class MountSystemManager
         LoadingSaveData.GetInstance().NestDeal();
     }
 
-    // When an egg of that quality, hatching from now (server time), is done.
-    private DateTime HatchEndTime(int quality)
+    /// <summary>When an egg of that quality, hatching from now (server time), is done.</summary>
+    public DateTime HatchEndTime(int quality)
     {
         int hours = hatchHours[Math.Max(0, Math.Min(quality, hatchHours.Length - 1))];
         return Util_zh.GetTimer(KBEMgr.Instance.NetTime).AddHours(hours);

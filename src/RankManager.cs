@@ -110,10 +110,10 @@ public class RankManager : SceneModuleMove
 		transform.FindChild("RankAwardBtn").gameObject.SetActive(false);
 		transform.FindChild("awardIntroduce").gameObject.SetActive(true);
 		transform.FindChild("Panel").SetLocalY(-0.04f);
-		// After one frame, eight empty navigation slots are allocated, one per RankType up to
-		// lastWeekFriendWeekly. RankScollBase.CreateBtnLinkForTV fills slot (int)rankType.
+		// After one frame, empty navigation slots are allocated, one per RankType up to
+		// PlayerWeeklyAward. RankScollBase.CreateBtnLinkForTV fills slot (int)rankType.
 		yield return 1;
-		TVCtrl_UI.instance.scenesArr[7].btnArrs = new List<BtnLink>[8];
+		TVCtrl_UI.instance.scenesArr[7].btnArrs = new List<BtnLink>[System.Enum.GetValues(typeof(RankType)).Length];
 	}
 #endregion
 

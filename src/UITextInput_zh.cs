@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Text input field in the manner of tk2dUITextInput, with EasyFont labels for Chinese text.
+/// Text input field in the manner of tk2dUITextInput: the typed text shows in a TextMesh (the
+/// profile's PersonalSignatureText is the signature input's), the hint in an EasyFont label.
 /// Pressing selectionBtn gives the field the focus and pressing it again takes it away; losing
 /// the focus raises InputDeselectedEvt with the field's object. The typed text is Text (at most
 /// maxCharacterLength characters) and shows in inputLabel; while the field is empty and not
@@ -13,7 +14,7 @@ public class UITextInput_zh : MonoBehaviour
     public static event InputDeselectedHandler InputDeselectedEvt;
 
     public tk2dUIItem selectionBtn;
-    public EasyFontTextMesh inputLabel;
+    public TextMesh inputLabel;
     public EasyFontTextMesh emptyDisplayLabel;
     public string emptyDisplayText;
     public int maxCharacterLength = 30;

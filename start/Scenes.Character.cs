@@ -329,6 +329,9 @@ public static partial class Scenes
         }
         Path(user.playerHeadContent, "SelectSprite");
         user.PlayerHeadBtn.gameObject.AddComponent<tk2dSprite>();
+        // The signature shown, and saved as the panel closes, is the text of the signature's input.
+        UnityEngine.Object.DestroyImmediate(user.PersonalSignatureText.gameObject);
+        user.PersonalSignatureText = user.textInput.inputLabel;
         // Another player's card is loaded from Resources on first use (ShowPlayerInfoMgr.Instance).
         EngineHost.RegisterPrefab("CharacterInfo/CharacterInfo", go =>
         {

@@ -86,6 +86,8 @@ public static partial class Scenes
         tk2dSprite kickBG = Child<tk2dSprite>(p.transform, "KickFriend");
         p.kickFriendBtn.transform.parent = kickBG.transform;
         p.roleObj.transform.parent = Path(p.transform, "Role");
+        // A room racer: tapping its head or body pokes the player on that card.
+        p.roleObj.characterType = CharacterAnimationControl.CharacterType.room;
         Racer(p.roleObj);
     }
 

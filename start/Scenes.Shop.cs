@@ -19,6 +19,8 @@ public static partial class Scenes
             // A screen waits off the camera until SwitchScene brings it to the origin.
             ui.Scenes[(int)screen].transform.localPosition = Vector3.right * 20 * (int)screen;
         }
+        ui.Scenes[(int)EScene.rank].HasBackButton = true;
+        ui.Scenes[(int)EScene.mail].HasBackButton = true;
 
         UpBarManager upBar = BuildUpBar();
         BuildShopScreen((ShopSceneManager)ui.Scenes[(int)EScene.shop]);
@@ -68,6 +70,17 @@ public static partial class Scenes
         ShopOverlay<SvrEventReceiver>("SvrEventReceiver", s => s.ConnetSvrHint.SetActive(false));
         ShopOverlay<PanelMoveCtrl>("PanelMoveCtrl", null);
         ShopOverlay<UISoundMgr>("UISoundMgr", null);
+        // The broadcast marquee: a bar prefab for each of its two lines, the contents they scroll in, and their
+        // backgrounds, hidden until a bar shows.
+        ShopOverlay<RollingMgr>("RollingMgr", r =>
+        {
+            r.rollingBarPre = ShopSwap(r, r.rollingBarPre, () => LoadedPrefab<RollingBar>("UIScene/RollingBar", b => Fill(b, 0)));
+            r.rollingBar2Pre = ShopSwap(r, r.rollingBar2Pre, () => LoadedPrefab<RollingBar2>("UIScene/RollingBar2", b => Fill(b, 0)));
+            r.barBg.gameObject.SetActive(false);
+            r.bar2Bg.gameObject.SetActive(false);
+        });
+        // The hint the back key shows in the main hall.
+        ui.exitHintPre = ShopSwap(ui, ui.exitHintPre, () => LoadedPrefab<ExitHint>("UIScene/ExitHint", h => Fill(h, 0)));
         BuildTVCursor(ui, upBar, promotion);
     }
 
@@ -131,6 +144,8 @@ public static partial class Scenes
             s.priceText = At<EasyFontTextMesh>(s.transform, "Price/PriceText");
             At<tk2dSprite>(s.transform, "Price/Sprite");
             Fill(s, 1);
+            // The first-charge tag shows only on an item not yet charged (ShopItem.InitItem).
+            s.DiscountTrans.gameObject.SetActive(false);
         }));
     }
 

@@ -82,9 +82,9 @@ public class RaceTests : GameTest, System.IDisposable
         int rank = CharacterAttributeOfMainPlayer.instance.rank;
         Assert.Equal(Main.rank, rank);
         Assert.Equal("Rank_" + rank, LevelEndStat.instance.RankNumSprite.CurrentSprite.name);
-        // The daily task records the role raced with and goes to the server.
+        // The daily task records the role raced with (Dust, the role task 0 names) and goes to the server.
         GameServer.Call daily = GameServer.Calls.Last(c => c.Method == "reqUpdateTaskInfo" && (int)c.Args[0] == 0);
-        Assert.StartsWith("1:1,", ((string)daily.Args[1]).Split('/')[1]);
+        Assert.StartsWith("0:1,", ((string)daily.Args[1]).Split('/')[1]);
 
         // The result button leaves the race scene and goes back to the lobby.
         EngineHost.RunSeconds(3);
