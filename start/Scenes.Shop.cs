@@ -348,12 +348,50 @@ public static partial class Scenes
             }
             t.scenesArr[(int)EScene.main].btnArr = ShopLinks(main.LevelModeBtn, main.NormalModeBtn, main.LadderModeBtn, main.ChallengeModeBtn, main.CharacterBtn,
                 main.PetBtn, main.ClothesBtn, main.TaskBtn, main.RankBtn, main.FriendBtn, main.PromotionBtn, main.ShopBtn, main.LuckyDrawBtn, main.CreditBtn);
+            // The remote moves through the main hall as its buttons stand: the top bar (the back button in the
+            // head's place), the screens' row under it, the character's row, and the game modes at the bottom.
+            ShopGrid(new List<BtnLink>[] { t.upBarBtnArr.btnArr, t.scenesArr[(int)EScene.main].btnArr },
+                new[] { upBar.HeadBtn, upBar.ShopBtns[0], upBar.ShopBtns[1], upBar.ShopBtns[2] },
+                new[] { main.PromotionBtn, main.TaskBtn, main.RankBtn, main.FriendBtn, main.ShopBtn, main.LuckyDrawBtn },
+                new[] { main.CharacterBtn, main.ClothesBtn, main.PetBtn, main.CreditBtn },
+                new[] { main.LevelModeBtn, main.NormalModeBtn, main.LadderModeBtn, main.ChallengeModeBtn });
+            t.upBarBtnArr.btnArr.Find(l => l.keyBtn == upBar.BackBtn).rightBtn = upBar.ShopBtns[0];
+            // Back in the hall, the top bar's first four buttons lead down into it again (other screens relink them).
+            t.CheckSwitchBtnList.Add(new TVCtrl_UI.checkSwitchBtn { sceneKey = (int)EScene.main, keyArr = t.upBarBtnArr.btnArr.GetRange(0, 4)
+                .ConvertAll(up => t.scenesArr[(int)EScene.main].btnArr.FindIndex(l => l.keyBtn == up.downBtn)).ToArray() });
             TaskDailyMgr daily = (TaskDailyMgr)task.TaskObjs[0];
             t.scenesArr[(int)EScene.task].btnArr = ShopLinks(task.TaskHeadBtns[0], task.TaskHeadBtns[1], daily.giftBoxBtn);
             t.scenesArr[(int)EScene.shop].btnArr = ShopLinks(shop.ShopMenuBtns);
             t.scenesArr[(int)EScene.luckyDraw].btnArr = ShopLinks(lucky.LuckyDrawBtns[0], lucky.LuckyDrawBtns[1], lucky.AwardListBtn);
             t.scenesArr[(int)EScene.Promotion].btnArr = ShopLinks(promotion.closeBtn);
         });
+    }
+
+    /// <summary>Gives each button of the rows (top to bottom, each left to right) its neighbours in its link: left and
+    /// right in its row, up and down the button at the same place along the row above and below.</summary>
+    static void ShopGrid(List<BtnLink>[] links, params tk2dUIItem[][] rows)
+    {
+        for (int r = 0; r < rows.Length; r++)
+        {
+            for (int i = 0; i < rows[r].Length; i++)
+            {
+                BtnLink link = null;
+                foreach (List<BtnLink> list in links)
+                {
+                    link = link ?? list.Find(l => l.keyBtn == rows[r][i]);
+                }
+                link.leftBtn = i > 0 ? rows[r][i - 1] : null;
+                link.rightBtn = i < rows[r].Length - 1 ? rows[r][i + 1] : null;
+                link.upBtn = r > 0 ? ShopAlong(rows[r - 1], i, rows[r].Length) : null;
+                link.downBtn = r < rows.Length - 1 ? ShopAlong(rows[r + 1], i, rows[r].Length) : null;
+            }
+        }
+    }
+
+    /// <summary>The button of row at the place of button i of a row of count buttons.</summary>
+    static tk2dUIItem ShopAlong(tk2dUIItem[] row, int i, int count)
+    {
+        return row[count == 1 ? 0 : (int)Math.Round(i * (row.Length - 1.0) / (count - 1))];
     }
 
     static List<BtnLink> ShopLinks(params tk2dUIItem[] buttons)

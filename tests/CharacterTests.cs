@@ -313,19 +313,19 @@ public class CharacterTests : GameTest
         Assert.False(attribute.GetSkillUpGradeBtn()[0].enabled);
     }
 
-    /// <summary>Speeding up a hatching egg costs its hourly price for each hour begun (B: 20 diamonds).</summary>
+    /// <summary>An egg the server sent as waiting hatches for its full time (B: two hours), and speeding it up costs
+    /// its hourly price for each hour begun (B: 20 diamonds).</summary>
     [Fact]
     public void SpeedingUpAnEggCostsEachHourBegun()
     {
-        EnterHall(LoginPushes(gold: 5000, diamond: 100));
+        EnterHall(LoginPushes(diamond: 100, saves: () => GameServer.CallClient(Player, "onMountEggsList", "1,1,0")));
         Tap(MainSceneManager.instance.PetBtn, 10);
         Tap(CharacterSceneManager.instance.EggPanelBtn, 10);
         EggInfoManager info = EggInfoManager.instance;
-        Tap(info.BuyEggBtns[(int)EggQuality.Level_B]);
-        Assert.Equal("0:1:3000:2000", LastPay());
-        AnswerEvent(1);
-        EngineHost.RunSeconds(2);
         Tap(info.StartHatchEggBtn, 5);
+        Assert.Equal("1,2," + (KBEMgr.Instance.NetTime + 2 * 3600), Last("reqUpdateMountEggs").Args[0]);
+        EngineHost.RunSeconds(2);
+        Assert.True(info.FinishHatchEggBtn.gameObject.activeSelf);
         Assert.Equal("40", info.HatchPriceText.text);
 
         GameServer.CallClient(Player, "onCurrentTime", KBEMgr.Instance.NetTime + 3600);

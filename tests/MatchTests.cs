@@ -68,6 +68,10 @@ public class MatchTests : GameTest
         UpdateRoom(2, MyDbid, RoomPlayer(20001, "pal"));
         Assert.Equal("pal", RoomPlayerManager.instance.GetRoomPlayerName(1));
         Assert.True(RoomPlayerManager.instance.GetRoomPlayerObj(1).isFriend);
+        // Tapping the friend's racer pokes them: the room's chat carries the poke of the racer in place 1.
+        RoomPlayerManager.instance.GetRoomPlayerObj(1).roleObj.HeadButton.Tap();
+        Assert.Equal("4", Last("reqSendMessage", 0));
+        Assert.StartsWith(":/CC_1", Last("reqSendMessage", 2));
 
         RoomControl.instance.matchPlayerBtn.Tap();
         Assert.Equal(MyDbid + ",0", Last("reqMatch", 0) + "," + Last("reqMatch", 1));

@@ -210,9 +210,52 @@ public class SocialTests : GameTest
     }
 
     [Fact]
+    public void ServerBroadcastsScrollThroughTheMarqueeAndLeaveIt()
+    {
+        // A fresh game's start of the first line (each lobby that starts moves it by the screen's offset).
+        RollingMgr.initX = 6.0f;
+        EnterHall();
+        RollingMgr marquee = RollingMgr.instance;
+        Server("onShowText", 5, "", "今晚维护");
+        Server("onShowText", 6, "", "恭喜Bob获得坐骑&name:Bob&award:坐骑");
+        RollingBar bar = Shown<RollingBar>(marquee.barContent).Single();
+        Assert.Equal("今晚维护", bar.text.text);
+        // The second line colours the name and the award it names.
+        Assert.Equal("恭喜<color=#aeff00>Bob</color>获得<color=#ff6df3>坐骑</color>", Shown<RollingBar2>(marquee.bar2Content).Single().text.text);
+        Assert.True(marquee.barBg.gameObject.activeSelf && marquee.bar2Bg.gameObject.activeSelf);
+
+        float x = bar.transform.localPosition.x;
+        EngineHost.RunSeconds(1);
+        Assert.True(bar.transform.localPosition.x < x);
+        // Once both lines have scrolled out, the marquee hides and nothing waits to be shown.
+        Assert.True(EngineHost.RunUntil(() => !marquee.barBg.gameObject.activeSelf && !marquee.bar2Bg.gameObject.activeSelf, 60 * 20));
+        Assert.Empty(RollingMgr.msgList);
+        Assert.Empty(RollingMgr.msg2List);
+    }
+
+    [Fact]
+    public void TheSignatureTypedInTheProfileIsSavedAsItCloses()
+    {
+        EnterHall();
+        UpBarManager.instance.HeadBtn.Tap();
+        EngineHost.RunSeconds(0.5f);
+        UserInfoManager profile = UserInfoManager.instance;
+        Assert.True(profile.isOpen);
+        profile.textInput.Text = "see you on the track";
+        Assert.Equal("see you on the track", profile.PersonalSignatureText.text);
+        profile.CloseBtn.Tap();
+        EngineHost.RunSeconds(0.5f);
+        Assert.False(profile.isOpen);
+        Assert.Equal(new object[] { "see you on the track" }, LastArgs("reqSetSignature"));
+    }
+
+    [Fact]
     public void RankScreenAsksForTheListsAndShowsTheServersLadder()
     {
         EnterHall();
+        // The remote's links of the rank lists and windows, the reward windows too, are made as the hall starts.
+        Assert.NotNull(TVCtrl_UI.instance.scenesArr[7].btnArrs[(int)RankType.PlayerLadderAward]);
+        Assert.NotNull(TVCtrl_UI.instance.scenesArr[7].btnArrs[(int)RankType.PlayerWeeklyAward]);
         GameServer.Calls.Clear();
         MainSceneManager.instance.RankBtn.Tap();
         EngineHost.RunSeconds(0.5f);
