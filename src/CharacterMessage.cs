@@ -64,8 +64,9 @@ public class CharacterMessage : MonoBehaviour
 
     #region 排名
     /// <summary>
-    /// The racers in rank order: those already arrived first, by their finishing rank, then the rest
-    /// by how far along the track (x) they are, the furthest first. Equal racers keep their list order.
+    /// The racers in rank order: each racer already arrived keeps the place of its finishing rank, and
+    /// the rest take the places left free by how far along the track (x) they are, the furthest first,
+    /// so two racers arriving in the same frame take two places. Equal racers keep their list order.
     /// </summary>
     private List<Transform> GetRankList()
     {
@@ -85,7 +86,30 @@ public class CharacterMessage : MonoBehaviour
             }
             list.Insert(index, t);
         }
-        return list;
+        Transform[] places = new Transform[list.Count];
+        List<Transform> rest = new List<Transform>();
+        foreach (Transform t in list)
+        {
+            int place = t.GetComponent<Character>().rank - 1;
+            if (IsArrived(t.GetComponent<Character>()) && place < places.Length && places[place] == null)
+            {
+                places[place] = t;
+            }
+            else
+            {
+                rest.Add(t);
+            }
+        }
+        int free = 0;
+        foreach (Transform t in rest)
+        {
+            while (places[free] != null)
+            {
+                free++;
+            }
+            places[free] = t;
+        }
+        return new List<Transform>(places);
     }
 
     /// <summary>

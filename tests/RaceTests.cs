@@ -28,13 +28,18 @@ public class RaceTests : GameTest, System.IDisposable
         EngineHost.RunFrames(5);
     }
 
-    /// <summary>A practice race under way: tapped to start and past the countdown.</summary>
-    static Character StartPracticeRace()
+    /// <summary>A practice race under way on the given role: tapped to start and past the countdown. Without computers
+    /// they stay off the track, so that nothing but the rule tested reaches the player.</summary>
+    static Character StartPracticeRace(int role = 1, bool computers = true)
     {
-        // The server's pushes: the first role is chosen and no mount (the pet page was never opened).
-        EnterHall(() => GameServer.CallClient(Player, "onSelectItem", 1, 0));
+        // The server's pushes: the role is chosen and no mount (the pet page was never opened).
+        EnterHall(() => GameServer.CallClient(Player, "onSelectItem", role, 0));
         GlobalData.PetType = 0;
         EnterPractice();
+        foreach (Character computer in Racers.Skip(1))
+        {
+            computer.gameObject.SetActive(computers);
+        }
         TaskShowManager.instance.AnyClickToStart.Tap();
         EngineHost.RunSeconds(4);
         return Main;
@@ -78,7 +83,7 @@ public class RaceTests : GameTest, System.IDisposable
         // The race runs to its end; every racer takes a place and the results screen shows the player's.
         GameObject panel = LevelEndStat.instance.transform.FindChild("Panel").gameObject;
         // The computers' skills go off too, so the player may come in last: the failed panel shows then.
-        Assert.True(EngineHost.RunUntil(() => panel.activeSelf && (LevelEndStat.instance.FailedPanel.activeSelf || LevelEndStat.instance.RankNumSprite.CurrentSprite.name != ""), 60 * 90));
+        Assert.True(EngineHost.RunUntil(() => Racers.All(r => r.isEndRace) && panel.activeSelf && (LevelEndStat.instance.FailedPanel.activeSelf || LevelEndStat.instance.RankNumSprite.CurrentSprite.name != ""), 60 * 90));
         Assert.Equal(new[] { 1, 2, 3, 4 }, Racers.Select(r => r.rank).OrderBy(r => r).ToArray());
         int rank = CharacterAttributeOfMainPlayer.instance.rank;
         Assert.Equal(Main.rank, rank);
@@ -250,9 +255,22 @@ public class RaceTests : GameTest, System.IDisposable
     }
 
     [Fact]
-    public void TrapKillsTheRacerWhoIsRebornShieldedAtTheTrapsRevivePoint()
+    public void RacersCrossingTheFinishInTheSameFrameTakeTwoPlaces()
     {
         Character main = StartPracticeRace();
+        Character computer = Racers[1];
+        float finish = CheckPointManager.intance.mapLength;
+        // The computer a hair ahead of the player, both a step before the finish line.
+        Place(computer, finish - 0.95f);
+        Place(main, finish - 1);
+        Assert.True(EngineHost.RunUntil(() => main.isEndRace && computer.isEndRace, 60));
+        Assert.Equal(new[] { 2, 1 }, new[] { main.rank, computer.rank });
+    }
+
+    [Fact]
+    public void TrapKillsTheRacerWhoIsRebornShieldedAtTheTrapsRevivePoint()
+    {
+        Character main = StartPracticeRace(1, false);
         CharacterMainPlayrtInputAndOutput hud = CharacterMainPlayrtInputAndOutput.instance;
         float x = main.transform.position.x;
         Nail(x + 1.5f);
@@ -283,7 +301,7 @@ public class RaceTests : GameTest, System.IDisposable
     [Fact]
     public void BuffsChangeTheRacersSpeedShieldsAndJumpsForTheirTime()
     {
-        Character main = StartPracticeRace();
+        Character main = StartPracticeRace(1, false);
         EngineHost.RunSeconds(2);
         float speed = main.characterConstantVelocity;
         Assert.InRange(Speed(main), speed - 0.2f, speed + 0.2f);
@@ -369,33 +387,46 @@ public class RaceTests : GameTest, System.IDisposable
         Assert.True(target.transform.position.x > x + 3);
     }
 
-    [Fact]
-    public void OnASecondRoleThePlayersAndTheComputersSkillsGoOffAndJindowinSpeedsThePlayer()
+    /// <summary>What the race under way logs while run runs: the game's log and the engine's.</summary>
+    static string RaceLog(System.Action<System.IO.StringWriter> run)
     {
-        // The server's pushes: the fourth role, the monkey king, is chosen and no mount.
-        EnterHall(() => GameServer.CallClient(Player, "onSelectItem", 4, 0));
-        GlobalData.PetType = 0;
-        EnterPractice();
         System.IO.TextWriter console = System.Console.Out;
         System.IO.StringWriter log = new System.IO.StringWriter();
         System.Console.SetOut(log);
         Debuger.EnableLog = true;
         try
         {
-            TaskShowManager.instance.AnyClickToStart.Tap();
-            EngineHost.RunSeconds(4);
-            Character main = Main;
+            run(log);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+            Debuger.EnableLog = false;
+        }
+        return log.ToString();
+    }
+
+    [Fact]
+    public void OnASecondRoleEachSkillSlotGoesOffFromTheHudAndJindowinSpeedsThePlayer()
+    {
+        // The fourth role, the monkey king.
+        Character main = StartPracticeRace(4, false);
+        string log = RaceLog(_ =>
+        {
             CharacterMainPlayrtInputAndOutput hud = CharacterMainPlayrtInputAndOutput.instance;
             float speed = main.characterConstantVelocity;
-            // Each slot the role has opened goes off from the HUD (once a prop box's skill the player holds is fired);
-            // slot 3, Jindowin, carries the player faster.
+            // Each slot the role has opened goes off from the HUD once the player runs (a prop box's skill it holds
+            // fired); slot 3, Jindowin, carries the player faster than its own speed, which it runs at again first.
             for (int slot = 1; slot <= 4; slot++)
             {
-                Assert.True(EngineHost.RunUntil(() => { hud.skillBtn.Tap(); return !hud.skillSprite.gameObject.activeSelf; }, 300));
+                Assert.True(EngineHost.RunUntil(() =>
+                {
+                    hud.skillBtn.Tap();
+                    return !hud.skillSprite.gameObject.activeSelf && main.currentState == StateName.RunState && (slot != 3 || Mathf.Abs(main.characterController.velocity.x - speed) < 0.1f);
+                }, 600));
                 CharacterControlOfMianPlayer.instance.SkillChoose(slot);
-                // A racer that is down fires nothing; the player taps again once up.
-                Assert.True(EngineHost.RunUntil(() => { hud.skillBtn.Tap(); return !hud.skillSprite.gameObject.activeSelf; }, 300));
-                Assert.Contains("SkillManager " + main.name + " skill " + slot + " : " + (SkillName)(18 + slot), log.ToString());
+                hud.skillBtn.Tap();
+                Assert.False(hud.skillSprite.gameObject.activeSelf);
                 if (slot == 3)
                 {
                     EngineHost.RunSeconds(0.5f);
@@ -403,15 +434,25 @@ public class RaceTests : GameTest, System.IDisposable
                 }
                 EngineHost.RunSeconds(3);
             }
-            // The computers fire the skills of the prop boxes they run through.
-            Assert.True(EngineHost.RunUntil(() => new[] { "电脑1", "电脑2", "电脑3" }.All(n => log.ToString().Contains("SkillManager " + n + " skill")), 60 * 60));
-        }
-        finally
+        });
+        for (int slot = 1; slot <= 4; slot++)
         {
-            System.Console.SetOut(console);
+            Assert.Contains("SkillManager " + main.name + " skill " + slot + " : " + (SkillName)(18 + slot), log);
         }
-        Assert.DoesNotContain("no skill prefab", log.ToString());
-        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.DoesNotContain("no skill prefab", log);
+        Assert.DoesNotContain("Exception", log);
+    }
+
+    [Fact]
+    public void PracticeComputersFireTheSkillsOfThePropBoxesTheyRunThrough()
+    {
+        StartPracticeRace();
+        string log = RaceLog(raceLog =>
+        {
+            Assert.True(EngineHost.RunUntil(() => new[] { "电脑1", "电脑2", "电脑3" }.All(n => raceLog.ToString().Contains("SkillManager " + n + " skill")), 60 * 60));
+        });
+        Assert.DoesNotContain("no skill prefab", log);
+        Assert.DoesNotContain("Exception", log);
     }
 
     [Fact]
