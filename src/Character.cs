@@ -266,6 +266,16 @@ public class Character : BaseGameEntity
 
         tomatoTools = MonoSingleton<KBEMgr>.Instance.tomato;
     }
+    /// <summary>
+    /// Takes the racer's attribute again: a racer set up after its Start (a remote player joining the
+    /// race) races with the room's role, levels and mount.
+    /// </summary>
+    public void ReInitial()
+    {
+        GameManager.intance.StartRun -= StartRun;
+        GameManager.intance.DeathSelf -= KillMyself;
+        Initial();
+    }
     private void Initial()
     {
         GameManager.intance.StartRun += StartRun;

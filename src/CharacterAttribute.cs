@@ -171,6 +171,12 @@ public class CharacterAttribute : MonoBehaviour
 
         ShowName();
         ShowCostume();
+        // A racer set up after its Start (a remote player joining the race) takes these numbers now.
+        Character character = GetComponent<Character>();
+        if (character != null && character.characterAttribute != null)
+        {
+            character.ReInitial();
+        }
         Debuger.Log("CharacterAttribute Init " + playerName + " role:" + roleID + " npc:" + npc + " velocity:" + velocity + " max:" + maxVelocity);
     }
 

@@ -316,6 +316,14 @@ public class MatchTests : GameTest
         EngineHost.RunFrames(2);
         Assert.True(palRacer.position.x >= ahead.x - 0.5f, "the remote racer is not racing: " + palRacer.position);
 
+        // It rides the mount the room gives it (an alpaca) when the server says it calls it.
+        Character palCharacter = palRacer.GetComponent<Character>();
+        Assert.Equal(MOUNTID.Alpaca, palCharacter.characterAttribute.mountID);
+        GameServer.CallClient(pal, "onTriggerEvent", 4, 20001, "1", 5f);
+        EngineHost.RunFrames(2);
+        Assert.True(palCharacter.isMount);
+        Assert.NotNull(palRacer.GetComponentInChildren<AlpacaCrol>());
+
         // Both finish, pal first; the server ends the race with each one's rewards in place order.
         Finish(pal, 20001, 30.5f, 1);
         Finish(Player, MyDbid, 32f, 2);
