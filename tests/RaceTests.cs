@@ -28,13 +28,18 @@ public class RaceTests : GameTest, System.IDisposable
         EngineHost.RunFrames(5);
     }
 
-    /// <summary>A practice race under way: tapped to start and past the countdown.</summary>
-    static Character StartPracticeRace()
+    /// <summary>A practice race under way on the given role: tapped to start and past the countdown. Without computers
+    /// they stay off the track, so that nothing but the rule tested reaches the player.</summary>
+    static Character StartPracticeRace(int role = 1, bool computers = true)
     {
-        // The server's pushes: the first role is chosen and no mount (the pet page was never opened).
-        EnterHall(() => GameServer.CallClient(Player, "onSelectItem", 1, 0));
+        // The server's pushes: the role is chosen and no mount (the pet page was never opened).
+        EnterHall(() => GameServer.CallClient(Player, "onSelectItem", role, 0));
         GlobalData.PetType = 0;
         EnterPractice();
+        foreach (Character computer in Racers.Skip(1))
+        {
+            computer.gameObject.SetActive(computers);
+        }
         TaskShowManager.instance.AnyClickToStart.Tap();
         EngineHost.RunSeconds(4);
         return Main;
@@ -77,11 +82,12 @@ public class RaceTests : GameTest, System.IDisposable
 
         // The race runs to its end; every racer takes a place and the results screen shows the player's.
         GameObject panel = LevelEndStat.instance.transform.FindChild("Panel").gameObject;
-        Assert.True(EngineHost.RunUntil(() => panel.activeSelf && LevelEndStat.instance.RankNumSprite.CurrentSprite.name != "", 60 * 90));
+        // The computers' skills go off too, so the player may come in last: the failed panel shows then.
+        Assert.True(EngineHost.RunUntil(() => Racers.All(r => r.isEndRace) && panel.activeSelf && (LevelEndStat.instance.FailedPanel.activeSelf || LevelEndStat.instance.RankNumSprite.CurrentSprite.name != ""), 60 * 90));
         Assert.Equal(new[] { 1, 2, 3, 4 }, Racers.Select(r => r.rank).OrderBy(r => r).ToArray());
         int rank = CharacterAttributeOfMainPlayer.instance.rank;
         Assert.Equal(Main.rank, rank);
-        Assert.Equal("Rank_" + rank, LevelEndStat.instance.RankNumSprite.CurrentSprite.name);
+        Assert.Equal(rank < 4 ? "Rank_" + rank : "", LevelEndStat.instance.RankNumSprite.CurrentSprite.name);
         // The daily task records the role raced with (Dust, the role task 0 names) and goes to the server.
         GameServer.Call daily = GameServer.Calls.Last(c => c.Method == "reqUpdateTaskInfo" && (int)c.Args[0] == 0);
         Assert.StartsWith("0:1,", ((string)daily.Args[1]).Split('/')[1]);
@@ -139,6 +145,56 @@ public class RaceTests : GameTest, System.IDisposable
         EngineHost.RunFrames(1);
         Assert.Equal(1, CallsOf("reqLeaveGameScene"));
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene", 600));
+
+        // In the lobby at step 1 the guide asks for a name: a banned word is refused, a valid name is taken.
+        Assert.True(EngineHost.RunUntil(() => GuideInUICtrl.isGuide, 600));
+        GetPlayerName naming = GetPlayerName.Instance;
+        Assert.NotEqual("", naming.textInput.emptyDisplayLabel.text);
+        naming.textInput.Text = "admin";
+        naming.ConfirmBtn.Tap();
+        EngineHost.RunSeconds(1);
+        Assert.Equal("检测到敏感词汇!", UIHintManager.instance.transform.Cast<Transform>().Last().GetComponent<UIHint>().hintStr);
+        Assert.Equal(1, AccountInformation.Instance.guideStep);
+        naming.textInput.Text = "飞毛腿";
+        naming.ConfirmBtn.Tap();
+        EngineHost.RunSeconds(1);
+        Assert.Equal("飞毛腿", GameServer.Calls.Last(c => c.Method == "reqUpdatePlayerInfo").Args[0]);
+        Assert.Equal("飞毛腿", UpBarManager.instance.PlayerNameText.text);
+        // The next step points at the friend match.
+        Assert.Equal(2, AccountInformation.Instance.guideStep);
+        Assert.True(GuideInUICtrl.Instance.GetTargetBtn().gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void LobbyGuideTakesTheOfferedNameAndLeadsThroughEachUnlockToThePlainLobby()
+    {
+        // The server's push of the account's progress: the guide race done and the name still to give; the friend
+        // matches, wins and arena coins that open mounts, the arena and clothes counted.
+        EnterHall(null, "1,3,2,1000,0");
+        GetPlayerName naming = GetPlayerName.Instance;
+        string offered = naming.textInput.emptyDisplayLabel.text;
+        naming.ConfirmBtn.Tap();
+        EngineHost.RunSeconds(1);
+        Assert.Equal(offered, GameServer.Calls.Last(c => c.Method == "reqUpdatePlayerInfo").Args[0]);
+
+        // The friend match the guide points at opens its room on the server's answer.
+        GuideInUICtrl.Instance.GetTargetBtn().Tap();
+        AnswerEvent(1);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(EScene.pvpRoom, UISceneManager.Instance.curScene);
+
+        // Each step points at a lobby button, which its target passes the press on to, or shows a line to close.
+        var seen = new System.Collections.Generic.List<string>();
+        while (GuideInUICtrl.isGuide && seen.Count < 12)
+        {
+            tk2dUIItem target = GuideInUICtrl.Instance.GetTargetBtn();
+            (target.gameObject.activeSelf ? target : GuideInUICtrl.Instance.GetDialogBtn()).Tap();
+            EngineHost.RunSeconds(1);
+            seen.Add(AccountInformation.Instance.guideStep + ":" + UISceneManager.Instance.curScene);
+        }
+        Assert.Equal(new[] { "4:pvpRoom", "16:pvpRoom", "24:character", "25:main", "28:main", "29:character", "43:task", "44:task" }, seen);
+        Assert.Equal(1, CallsOf("reqMatch"));
+        Assert.Equal("44,3,2,1000,0", GameServer.Calls.Last(c => c.Method == "reqSpecialData").Args[0]);
     }
 
     /// <summary>A nail trap on the track at x, whose racers come back 2 further on.</summary>
@@ -199,9 +255,22 @@ public class RaceTests : GameTest, System.IDisposable
     }
 
     [Fact]
-    public void TrapKillsTheRacerWhoIsRebornShieldedAtTheTrapsRevivePoint()
+    public void RacersCrossingTheFinishInTheSameFrameTakeTwoPlaces()
     {
         Character main = StartPracticeRace();
+        Character computer = Racers[1];
+        float finish = CheckPointManager.intance.mapLength;
+        // The computer a hair ahead of the player, both a step before the finish line.
+        Place(computer, finish - 0.95f);
+        Place(main, finish - 1);
+        Assert.True(EngineHost.RunUntil(() => main.isEndRace && computer.isEndRace, 60));
+        Assert.Equal(new[] { 2, 1 }, new[] { main.rank, computer.rank });
+    }
+
+    [Fact]
+    public void TrapKillsTheRacerWhoIsRebornShieldedAtTheTrapsRevivePoint()
+    {
+        Character main = StartPracticeRace(1, false);
         CharacterMainPlayrtInputAndOutput hud = CharacterMainPlayrtInputAndOutput.instance;
         float x = main.transform.position.x;
         Nail(x + 1.5f);
@@ -232,7 +301,7 @@ public class RaceTests : GameTest, System.IDisposable
     [Fact]
     public void BuffsChangeTheRacersSpeedShieldsAndJumpsForTheirTime()
     {
-        Character main = StartPracticeRace();
+        Character main = StartPracticeRace(1, false);
         EngineHost.RunSeconds(2);
         float speed = main.characterConstantVelocity;
         Assert.InRange(Speed(main), speed - 0.2f, speed + 0.2f);
@@ -316,6 +385,74 @@ public class RaceTests : GameTest, System.IDisposable
         float x = target.transform.position.x;
         EngineHost.RunSeconds(1);
         Assert.True(target.transform.position.x > x + 3);
+    }
+
+    /// <summary>What the race under way logs while run runs: the game's log and the engine's.</summary>
+    static string RaceLog(System.Action<System.IO.StringWriter> run)
+    {
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        Debuger.EnableLog = true;
+        try
+        {
+            run(log);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+            Debuger.EnableLog = false;
+        }
+        return log.ToString();
+    }
+
+    [Fact]
+    public void OnASecondRoleEachSkillSlotGoesOffFromTheHudAndJindowinSpeedsThePlayer()
+    {
+        // The fourth role, the monkey king.
+        Character main = StartPracticeRace(4, false);
+        string log = RaceLog(_ =>
+        {
+            CharacterMainPlayrtInputAndOutput hud = CharacterMainPlayrtInputAndOutput.instance;
+            float speed = main.characterConstantVelocity;
+            // Each slot the role has opened goes off from the HUD once the player runs (a prop box's skill it holds
+            // fired); slot 3, Jindowin, carries the player faster than its own speed, which it runs at again first.
+            for (int slot = 1; slot <= 4; slot++)
+            {
+                Assert.True(EngineHost.RunUntil(() =>
+                {
+                    hud.skillBtn.Tap();
+                    return !hud.skillSprite.gameObject.activeSelf && main.currentState == StateName.RunState && (slot != 3 || Mathf.Abs(main.characterController.velocity.x - speed) < 0.1f);
+                }, 600));
+                CharacterControlOfMianPlayer.instance.SkillChoose(slot);
+                hud.skillBtn.Tap();
+                Assert.False(hud.skillSprite.gameObject.activeSelf);
+                if (slot == 3)
+                {
+                    EngineHost.RunSeconds(0.5f);
+                    Assert.True(Speed(main) > speed + 2);
+                }
+                EngineHost.RunSeconds(3);
+            }
+        });
+        for (int slot = 1; slot <= 4; slot++)
+        {
+            Assert.Contains("SkillManager " + main.name + " skill " + slot + " : " + (SkillName)(18 + slot), log);
+        }
+        Assert.DoesNotContain("no skill prefab", log);
+        Assert.DoesNotContain("Exception", log);
+    }
+
+    [Fact]
+    public void PracticeComputersFireTheSkillsOfThePropBoxesTheyRunThrough()
+    {
+        StartPracticeRace();
+        string log = RaceLog(raceLog =>
+        {
+            Assert.True(EngineHost.RunUntil(() => new[] { "电脑1", "电脑2", "电脑3" }.All(n => raceLog.ToString().Contains("SkillManager " + n + " skill")), 60 * 60));
+        });
+        Assert.DoesNotContain("no skill prefab", log);
+        Assert.DoesNotContain("Exception", log);
     }
 
     [Fact]
