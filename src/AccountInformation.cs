@@ -616,6 +616,10 @@ public class AccountInformation : BaseModel
     }
     public void mInit()
     {
+        // The account that is logged in now (after a logout it may be another): who it is, as the first access reads it.
+        DBID = MonoSingleton<KBEMgr>.Instance.GetDBID();
+        playerName = MonoSingleton<KBEMgr>.Instance.GetName();
+        signature = MonoSingleton<KBEMgr>.Instance.GetSignature();
     }
     public void Init()
     {

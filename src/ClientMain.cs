@@ -19,6 +19,16 @@ public class ClientMain : KBEMain
         Init();
     }
 
+    // The kept-alive object stays when the login scene comes back (logout, kick, drop): KBEMgr, which
+    // deregisters itself on a drop, installs its events again for the next session.
+    void OnLevelWasLoaded(int level)
+    {
+        if (gameapp != null && Application.loadedLevelName == "LoginScene")
+        {
+            KBEMgr.Instance.Setup();
+        }
+    }
+
     public void Init()
     {
         Debuger.Log("clientapp::start()");

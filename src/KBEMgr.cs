@@ -257,6 +257,8 @@ public class KBEMgr : MonoSingleton<KBEMgr>
         mPlayer = null;
         //网络断开了，清空本地数据
         GlobalData.UIDataInit();
+
+        ShowOffline();
     }
 
     /// <summary>

@@ -18,7 +18,13 @@ public static partial class Scenes
 
     static void BuildLoginScene()
     {
-        Root<ClientMain>("ClientMain");
+        // The kept-alive object is in the scene once: when the login scene comes back, the first one lives on.
+        if (UnityEngine.Object.FindObjectOfType<ClientMain>() == null)
+        {
+            Root<ClientMain>("ClientMain").gameObject.AddComponent<GameSystem>();
+        }
+        // The offline banner that KBEMgr.ShowOffline loads and plays.
+        LoadedPrefab<Animation>("NetworkOffline/Offline", a => { });
         Root<LORVOTEC>("LORVOTEC");
         UILogin login = Root<UILogin>("UILogin", l =>
         {
@@ -58,6 +64,9 @@ public static partial class Scenes
             BuildShopParts(u);
             BuildSocialParts(u);
             BuildRoomParts(u);
+            // The exit hint is a prefab that EscapeBtnDown spawns; none waits in the scene.
+            UnityEngine.Object.DestroyImmediate(u.exitHintPre.gameObject);
+            u.exitHintPre = LoadedPrefab<ExitHint>("UIScene/ExitHint", e => Fill(e, 1));
         });
     }
 

@@ -32,11 +32,11 @@ public abstract class GameTest
         EngineHost.RunFrames(2);
     }
 
-    /// <summary>A guest logs in; the server pushes what it sends at login (pushes), then the progress that sends the
-    /// player to the main hall (the guide done by default). The player waits there until the hall is idle.</summary>
-    protected static void EnterHall(System.Action pushes = null, string progress = "44,3,3,0,0")
+    /// <summary>A guest (or the account of button) logs in; the server pushes what it sends at login (pushes), then the
+    /// progress that sends the player to the main hall (the guide done by default). The player waits there until the hall is idle.</summary>
+    protected static void EnterHall(System.Action pushes = null, string progress = "44,3,3,0,0", System.Func<UILogin, tk2dUIItem> button = null)
     {
-        LoginWith(l => l.Btn_other);
+        LoginWith(button ?? (l => l.Btn_other));
         if (pushes != null)
         {
             pushes();

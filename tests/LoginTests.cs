@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Net;
 using System.Text;
 using KBEngine;
@@ -94,5 +95,69 @@ public class LoginTests : GameTest
             Assert.True(NoticeManager.instance.isNoticeOpen);
             Assert.Equal("公告", NoticeManager.instance.noticeTitleText.text);
         }
+    }
+
+    [Fact]
+    public void LoggingOutAndInAsOtherAccountsUsesEachAccountsOwnEntity()
+    {
+        EnterHall();
+        foreach (int i in new[] { 2, 3 })
+        {
+            MainSceneManager.instance.SettingBtn.Tap();
+            EngineHost.RunFrames(2);
+            SettingSceneManager.instance.LogOutBtn.Tap();
+            Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "LoginScene", 60));
+            int from = GameServer.Calls.Count;
+            EnterHall(button: l => l.btns[i]);
+            List<GameServer.Call> calls = GameServer.Calls.GetRange(from, GameServer.Calls.Count - from);
+            Assert.Contains(calls, c => c.Method == "reqUpdateCharacterInfo");
+            Assert.All(calls, c => Assert.Equal(Player.id, c.EntityId));
+            Assert.Same(Player, KBEMgr.Instance.Player);
+            Assert.Equal(i == 2 ? "March" : "April", UpBarManager.instance.PlayerNameText.text);
+        }
+    }
+
+    [Fact]
+    public void KickedPlayerIsBackAtTheLoginSceneAndLogsInAgain()
+    {
+        EnterHall();
+        KBEngine.Event.fireOut("onKicked", (ushort)9);
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "LoginScene", 60));
+        EnterHall();
+        Assert.Same(Player, KBEMgr.Instance.Player);
+    }
+
+    [Fact]
+    public void DroppedConnectionShowsTheBannerThenRelogsInTheSameAccount()
+    {
+        EnterHall();
+        Account account = Player;
+        KBEngine.Event.fireOut("onDisableConnect");
+        EngineHost.RunFrames(2);
+        GameObject banner = GameObject.Find("Offline(Clone)");
+        Assert.True(banner.GetComponent<Animation>().isPlaying);
+        EngineHost.RunSeconds(29);
+        Assert.Equal("UIScene", Application.loadedLevelName);
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "LoginScene", 180));
+        EngineHost.RunFrames(5);
+        UILogin.instance.Btn_other.Tap();
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene" && MainSceneManager.instance != null, 600));
+        Assert.Same(account, KBEMgr.Instance.Player);
+        Assert.Null(GameObject.Find("Offline(Clone)"));
+    }
+
+    [Fact]
+    public void BackKeyInTheHallShowsTheExitHintThenQuits()
+    {
+        EnterHall();
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.RunFrames(1);
+        EngineHost.ReleaseKey(KeyCode.Escape);
+        EngineHost.RunFrames(2);
+        Assert.NotNull(GameObject.Find("ExitHint(Clone)"));
+        Assert.False(EngineHost.QuitRequested);
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.RunFrames(1);
+        Assert.True(EngineHost.QuitRequested);
     }
 }

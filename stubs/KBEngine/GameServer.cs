@@ -1,6 +1,7 @@
 // Stand-in for the game's KBEngine server (not a library: the server is not rebuilt). A plain in-process server:
-// login creates or finds the player's Account entity and calls what a server calls at login; every baseCall/cellCall
-// is recorded and none is answered. Tests and the start play replies with CallClient or SetProperty.
+// login creates or finds the player's Account entity and calls what a server calls at login, and a relogin answers
+// as a login of a known account; every baseCall/cellCall is recorded and none is answered, but the Account's
+// reqLogout ends the session. Tests and the start play replies with CallClient or SetProperty.
 namespace KBEngine
 {
 	using System;
@@ -70,6 +71,11 @@ namespace KBEngine
 			c.Args = args ?? new object[0];
 			c.Cell = cell;
 			Calls.Add(c);
+
+			// The server ends the session after a logout: the connection closes, and the plug-in fires
+			// onDisableConnect as it does for any closed connection.
+			if (method == "reqLogout" && !cell)
+				Event.fireOut("onDisableConnect", new object[] { });
 		}
 
 		internal static void OnFireIn(string eventname, object[] args)
