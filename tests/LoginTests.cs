@@ -121,6 +121,7 @@ public class LoginTests : GameTest
     public void KickedPlayerIsBackAtTheLoginSceneAndLogsInAgain()
     {
         EnterHall();
+        // The server's code: the account has logged in elsewhere.
         KBEngine.Event.fireOut("onKicked", (ushort)9);
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "LoginScene", 60));
         EnterHall();
@@ -140,8 +141,10 @@ public class LoginTests : GameTest
         Assert.Equal("UIScene", Application.loadedLevelName);
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "LoginScene", 180));
         EngineHost.RunFrames(5);
+        Assert.True(KBEMgr.Instance.SecondLoginFlag);
         UILogin.instance.Btn_other.Tap();
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "UIScene" && MainSceneManager.instance != null, 600));
+        Assert.False(KBEMgr.Instance.SecondLoginFlag);
         Assert.Same(account, KBEMgr.Instance.Player);
         Assert.Null(GameObject.Find("Offline(Clone)"));
     }

@@ -1,7 +1,7 @@
 // Stand-in for the game's KBEngine server (not a library: the server is not rebuilt). A plain in-process server:
-// login creates or finds the player's Account entity and calls what a server calls at login, and a relogin answers
-// as a login of a known account; every baseCall/cellCall is recorded and none is answered, but the Account's
-// reqLogout ends the session. Tests and the start play replies with CallClient or SetProperty.
+// login creates or finds the player's Account entity and calls what a server calls at login, and a relogin is
+// answered with onFirstLogin(1) as a known account's login; every baseCall/cellCall is recorded and none is
+// answered, but the Account's reqLogout ends the session. Tests and the start play replies with CallClient or SetProperty.
 namespace KBEngine
 {
 	using System;
