@@ -12,7 +12,7 @@ public static partial class Scenes
     {
         MainSceneManager main = (MainSceneManager)ui.Scenes[(int)EScene.main];
         FriendPanelControl friends = BuildFriendPanel(main);
-        SocialRoot<ReqHintManager>("ReqHintManager", r => r.reqPre = LoadedPrefab<ReqHint>("UIScene/ReqHint", h => Fill(h, 1)));
+        RootWithPrefabs<ReqHintManager>("ReqHintManager", r => r.reqPre = LoadedPrefab<ReqHint>("UIScene/ReqHint", h => Fill(h, 1)));
         ChatPanelManager chat = BuildChatPanel(ui);
         RankBtnControl rankBtns = BuildRankScreen((RankManager)ui.Scenes[(int)EScene.rank]);
         MailManager mail = (MailManager)ui.Scenes[(int)EScene.mail];
@@ -25,7 +25,7 @@ public static partial class Scenes
     /// <summary>The friend panel: three tabs (friends, requests, search) over the lobby, and the invite picker.</summary>
     static FriendPanelControl BuildFriendPanel(MainSceneManager main)
     {
-        return SocialRoot<FriendPanelControl>("FriendPanel", f =>
+        return RootWithPrefabs<FriendPanelControl>("FriendPanel", f =>
         {
             Transform panel = Path(f.transform, "Panel");
             f.friendFrame = panel.gameObject;
@@ -90,7 +90,7 @@ public static partial class Scenes
     static ChatPanelManager BuildChatPanel(UISceneManager ui)
     {
         ChatPanelManager chat = null;
-        SocialRoot<ChatControl>("ChatUI", c =>
+        RootWithPrefabs<ChatControl>("ChatUI", c =>
         {
             c.chatBarPre = LoadedPrefab<ChatBar>("UIScene/ChatBar", b =>
             {
@@ -319,22 +319,8 @@ public static partial class Scenes
 
     // ---- helpers ----
 
-    /// <summary>A root object holding T: preset sets the fields Fill must leave alone (prefabs, which would otherwise be
-    /// live objects in the scene, and parts placed at their own paths), then the rest are filled and set adds what the
-    /// code finds by path.</summary>
-    static T SocialRoot<T>(string name, Action<T> preset, Action<T> set = null) where T : Component
-    {
-        T c = new GameObject(name).AddComponent<T>();
-        preset(c);
-        Fill(c, 3);
-        if (set != null)
-        {
-            set(c);
-        }
-        return c;
-    }
-
-    /// <summary>As SocialRoot, a child of parent.</summary>
+    /// <summary>As RootWithPrefabs (whose prefabs also preset the fields Fill must leave alone, such as parts placed at
+    /// their own paths), a child of parent.</summary>
     static T SocialChild<T>(Transform parent, string name, Action<T> preset, Action<T> set = null) where T : Component
     {
         GameObject go = new GameObject(name);
