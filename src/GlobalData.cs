@@ -127,6 +127,8 @@ public class GlobalData
 
 		LoadingSaveData.GetInstance ().ClearData ();
 		Skill_LevelUp.GetInstance ().ClearData ();
+		// The next account starts on no mount, as a new game does, until its own is chosen.
+		PetType = 0;
 
 	}
 

@@ -358,7 +358,7 @@ public static partial class Scenes
         PetAttribute petAttribute = scene.CharacterPanels[3].GetComponentInChildren<PetAttribute>();
         EggInfoManager eggInfo = scene.CharacterPanels[4].GetComponent<EggInfoManager>();
 
-        tv.upBarBtnArr = Links(bar.ShopBtns[0], bar.ShopBtns[1], bar.ShopBtns[2], bar.HeadBtn, bar.BackBtn);
+        tv.upBarBtnArr = Links(bar.ShopBtns[0], bar.ShopBtns[1], bar.ShopBtns[2], bar.BackBtn, bar.HeadBtn);
         tv.scenesArr = new List<SceneBtnArr>();
         for (int i = 0; i < 20; i++)
         {
@@ -380,7 +380,24 @@ public static partial class Scenes
         tv.scenesArr[18] = Links(null, null, null);
         // 19: the naming panel of the lobby guide: the input, the random name and confirm buttons (GetPlayerName).
         tv.scenesArr[19] = Links(null, null, null);
+        // The dress tabs in a row under the top bar; the mounts' upgrade buttons one above the other beside the eggs'
+        // tab; the egg shop's three buy buttons beside the mounts' tab, with the hatch buttons under them.
+        ShopScreenGrid(tv.scenesArr[8].btnArr, bar, dress.SwitchBtns);
+        ShopScreenGrid(tv.scenesArr[9].btnArr, bar, new[] { scene.EggPanelBtn, petAttribute.AttriUpGradeBtn }, new[] { petAttribute.SkillUpGradeBtn });
+        tv.scenesArr[9].btnArr[1].upBtn = petAttribute.AttriUpGradeBtn;
+        // With no mount to upgrade, the skill button is reached from the tab and back.
+        tv.scenesArr[9].btnArr[1].leftBtn = scene.EggPanelBtn;
+        tv.scenesArr[9].btnArr[2].rightBtn2 = petAttribute.SkillUpGradeBtn;
+        ShopScreenGrid(tv.scenesArr[10].btnArr, bar, new[] { scene.PetPanelBtn, eggInfo.BuyEggBtns[0], eggInfo.BuyEggBtns[1], eggInfo.BuyEggBtns[2] },
+            new[] { eggInfo.StartHatchEggBtn, eggInfo.FinishHatchEggBtn, eggInfo.OpenEggBtn });
+        // The top bar leads down to the upgrade button (1), the eggs' tab (9), the first dress tab (8) or buy button
+        // (10), and the back button to the first portrait on the character and dress pages; the dress tabs and the egg
+        // shop take the cursor, the others place it themselves (TVCtrl_UI.WaitSwitch).
         tv.CheckSwitchBtnList = new List<TVCtrl_UI.checkSwitchBtn>();
+        TVSwitch(tv, 1, 0, 0, 0, 8);
+        TVSwitch(tv, 8, 0, 0, 0, 5, 0);
+        TVSwitch(tv, 9, 2, 2, 2, 2);
+        TVSwitch(tv, 10, 0, 0, 0, 0, 0);
     }
 
     static SceneBtnArr Links(params tk2dUIItem[] keys)

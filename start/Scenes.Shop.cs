@@ -319,11 +319,13 @@ public static partial class Scenes
     }
 
     /// <summary>The TV remote's cursor and its button links: the top bar's and each screen's buttons, in the slots the
-    /// screens' code reads (screens that list their own buttons add them to their scene's links as they start).</summary>
+    /// screens' code reads (screens that list their own buttons add them to their scene's links as they start), and the
+    /// entries that point the top bar down into each screen and give the screen the cursor (CheckSwitchBtnList).</summary>
     static void BuildTVCursor(UISceneManager ui, UpBarManager upBar, PromotionManager promotion)
     {
         MainSceneManager main = (MainSceneManager)ui.Scenes[(int)EScene.main];
         TaskSceneManager task = (TaskSceneManager)ui.Scenes[(int)EScene.task];
+        SettingSceneManager setting = (SettingSceneManager)ui.Scenes[(int)EScene.setting];
         ShopSceneManager shop = (ShopSceneManager)ui.Scenes[(int)EScene.shop];
         LuckyDrawManager lucky = (LuckyDrawManager)ui.Scenes[(int)EScene.luckyDraw];
         ShopOverlay<TVCtrl_UI>("TVCtrl_UI", t =>
@@ -340,31 +342,72 @@ public static partial class Scenes
             }
             if (t.upBarBtnArr.btnArr == null)
             {
-                t.upBarBtnArr.btnArr = ShopLinks(upBar.ShopBtns[0], upBar.ShopBtns[1], upBar.ShopBtns[2], upBar.HeadBtn, upBar.BackBtn);
+                t.upBarBtnArr.btnArr = ShopLinks(upBar.ShopBtns[0], upBar.ShopBtns[1], upBar.ShopBtns[2], upBar.BackBtn, upBar.HeadBtn);
             }
             while (t.scenesArr.Count < 20)
             {
                 t.scenesArr.Add(new SceneBtnArr { btnArr = new List<BtnLink>() });
             }
             t.scenesArr[(int)EScene.main].btnArr = ShopLinks(main.LevelModeBtn, main.NormalModeBtn, main.LadderModeBtn, main.ChallengeModeBtn, main.CharacterBtn,
-                main.PetBtn, main.ClothesBtn, main.TaskBtn, main.RankBtn, main.FriendBtn, main.PromotionBtn, main.ShopBtn, main.LuckyDrawBtn, main.CreditBtn);
+                main.PetBtn, main.ClothesBtn, main.TaskBtn, main.RankBtn, main.FriendBtn, main.PromotionBtn, main.ShopBtn, main.LuckyDrawBtn, main.CreditBtn,
+                main.MailBtn, main.SettingBtn);
             // The remote moves through the main hall as its buttons stand: the top bar (the back button in the
             // head's place), the screens' row under it, the character's row, and the game modes at the bottom.
             ShopGrid(new List<BtnLink>[] { t.upBarBtnArr.btnArr, t.scenesArr[(int)EScene.main].btnArr },
                 new[] { upBar.HeadBtn, upBar.ShopBtns[0], upBar.ShopBtns[1], upBar.ShopBtns[2] },
-                new[] { main.PromotionBtn, main.TaskBtn, main.RankBtn, main.FriendBtn, main.ShopBtn, main.LuckyDrawBtn },
+                new[] { main.PromotionBtn, main.TaskBtn, main.RankBtn, main.FriendBtn, main.ShopBtn, main.LuckyDrawBtn, main.MailBtn, main.SettingBtn },
                 new[] { main.CharacterBtn, main.ClothesBtn, main.PetBtn, main.CreditBtn },
                 new[] { main.LevelModeBtn, main.NormalModeBtn, main.LadderModeBtn, main.ChallengeModeBtn });
             t.upBarBtnArr.btnArr.Find(l => l.keyBtn == upBar.BackBtn).rightBtn = upBar.ShopBtns[0];
-            // Back in the hall, the top bar's first four buttons lead down into it again (other screens relink them).
-            t.CheckSwitchBtnList.Add(new TVCtrl_UI.checkSwitchBtn { sceneKey = (int)EScene.main, keyArr = t.upBarBtnArr.btnArr.GetRange(0, 4)
-                .ConvertAll(up => t.scenesArr[(int)EScene.main].btnArr.FindIndex(l => l.keyBtn == up.downBtn)).ToArray() });
+            // Back in the hall, the top bar's shop buttons lead down into it again (other screens relink them), and
+            // the cursor starts on the friend match as the lobby does.
+            List<BtnLink> hall = t.scenesArr[(int)EScene.main].btnArr;
+            List<int> hallKeys = t.upBarBtnArr.btnArr.GetRange(0, 3).ConvertAll(up => hall.FindIndex(l => l.keyBtn == up.downBtn));
+            hallKeys.AddRange(new[] { -1, hall.FindIndex(l => l.keyBtn == main.NormalModeBtn) });
+            TVSwitch(t, (int)EScene.main, hallKeys.ToArray());
+
             TaskDailyMgr daily = (TaskDailyMgr)task.TaskObjs[0];
             t.scenesArr[(int)EScene.task].btnArr = ShopLinks(task.TaskHeadBtns[0], task.TaskHeadBtns[1], daily.giftBoxBtn);
+            ShopScreenGrid(t.scenesArr[(int)EScene.task].btnArr, upBar, task.TaskHeadBtns);
+            TVSwitch(t, (int)EScene.task, 0, 0, 0, 0);
+
+            // Settings: the switches and the quality arrows; the remote's build hides the pages of text.
+            t.scenesArr[(int)EScene.setting].btnArr = ShopLinks(setting.MusicCheckBtn, setting.SoundCheckBtn, setting.QualityLeftBtn, setting.QualityRightBtn,
+                setting.PushMsgBtn, setting.LogOutBtn, setting.DeleteDataBtn);
+            ShopScreenGrid(t.scenesArr[(int)EScene.setting].btnArr, upBar, new[] { setting.MusicCheckBtn }, new[] { setting.SoundCheckBtn },
+                new[] { setting.QualityLeftBtn, setting.QualityRightBtn }, new[] { setting.PushMsgBtn }, new[] { setting.LogOutBtn, setting.DeleteDataBtn });
+            TVSwitch(t, (int)EScene.setting, 0, 0, 0, 0, 0);
+
             t.scenesArr[(int)EScene.shop].btnArr = ShopLinks(shop.ShopMenuBtns);
-            t.scenesArr[(int)EScene.luckyDraw].btnArr = ShopLinks(lucky.LuckyDrawBtns[0], lucky.LuckyDrawBtns[1], lucky.AwardListBtn);
+            ShopScreenGrid(t.scenesArr[(int)EScene.shop].btnArr, upBar, shop.ShopMenuBtns);
+            TVSwitch(t, (int)EScene.shop, 0, 0, 0, 0);
+
+            // Lucky draw: the chests, the prize list under them, and the list's two page arrows.
+            t.scenesArr[(int)EScene.luckyDraw].btnArr = ShopLinks(lucky.LuckyDrawBtns[0], lucky.LuckyDrawBtns[1], lucky.LuckyDrawBtns[2], lucky.LuckyDrawBtns[3],
+                lucky.AwardListBtn, lucky.arrowBtns[0], lucky.arrowBtns[1]);
+            ShopScreenGrid(t.scenesArr[(int)EScene.luckyDraw].btnArr, upBar, lucky.LuckyDrawBtns, new[] { lucky.AwardListBtn });
+            ShopGrid(new[] { t.scenesArr[(int)EScene.luckyDraw].btnArr }, lucky.arrowBtns);
+            TVSwitch(t, (int)EScene.luckyDraw, 0, 0, 0, 0, 0);
+
             t.scenesArr[(int)EScene.Promotion].btnArr = ShopLinks(promotion.closeBtn);
+
+            // 13: the practice hint over the hall: confirm and cancel, with its close button above them.
+            t.scenesArr[13].btnArr = ShopLinks(main.LevelHintConfirmBtn, main.LevelHintCancelBtn, main.LevelHintCloseBtn);
+            ShopGrid(new[] { t.scenesArr[13].btnArr }, new[] { main.LevelHintCloseBtn }, new[] { main.LevelHintConfirmBtn, main.LevelHintCancelBtn });
+            TVSwitch(t, 13, -1, -1, -1, -1, 0);
         });
+    }
+
+    /// <summary>As ShopGrid for a screen under the top bar: its top row leads up, and its first button left, to the
+    /// back button.</summary>
+    static void ShopScreenGrid(List<BtnLink> links, UpBarManager upBar, params tk2dUIItem[][] rows)
+    {
+        ShopGrid(new[] { links }, rows);
+        foreach (tk2dUIItem button in rows[0])
+        {
+            links.Find(l => l.keyBtn == button).upBtn = upBar.BackBtn;
+        }
+        links.Find(l => l.keyBtn == rows[0][0]).leftBtn = upBar.BackBtn;
     }
 
     /// <summary>Gives each button of the rows (top to bottom, each left to right) its neighbours in its link: left and

@@ -282,11 +282,25 @@ public static partial class Scenes
         {
             SocialLink(rank, i, rankTabs[i]);
         }
+        // The tabs stand in a column under the top bar's back button; a main tab passes over its closed sub-tabs.
+        UpBarManager bar = UnityEngine.Object.FindObjectOfType<UpBarManager>();
+        for (int i = 0; i < rankTabs.Length; i++)
+        {
+            rank[i].upBtn = i > 0 ? rankTabs[i - 1] : bar.BackBtn;
+            rank[i].downBtn = i < rankTabs.Length - 1 ? rankTabs[i + 1] : null;
+        }
+        rank[0].leftBtn = bar.BackBtn;
+        rank[0].downBtn2 = rankBtns.friendMainRankBtn;
+        rank[3].upBtn2 = rankBtns.playerMainRankBtn;
+        TVSwitch(tv, (int)EScene.rank, 0, 0, 0, 0, 0);
 
         List<BtnLink> mailBox = tv.scenesArr[(int)SceneMgr.MailBox].btnArr;
         SocialLink(mailBox, 0, mail.panelBtns[0]);
         SocialLink(mailBox, 1, mail.panelBtns[1]);
         SocialLink(mailBox, 2, mail.sysInfoGetBtn);
+        // The two tabs stand one above the other; each leads right into its own mails (MailManager).
+        ShopScreenGrid(mailBox, bar, new[] { mail.panelBtns[0] }, new[] { mail.panelBtns[1] });
+        TVSwitch(tv, (int)SceneMgr.MailBox, 0, 0, 0, 0);
 
         // Friend panel: the three tabs, close, invite, the invite picker's send/all/cancel, then the search row.
         FriendManager list = friends.GetComponentInChildren<FriendManager>();
@@ -298,6 +312,17 @@ public static partial class Scenes
         for (int i = 0; i < friendBtns.Length; i++)
         {
             SocialLink(friendLinks, i, friendBtns[i]);
+        }
+        // The tabs and close button in a row; the invite button under the friends' list (which links itself between
+        // them once it has friends), the invite picker's buttons in a row, and the search row under the search tab.
+        ShopGrid(new[] { friendLinks }, new[] { friendBtns[0], friendBtns[1], friendBtns[2], friendBtns[3] });
+        ShopGrid(new[] { friendLinks }, new[] { friendBtns[5], friendBtns[6], friendBtns[7] });
+        ShopGrid(new[] { friendLinks }, new[] { friendBtns[8], friendBtns[9], friendBtns[10] });
+        friendLinks[0].downBtn = friendBtns[4];
+        friendLinks[4].upBtn = friendBtns[0];
+        for (int i = 8; i < friendBtns.Length; i++)
+        {
+            friendLinks[i].upBtn = friendBtns[2];
         }
 
         // The request popup's refuse and accept buttons are set by ReqHintManager as each popup shows.

@@ -207,4 +207,11 @@ public static partial class Scenes
             }
         }
     }
+
+    /// <summary>TVCtrl_UI's entry for a TV scene (CheckSwitchBtnList): keys 0-3 are the scene's links that the top bar's
+    /// first four buttons lead down to, key 4 the one that takes the cursor; -1 leaves one as it is.</summary>
+    static void TVSwitch(TVCtrl_UI tv, int scene, params int[] keys)
+    {
+        tv.CheckSwitchBtnList.Add(new TVCtrl_UI.checkSwitchBtn { sceneKey = scene, keyArr = keys });
+    }
 }

@@ -13,9 +13,9 @@ public abstract class GameTest
         KBEngine.Event.clear();
         GameServer.Reset();
         Scenes.Register();
-        // A fresh game rides no mount: the one an earlier test's lobby chose would stay in the game's static, and a
-        // new account owning none would race with it.
-        GlobalData.PetType = 0;
+        // A fresh game holds no account's data: what an earlier test's lobby left in the game's statics (its
+        // promotions, its mount) is cleared as a logout clears it.
+        GlobalData.UIDataInit();
         // The announcement and analytics servers are this machine's, at the ports and paths the game names.
         PlayerPrefs.SetString("NoticeURL", "http://127.0.0.1:8000/Announcements/");
         PlayerPrefs.SetString("TJLogUrl", "http://127.0.0.1:8010/log/index?");

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using KBEngine;
 using UnityEngine;
@@ -53,6 +54,29 @@ public class RaceTests : GameTest, System.IDisposable
     static Character[] Racers
     {
         get { return CharacterMessage.intance.character.Select(t => t.GetComponent<Character>()).ToArray(); }
+    }
+
+    [Fact]
+    public void AfterALogoutAnAccountWithoutMountsRacesOnNone()
+    {
+        // The first account rides its bear.
+        EnterHall(() => GameServer.CallClient(Player, "onMountList", new Dictionary<string, object> { { "values", new List<object> { "0,1,1,1", "1,2,3,1" } } }));
+        MainSceneManager.instance.PetBtn.Tap();
+        EngineHost.RunSeconds(0.5f);
+        PetManager.instance.GetPetOfIndex(1).btn.Tap();
+        EngineHost.RunFrames(2);
+        Assert.Equal((int)MOUNTID.Bear, GlobalData.PetType);
+        MainSceneManager.instance.SettingBtn.Tap();
+        EngineHost.RunFrames(2);
+        SettingSceneManager.instance.LogOutBtn.Tap();
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "LoginScene", 60));
+
+        // The next owns none: its racer is set up without one.
+        EnterHall(button: l => l.btns[2]);
+        EnterPractice();
+        CharacterAttribute main = CharacterAttributeOfMainPlayer.instance.mainPlayer.GetComponent<CharacterAttribute>();
+        Assert.Equal(MOUNTID.None, main.mountID);
+        Assert.NotNull(main.skillLevels);
     }
 
     [Fact]
