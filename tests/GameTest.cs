@@ -65,6 +65,14 @@ public abstract class GameTest
         EngineHost.RunFrames(3);
     }
 
+    /// <summary>Presses a key (of the keyboard or the TV remote) for one frame.</summary>
+    protected static void Key(KeyCode key)
+    {
+        EngineHost.PressKey(key);
+        EngineHost.RunFrames(1);
+        EngineHost.ReleaseKey(key);
+    }
+
     protected static int CallsOf(string method)
     {
         return GameServer.Calls.FindAll(c => c.Method == method).Count;

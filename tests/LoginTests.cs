@@ -153,9 +153,7 @@ public class LoginTests : GameTest
     public void BackKeyInTheHallShowsTheExitHintThenQuits()
     {
         EnterHall();
-        EngineHost.PressKey(KeyCode.Escape);
-        EngineHost.RunFrames(1);
-        EngineHost.ReleaseKey(KeyCode.Escape);
+        Key(KeyCode.Escape);
         EngineHost.RunFrames(2);
         Assert.NotNull(GameObject.Find("ExitHint(Clone)"));
         Assert.False(EngineHost.QuitRequested);

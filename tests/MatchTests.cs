@@ -338,9 +338,7 @@ public class MatchTests : GameTest
 
         // The TV remote's cursor waits on the confirm button; OK leaves the race.
         Assert.Same(PVPEndStat.instance.confirmBtn_s.transform, TVCtrl_Game.instance.TVCursorTrans.parent);
-        EngineHost.PressKey(KeyCode.Return);
-        EngineHost.RunFrames(1);
-        EngineHost.ReleaseKey(KeyCode.Return);
+        Key(KeyCode.Return);
         Assert.Equal(1, CallsOf("reqLeaveGameScene"));
     }
 

@@ -147,9 +147,7 @@ public class RaceTests : GameTest, System.IDisposable
         {
             GuideInGameCtrl.ActType act = GuideInGameCtrl.Instance.nextAct;
             KeyCode key = act == GuideInGameCtrl.ActType.SkillRelease_1 ? KeyCode.LeftArrow : act == GuideInGameCtrl.ActType.PetRelease ? KeyCode.UpArrow : KeyCode.Return;
-            EngineHost.PressKey(key);
-            EngineHost.RunFrames(1);
-            EngineHost.ReleaseKey(key);
+            Key(key);
             EngineHost.RunSeconds(0.5f);
             if (words.text != shown)
             {
@@ -360,13 +358,6 @@ public class RaceTests : GameTest, System.IDisposable
         CharacterMainPlayrtInputAndOutput.instance.jumpBtn.Tap();
         EngineHost.RunFrames(5);
         Assert.False(main.characterController.isGrounded);
-    }
-
-    static void Key(KeyCode key)
-    {
-        EngineHost.PressKey(key);
-        EngineHost.RunFrames(1);
-        EngineHost.ReleaseKey(key);
     }
 
     /// <summary>The racer's speed along the track over the next half second.</summary>
