@@ -334,7 +334,7 @@ public class AIDifficultType : MonoBehaviour
                 aiState = AIState.Silent;
                 JumpTwiceChance(downRayHit.collider.transform);
             }
-            else if (downRayHit.collider.CompareTag("AIJump_11"))
+            else if (downRayHit.collider.CompareTag("AIJump_11") && downRayHit.collider.transform != downTarget)
             {                                
                 downTarget = downRayHit.collider.transform;
                 aiState = AIState.Silent;
