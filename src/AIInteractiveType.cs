@@ -456,7 +456,7 @@ public class AIInteractiveType : MonoBehaviour
             {
                 this.JumpTwiceChance(raycastHit.collider.transform);
             }
-            else if (raycastHit.collider.CompareTag("AIJump_11"))
+            else if (raycastHit.collider.CompareTag("AIJump_11") && raycastHit.collider.transform != this.downTarget)
             {
                 this.downTarget = raycastHit.collider.transform;
                 base.StartCoroutine("WaitforTwiceJump", downTarget.tag);
