@@ -629,7 +629,7 @@ public class AccountInformation : BaseModel
         Vouchers_common = 0;
         Vouchers_senior = 0;
 
-        MountGoldenPieces = 0;
+        MountGoldenPieces = -mountGoldenPieces;
 
         guideStep = 0;
         guidePvpNormal = 0;
