@@ -13,6 +13,11 @@ public class AlpacaAttack : MonoBehaviour
         time = mountAttackTime + 0.1f;
     }
 
+    void OnEnable()
+    {
+        time = mountAttackTime + 0.1f;
+    }
+
     // Update is called once per frame
     void Update()
     {
