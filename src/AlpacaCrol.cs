@@ -54,7 +54,7 @@ public class AlpacaCrol : MountBaseBehavior
         mountScriptLWF.SetOpacity(1);
         mountData = mountTools.mountData;
         isAccerateFinish = false;
-        isAttackAccerateFinish = false;
+        isAttackAccerateFinish = true;
 
         //坐骑持续时间、加速时间和最大速度的获取
         mountDuration = mountData.lastTime;
@@ -177,7 +177,7 @@ public class AlpacaCrol : MountBaseBehavior
         attack.SetActive(true);
         attack.GetComponent<AlpacaAttack>().conjure = conjure;
         attack.GetComponent<AlpacaAttack>().mountAttackTime = mountAttack;
-        character.StartAccelerate(mountAddVelocity);
+        isAttackAccerateFinish = false;
         isAttack = true;
         mountScriptLWF.PlayAttack();
         yield return new WaitForSeconds(mountAttack);
