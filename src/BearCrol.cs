@@ -62,7 +62,7 @@ public class BearCrol : MountBaseBehavior
         character.MountCheck += CheckState;
         mountData = mountTools.mountData;
         isAccerateFinish = false;
-        isAttackAccerateFinish = false;
+        isAttackAccerateFinish = true;
         // Set in the last second of the ride so no new attack can start as the mount is leaving.
         OverFlag = false;
 
@@ -162,6 +162,7 @@ public class BearCrol : MountBaseBehavior
         {
             // Paired with the EndAccelerate at the end of WaitAttack.
             character.StartAccelerate(mountAddVelocity);
+            isAttackAccerateFinish = false;
             SoundManager.intance.Play3DAudioClip(ResourceLoading.GetInstance().audioClip["BearRoar"], transform.position, 1.0f, false, 0).transform.parent = transform;
 
             StartCoroutine("WaitAttack");
