@@ -23,6 +23,7 @@ public class Bubble : SkillManager
     {
         isAction = true;
         istrigger = false;
+        collider.enabled = true;
         anim.Play();
         // The id is Count+1, so it stays unique only while no entry is removed from skillLibrary.
         OnlyID = CharacterMessage.intance.skillLibrary.Count + 1;
@@ -89,6 +90,7 @@ public class Bubble : SkillManager
         {
             character = target.GetComponent<Character>();
             // If the target dies first, the bubble pops early; unsubscribed in OnDisable.
+            character.DestoryEvent -= new Character.DeathAfter(OnFinish);
             character.DestoryEvent += new Character.DeathAfter(OnFinish);
         }
         collider.enabled = false;
