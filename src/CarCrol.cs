@@ -56,7 +56,7 @@ public class CarCrol : MountBaseBehavior
 
         mountData = mountTools.mountData;
         isAccerateFinish = false;
-        isAttackAccerateFinish = false;
+        isAttackAccerateFinish = true;
 
         //坐骑持续时间、加速时间和最大速度的获取
         mountDuration = mountData.lastTime;
@@ -134,6 +134,7 @@ public class CarCrol : MountBaseBehavior
     {
         if (openEnable)
         {
+            isAttackAccerateFinish = false;
             character.StartAccelerate(mountAddVelocity);
             StartCoroutine("WaitAttack");
         }
