@@ -26,6 +26,7 @@ public class CarSheel : MonoBehaviour
         collider.enabled = true;
 
         count = 0;
+        currentFrameSpeed = 0.2f;
         StartCoroutine("PlayAnim");
     }
 
