@@ -58,7 +58,7 @@ public class CaterpillarCrol : MountBaseBehavior
         mountScriptLWF.SetOpacity(1);
         mountData = mountTools.mountData;
         isAccerateFinish = false;
-        isAttackAccerateFinish = false;
+        isAttackAccerateFinish = true;
 
         //坐骑持续时间、加速时间和最大速度的获取
         mountDuration = mountData.lastTime;
@@ -143,6 +143,7 @@ public class CaterpillarCrol : MountBaseBehavior
         if (openEnable)
         {
             character.StartAccelerate(mountAddVelocity);
+            isAttackAccerateFinish = false;
             mountScriptLWF.PlayAttackOnce();
             StartCoroutine("Attack");
         }
