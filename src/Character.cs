@@ -84,6 +84,9 @@ public class Character : BaseGameEntity
             // and gives one second of shield invulnerability. Any other change, such as a buff
             // setting the count, only recomputes isProtected.
             if(value == shieldNum - 1){//适用于护盾被破坏的增益机制
+                if(shieldNum <= 0){
+                    return;
+                }
                 if (ShieldEvent != null)
                 {
                     ShieldEvent();
@@ -92,8 +95,7 @@ public class Character : BaseGameEntity
                 // ends and calls ApplyBuffShieldChange, which clears it if no shields remain.
                 StartCoroutine(StartProtecedTime(1f));
                 shieldNum = value;
-                // The count never goes below zero, so a hit while protected for another reason
-                // with no shields leaves it at 0.
+                // The count never goes below zero.
                 if(shieldNum < 0){
                     shieldNum = 0;
                 }
@@ -2165,7 +2167,7 @@ public class Character : BaseGameEntity
             characterAnimation.SetCharacterOpacity(0f);
         }
         isInvisible = true;
-        StartCoroutine(DeathTimeWait());
+        StartCoroutine("DeathTimeWait");
     }
     /// <summary>
     /// 改变计数器
