@@ -219,9 +219,9 @@ public class CharacterControlOfMianPlayer : MonoBehaviour {
 
     void Update()
     {
-        // Holding A adds a star on every frame, with the same sound and gauge rules as a real star
-        // but without the mount check.
-        if (Input.GetKey(KeyCode.A))            //临时加加星工具
+        // In a development build, holding A adds a star on every frame, with the same sound, gauge
+        // and mount rules as a real star.
+        if (mountFlag && Debug.isDebugBuild && Input.GetKey(KeyCode.A))            //临时加加星工具
         {
             voice++;
             if (voice == 2)

@@ -492,10 +492,18 @@ public class RaceTests : GameTest, System.IDisposable
         hud.petBtn.Tap();
         Assert.False(main.isMount);
 
-        // Stars (the race's star key) fill the gauge; the pet button then calls the car, which empties it.
+        // The star key (A, also the remote's left) adds nothing in a release build.
+        EngineHost.PressKey(KeyCode.A);
+        EngineHost.RunFrames(5);
+        EngineHost.ReleaseKey(KeyCode.A);
+        Assert.Equal(0, UIPetEnergyProgress.instance.ProgressNum);
+
+        // In a development build, stars (the star key) fill the gauge; the pet button then calls the car, which empties it.
+        Debug.isDebugBuild = true;
         EngineHost.PressKey(KeyCode.A);
         EngineHost.RunFrames(CharacterAttributeOfMainPlayer.instance.starMountNeed + 5);
         EngineHost.ReleaseKey(KeyCode.A);
+        Debug.isDebugBuild = false;
         Assert.Equal(CharacterAttributeOfMainPlayer.instance.starMountNeed, UIPetEnergyProgress.instance.ProgressNum);
         hud.petBtn.Tap();
         Assert.True(main.isMount);

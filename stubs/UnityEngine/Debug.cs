@@ -15,6 +15,9 @@ namespace UnityEngine
 
     public sealed class Debug
     {
+        /// <summary>A development build; the start runs as a release player, so it is false unless a caller sets it.</summary>
+        public static bool isDebugBuild { get; set; }
+
         public static void Log(object message)
         {
             Write(LogType.Log, message);
