@@ -57,6 +57,8 @@ public class ChatBar : MonoBehaviour
         mSenderName = senderName;
         mTargetName = receiverName;
         mChatBarState = chatBarState;
+        isImg = false;
+        quickChatSprite.renderer.enabled = false;
 
         chatType = chatBarType;
         senderdbid = targetDBID;
@@ -88,8 +90,8 @@ public class ChatBar : MonoBehaviour
                     quickChatSprite.renderer.enabled = true;
                     quickChatSprite.SetSprite("QImg_" + n);
 
-                    // isImg is never reset, so once a bar shows an image, later SetChar calls on
-                    // the same bar keep using the image layout.
+                    // isImg is reset at the start of each SetChar call, so only this message
+                    // uses the image layout.
                     isImg = true;
                     chatContent = string.Empty;
                 }
