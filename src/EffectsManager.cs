@@ -138,7 +138,7 @@ public class EffectsManager : DressMgrBase
 			CharacterShow.instance.ChangeEffects(id);
 			// The choice is saved on the character only when owned; unowned effects are previewed
 			// only.
-			if (this.costumeDressSaveData.ContainsKey((ExhaustAccessoryID)(id)) && this.costumeDressSaveData[(ExhaustAccessoryID)(id)] == 1) {
+			if (id == 0 || (this.costumeDressSaveData.ContainsKey((ExhaustAccessoryID)(id)) && this.costumeDressSaveData[(ExhaustAccessoryID)(id)] == 1)) {
 				CharacterShow.instance.SaveChange(3,id);
 			} 
 			SwitchDress(id);
