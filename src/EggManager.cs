@@ -210,6 +210,11 @@ public class EggManager : MonoBehaviour {
             // Egg links sit at btnArr[7 + index], so removing one shifts later eggs down and every
             // link is rebuilt below.
             TVCtrl_UI.instance.scenesArr[10].btnArr.RemoveAt(7 + index);
+            TVCtrl_UI.instance.scenesArr[10].btnArr[6 + EggToltalNum].rightBtn = null;
+            if (EggToltalNum == 0) {
+                TVCtrl_UI.instance.scenesArr[10].btnArr[4].rightBtn = null;
+                TVCtrl_UI.instance.scenesArr[10].btnArr[5].rightBtn = null;
+            }
             if (EggToltalNum>0) {
                 for (int i = 0; i < EggToltalNum; i++) {
                     if (i != 0) {
