@@ -45,9 +45,9 @@ public class FacesManager : DressMgrBase
 		} else {
 			// With no accessory chosen, the stored ID is the base face of the shown character;
 			// roles are numbered from 1.
-			GlobalData.DressIDOfAllArr[(int)dressType, CharacterShow.instance.CurShowEleNum] = GetRoleDressID(CharacterShow.instance.CurShowEleNum + 1);
+			GlobalData.DressIDOfAllArr[(int)dressType, CharacterShow.instance.CurShowEleNum] = CharacterShow.instance.CurShowEleNum < 5 ? GetRoleDressID(CharacterShow.instance.CurShowEleNum + 1) : 0;
 			if(CharacterShow.instance.isUseCurEle)
-				GlobalData.DressIDArr[(int)dressType] = GetRoleDressID(CharacterShow.instance.CurShowEleNum + 1);
+				GlobalData.DressIDArr[(int)dressType] = CharacterShow.instance.CurShowEleNum < 5 ? GetRoleDressID(CharacterShow.instance.CurShowEleNum + 1) : 0;
 		}
 	}
 	
@@ -165,16 +165,18 @@ public class FacesManager : DressMgrBase
 	
 	protected override void ChangeDress (int id, bool save,bool fit = true)
 	{
+		// Only characters 0..4 have a base face; others use ID 0.
+		int baseID = CharacterShow.instance.CurShowEleNum < 5 ? GetRoleDressID (CharacterShow.instance.CurShowEleNum + 1) : 0;
 		if (fit) {
 			CharacterShow.instance.ChangeFaces (id);
 			
 			// A character's base face is always saved as worn; other faces are saved only when
 			// owned.
-			if (id == GetRoleDressID (CharacterShow.instance.CurShowEleNum + 1) || (this.costumeDressSaveData.ContainsKey ((FaceAccessoryID)(id)) && this.costumeDressSaveData [(FaceAccessoryID)(id)] == 1)) {
+			if (id == baseID || (this.costumeDressSaveData.ContainsKey ((FaceAccessoryID)(id)) && this.costumeDressSaveData [(FaceAccessoryID)(id)] == 1)) {
 				CharacterShow.instance.SaveChange (1, id);
 			} 
 			// Base faces and 0 both highlight slot 0.
-			if (id != GetRoleDressID (CharacterShow.instance.CurShowEleNum + 1) && id != 0) {
+			if (id != baseID && id != 0) {
 				SwitchDress (id);
 			} else {
 				SwitchDress (0);
@@ -184,7 +186,7 @@ public class FacesManager : DressMgrBase
 		// stack across switches.
 		if (save) {
 			TemporaryData.GetInstance().DecBouns(typeof(FacesManager));
-			if (id != GetRoleDressID (CharacterShow.instance.CurShowEleNum + 1) && id != 0) {
+			if (id != baseID && id != 0) {
 				// attributeType and attribute are read in parallel and must have the same length.
 				for (int i = 0; i < this.costumeDressData[(FaceAccessoryID)(id)].attributeType.Count; i++) {
 					
