@@ -395,6 +395,11 @@ public static event InviteFriendEvent InviteFriend;
     private void HandleBtnLinkForTV() {
         int barListCount = inviteList.Count;
         int tvGroudnIndex = 3;
+        if (barListCount == 0) {
+            TVCtrl_UI.instance.scenesArr[14].btnArr[5].upBtn = null;
+            TVCtrl_UI.instance.scenesArr[14].btnArr[6].upBtn = null;
+            TVCtrl_UI.instance.scenesArr[14].btnArr[7].upBtn = null;
+        }
         for (int a = 0; a < barListCount; a++) {
             TVCtrl_UI.instance.scenesArr[14].btnArrs[tvGroudnIndex][a].keyBtn = inviteList[a].frameBtn;
         }
