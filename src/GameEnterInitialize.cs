@@ -247,7 +247,7 @@ public class GameEnterInitialize : MonoBehaviour
 			{
 				KBEPVPPlayerInfo rinfo = mRobots[i];
 				int plot = rinfo.mPlotID;
-				KBEMgr.Instance.reqTriggerRoomEvent((int)Global_KBEngine.UserDefinedEventType.NetReady, 0, 0, plot + "," + info.mDbid, -1);
+				KBEMgr.Instance.reqTriggerRoomEvent((int)Global_KBEngine.UserDefinedEventType.NetReady, 0, 0, plot + "," + rinfo.mDbid, -1);
 				yield return new WaitForSeconds(0.1f);
 			}
 		}
