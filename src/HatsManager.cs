@@ -77,10 +77,11 @@ public class HatsManager : DressMgrBase
         }
         else
         {
-            GlobalData.DressIDOfAllArr[(int)dressType, CharacterShow.instance.CurShowEleNum] = GetRoleDressID(CharacterShow.instance.CurShowEleNum + 1);
+            int baseID = CharacterShow.instance.CurShowEleNum < 5 ? GetRoleDressID(CharacterShow.instance.CurShowEleNum + 1) : 0;
+            GlobalData.DressIDOfAllArr[(int)dressType, CharacterShow.instance.CurShowEleNum] = baseID;
             if (CharacterShow.instance.isUseCurEle)
             {
-                GlobalData.DressIDArr[(int)dressType] = GetRoleDressID(CharacterShow.instance.CurShowEleNum + 1);
+                GlobalData.DressIDArr[(int)dressType] = baseID;
             }
         }
         #endregion
@@ -219,19 +220,20 @@ public class HatsManager : DressMgrBase
     /// <param name="id">新的帽子id</param>
     protected override void ChangeDress(int id, bool save, bool fit = true)
     {
+        int baseID = CharacterShow.instance.CurShowEleNum < 5 ? GetRoleDressID(CharacterShow.instance.CurShowEleNum + 1) : 0;
         if (fit)
         {
             CharacterShow.instance.ChangeHats(id);
             // A hat is persisted on the character only when it is that character's base hat or an
             // owned one. Unowned hats are just tried on.
-            if (id == GetRoleDressID(CharacterShow.instance.CurShowEleNum + 1) ||
+            if (id == baseID ||
                 costumeDressSaveData.ContainsKey((HeadAccessoryID)id) && costumeDressSaveData[(HeadAccessoryID)id] == 1)
             {
                 CharacterShow.instance.SaveChange(0, id);
             }
             ChooseID = id;
             // Base hat and id 0 both select slot 0 in the grid.
-            if (id != GetRoleDressID(CharacterShow.instance.CurShowEleNum + 1) && id != 0)
+            if (id != baseID && id != 0)
             {
                 SwitchDress(id);
             }
@@ -245,7 +247,7 @@ public class HatsManager : DressMgrBase
             // The old hat bonuses are removed before the new hat's are added, so bonuses never
             // stack across hat changes.
             TemporaryData.GetInstance().DecBouns(typeof(HatsManager));
-            if (id != GetRoleDressID(CharacterShow.instance.CurShowEleNum + 1) && id != 0)
+            if (id != baseID && id != 0)
             {
                 // attributeType[i] pairs with attribute[i]. Both lists must be the same length.
                 for (int i = 0; i < costumeDressData[(HeadAccessoryID)id].attributeType.Count; i++)
