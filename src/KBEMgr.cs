@@ -1131,6 +1131,8 @@ public class KBEMgr : MonoSingleton<KBEMgr>
             StopCoroutine("RequestURL");
             GameObject.Destroy(offlineGO, 1f);
             NetEnable = true;
+            tick = 0f;
+            IsTest = false;
 
             //网络断开，清空本地数据
             GlobalData.UIDataInit();

@@ -147,6 +147,12 @@ public class LoginTests : GameTest
         Assert.False(KBEMgr.Instance.SecondLoginFlag);
         Assert.Same(account, KBEMgr.Instance.Player);
         Assert.Null(GameObject.Find("Offline(Clone)"));
+
+        // A second drop shows the banner for its own 30 seconds again.
+        KBEngine.Event.fireOut("onDisableConnect");
+        EngineHost.RunSeconds(5);
+        Assert.Equal("UIScene", Application.loadedLevelName);
+        Assert.NotNull(GameObject.Find("Offline(Clone)"));
     }
 
     [Fact]
