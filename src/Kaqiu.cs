@@ -85,10 +85,10 @@ public class Kaqiu : SkillManager {
 		}
 		
 		// Past distance units from the start x, the ball ends through OnLast. This check runs
-		// every frame once the threshold is passed.
-		if (this.CacheTransform.position.x >= distance + initialX)
+		// every frame until the ball has ended.
+		if (!isover && this.CacheTransform.position.x >= distance + initialX)
 		{
-			Over();
+			OnLast();
 		}
 		
 		if (isTrack)
@@ -144,6 +144,7 @@ public class Kaqiu : SkillManager {
 		// If the caster is the leader or there is no leader, there is nothing to chase, so the
 		// ball winds down.
 		if (target == null || target == conjure){
+			isTrack = false;
 			StartCoroutine("Over");
 			return;
 		}
