@@ -43,8 +43,8 @@ public class Lasers : SkillManager
         characterSpriteAnimationHelperLWF = conjure.GetComponent<CharacterSpriteAnimationHelperLWF>();
         isover = false;
         isAnim = false;
-        // number is a float passed to an int parameter by name, so a fractional count may not fit.
-        StartCoroutine("DartsMuch",number);
+        // number is a float, so it is converted to the coroutine's int parameter before passing by name.
+        StartCoroutine("DartsMuch",(int)number);
         Invoke("Play", 0.5f);
         character.DestoryEvent += new Character.DeathAfter(DestroyEvent);
         // Set after parenting so the offset is relative to the caster's held-item point.
