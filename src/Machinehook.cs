@@ -91,6 +91,10 @@ public class Machinehook : SkillManager
 
     public void GoBack()
     {
+        if (variable < 0)
+        {
+            return;
+        }
         hook.gameObject.collider.enabled = false;
         variable *= -1;
         // Pulls back faster than it went out: at range 100 the step becomes -30 - 5 = -35.
