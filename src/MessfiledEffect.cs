@@ -47,6 +47,10 @@ public class MessfiledEffect : MonoBehaviour {
 		anim.Play();
         yield return new WaitForSeconds(time);
 		anim.Stop();
+        if (mCharacter != null)
+        {
+            mCharacter.CharacterDeath -= HandleDeathEvent;
+        }
         mCharacter = null;
         if (!mOverFlag)
         {
