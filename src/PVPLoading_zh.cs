@@ -106,6 +106,7 @@ public class PVPLoading_zh : MonoBehaviour
                     displayProgress += 1;
                     yield return new WaitForEndOfFrame();
                 }
+                yield return null;
             }
 
             // Once the real load reaches 0.9 the shown value is run up to 100.
