@@ -105,10 +105,11 @@ public class PVPPlayerResultBar : MonoBehaviour {
                 curAwardInfo = awardInfo;
             }
 
-        }else if(gameType == GameModeType.PVPLadder && awardInfo.Contains("&")){
+        }else if(gameType == GameModeType.PVPLadder){
 
             string[] tmpAward = awardInfo.Split('&');
-            exPVPCreditInfo = tmpAward[1];
+            if (tmpAward.Length > 1)
+                exPVPCreditInfo = tmpAward[1];
 			
             if (tmpAward[0].Contains("|"))
             {
