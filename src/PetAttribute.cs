@@ -459,7 +459,7 @@ public class PetAttribute : MonoBehaviour
         }
 
         bool IsMaxLevel = Skill_LevelUp.GetInstance().IsMaxLevel(curPetNum);
-        if (!IsMaxLevel)//不相等时，判断升级条件
+        if (!IsMaxLevel && Skill_LevelUp.GetInstance().IsLevelUpEnable(curPetNum))//不相等时，判断升级条件
         {
             upCurrencyType = Skill_LevelUp.GetInstance().GetCurrency(curPetNum).currency_1;
             if (upCurrencyType == CurrencyType.Coin)
