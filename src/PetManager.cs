@@ -276,12 +276,14 @@ public class PetManager : MonoBehaviour {
 		// removed.
 		curShowPet = petItemList[0];
 		petItemList.RemoveAt(index);
+		PetToltalNum--;
 		Destroy(tempPetItem.gameObject);
 		for(int i = 0;i<petItemList.Count;i++){
 			petItemList[i].transform.localPosition = CheckPetPos(i);
 			petItemList[i].petNum = i;
 			petItemList[i].name = "Pet_"+i;
 		}
+		GlobalData.PetNum = CurUsePet.petNum;
 	}
 	public void PetBtnClick(int index){
 		if(petItemList[index]!=curShowPet){
