@@ -83,9 +83,9 @@ public class PetNestScrollView : MonoBehaviour
     {
         if (NestNum > 4)
         {
-            // The first 4 nests fit without scrolling and each further line holds 2, e.g. 9 nests
-            // gives (9-4)/2 = 2 lines.
-            TotalLines = (NestNum - 4) / 2;
+            // The first 4 nests fit without scrolling and each further line holds 2, rounded up,
+            // e.g. 9 nests gives (9-4+1)/2 = 3 lines.
+            TotalLines = (NestNum - 4 + 1) / 2;
         }
         else
         {
