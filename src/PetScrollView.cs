@@ -67,8 +67,8 @@ public class PetScrollView : MonoBehaviour {
 		ButtonSlidePos = Input.mousePosition;
 		ButtonSlideWorldPos = Camera.main.ScreenToWorldPoint(ButtonSlidePos);
 		// Beyond 0.05 world units the drag enables the area collider; beyond 0.2 it moves one pet,
-		// to the left when dragging right. The start point is not reset, so a held drag keeps
-		// stepping each frame the move is accepted.
+		// to the left when dragging right. The start point is reset after each step, so a held drag
+		// steps once more only after moving a further 0.2 units.
 		if(Mathf.Abs(ButtonSlideWorldPos.x-ButtonInitWorldPos.x)>0.05f){
 			ClickArea.collider.enabled = true;
 			if(Mathf.Abs(ButtonSlideWorldPos.x-ButtonInitWorldPos.x)>0.2f){
@@ -77,6 +77,7 @@ public class PetScrollView : MonoBehaviour {
                 } else {
                     PetMove(1);
                 }
+				ButtonInitWorldPos = ButtonSlideWorldPos;
 			}
 		}
 	}
