@@ -91,10 +91,10 @@ public class PrmFirstCharge : Promotion {
 	private void FreshChargeSumData(int value){
 		Debug.Log("FreshChargeSumData : "+value);
 		ChargeSum = value;
-		// SetPrmState has already set CompleteNum to 1 or 0 just above, so this increment adds on
-		// top of that value.
+		// SetPrmState has already set CompleteNum to 1 or 0 just above, so this keeps that value
+		// in line with the current state.
 		if(ChargeSum >= 6 ){
-			CompleteNum++;
+			CompleteNum = CurrentState == FirstChargeState.NoGet ? 1 : 0;
 		}
 	}
 
