@@ -30,6 +30,7 @@ public class PrmMonthCard : Promotion
 	public MonthCardState CurrentPrmState {
 		get{ return state;}
 		set{ 
+			MonthCardState prevState = state;
 			state = value;
 			switch (state) {
 			case MonthCardState.NoPurchase:
@@ -50,7 +51,9 @@ public class PrmMonthCard : Promotion
 				SetMonthCardTimeOut();
 				GetBtn.GetComponent<tk2dSprite>().SetSprite("mc_btn_get_1");
 				GetBtn.enabled = false;
-				CompleteNum --;
+				if (prevState == MonthCardState.NoGet) {
+					CompleteNum --;
+				}
 				break;
 			default: 
 				break;
