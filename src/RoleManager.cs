@@ -71,8 +71,12 @@ public class RoleManager : MonoBehaviour
         
         UIShowManager.OnTriggerRoleEvent(roleAttribute);
 
-        // Setting Level raises LevelChange only if the level differs from the stored one; a new
-        // role at the same level refreshes no level data.
+        // Setting Level raises LevelChange only if the level differs from the stored one, so a new
+        // role at the same level refreshes its level data directly.
+        if (roleDataModelMgr.Level == roleAttribute.level)
+        {
+            LevelChange(roleAttribute.level, roleAttribute.level);
+        }
         roleDataModelMgr.Level = roleAttribute.level;
     }
 
