@@ -27,6 +27,7 @@ public class RollingMgr : MonoBehaviour
 	/// </summary>
 	public static float initX = 6.0f;
 	public static float initX2 = 3.6f;
+	private static readonly float baseInitX = initX;
 	public static void TriggerOnRollingMsg(string msg)//string parameter
 	{
 		if (RollingMgr.RollingMsg != null) 
@@ -65,7 +66,7 @@ public class RollingMgr : MonoBehaviour
 	
 	void ScreenAdaptation()
 	{
-		initX += UISceneManager.screenOffsetScale;
+		initX = baseInitX + UISceneManager.screenOffsetScale;
 	}
 	
 	/// <summary>
