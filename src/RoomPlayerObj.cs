@@ -103,12 +103,14 @@ public class RoomPlayerObj : MonoBehaviour
         // "BGCard_3".
         BGCardSprite.SetSprite("BGCard_" + (creditLevel + 1));
         // Only dans below 5 have a sub-level number sprite; from dan 5 on the number is hidden.
+        pvpCreditLevelNumSprite.renderer.enabled = true;
         if (creditLevel < 5)
             pvpCreditLevelNumSprite.SetSprite("levelNum_" + creditLevel + "_" + creditDanLevel);
         else
             pvpCreditLevelNumSprite.renderer.enabled = false;
 
         // mountID 0 means no mount; sprite names start at 0, so mount 3 shows "Pet_2".
+        mountSprite.renderer.enabled = true;
         if (mountID > 0)
             mountSprite.SetSprite("Pet_" + (mountID - 1));
         else
