@@ -353,7 +353,7 @@ public class ShopSceneManager : SceneModuleMove
                 else
                 {
                     btnLink.leftBtn = UpBarManager.instance.BackBtn;
-                    TVCtrl_UI.instance.scenesArr[4].btnArr[0].downBtn = btnLink.keyBtn;
+                    TVCtrl_UI.instance.scenesArr[4].btnArr[1].downBtn = btnLink.keyBtn;
                 }
             }
 
@@ -397,7 +397,7 @@ public class ShopSceneManager : SceneModuleMove
                 else
                 {
                     btnLink.leftBtn = UpBarManager.instance.BackBtn;
-                    TVCtrl_UI.instance.scenesArr[4].btnArr[0].downBtn = btnLink.keyBtn;
+                    TVCtrl_UI.instance.scenesArr[4].btnArr[2].downBtn = btnLink.keyBtn;
                 }
             }
 
