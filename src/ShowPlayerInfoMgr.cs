@@ -301,12 +301,12 @@ public class ShowPlayerInfoMgr : MonoBehaviour
         // Dans below 5 have sub-level sprites; from dan 5 up, the sub-level number is hidden.
         if (curDan < 5)
         {
+            creditNumSprite.renderer.enabled = true;
             creditNumSprite.SetSprite("levelNum_" + curDan + "_" + curDanLevel);
         }
         else
         {
-            // Nothing here turns the renderer back on, so after a dan 5 or higher player it stays
-            // hidden for later lower-dan players.
+            // The renderer is turned back on above when a later player is below dan 5.
             creditNumSprite.renderer.enabled = false;
         }
 
