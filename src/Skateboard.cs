@@ -118,6 +118,7 @@ public class Skateboard : SkillManager
         // Stopping the timer first keeps Over from running again on an object that is already
         // falling.
         StopAllCoroutines();
+        isOver = true;
 		StopParticle ();
         CacheRigidbody.useGravity = true;
         CacheTransform.parent = null;
