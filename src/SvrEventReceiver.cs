@@ -161,10 +161,9 @@ public class SvrEventReceiver:MonoBehaviour
             // The state is cleared and the callback reference is kept locally before the call, so
             // the callback can issue a new request.
             EndConnectSvr();
-            mSvrEvent(flag, param);
-            // Running this after the callback discards any request that the callback itself
-            // started.
+            DSvrEvent svrEvent = mSvrEvent;
             mSvrEvent = null;
+            svrEvent(flag, param);
         }
     }
 
