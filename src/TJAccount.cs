@@ -37,7 +37,7 @@ public class TJAccount
     private Dictionary<string, string> AccountInfo;
     #region API
     /// <summary>
-    /// Values are captured on the first call. Fields changed afterwards do not appear in later
+    /// Values are captured on every call, so fields changed afterwards appear in later
     /// results.
     /// </summary>
     public string GetAccountInfo()
@@ -46,6 +46,8 @@ public class TJAccount
         {
             AccountInfo = new Dictionary<string, string>();
         }
+
+        AccountInfo.Clear();
 
         if (AccountInfo.Count <= 0)
         {

@@ -35,8 +35,7 @@ public class TJAnalytics : MonoSingleton<TJAnalytics>
     /// <param name="errorCode">错误码</param>
     public void  OnLoginEvent(string account,int errorCode)
     {
-        // Account only reaches the sent user info if the account JSON has not been built yet,
-        // because it is built once.
+        // The account reaches the sent user info, which is built again for each log.
         AccountInfo.Account = account;
         // Sent as event "loginfailed" with no parameters, errCode 1, and the numeric error code as
         // errInfo.
