@@ -23,6 +23,7 @@ public class TJDebug : MonoBehaviour
 
 	private StreamWriter fileWriter;
 	private string text;
+	private bool handlingLog;
 
 	#endregion Private vars
 
@@ -65,7 +66,10 @@ public class TJDebug : MonoBehaviour
 
 	void HandleLog(string logString, string stackTrace, LogType type) // The parameter name can be freely chosen, but the order in which they come is string and then LogType.
 	{
+        if (handlingLog) return;
+        handlingLog = true;
         UnityEngine.Debug.Log("123");
+        handlingLog = false;
         LogJSON jsonLog = new LogJSON();
 		text = string.Empty;
 
@@ -97,7 +101,9 @@ public class TJDebug : MonoBehaviour
 				jsonLog.l = logString;
 			}
 		}
+        handlingLog = true;
         UnityEngine.Debug.Log("logString : " + logString);
+        handlingLog = false;
         jsonLog.s = stackTrace;
         jsonLog.tm = System.DateTime.Now.ToString("yyyy.MM.dd.HH.mm.ss");
 
