@@ -33,6 +33,9 @@ public class StarCtrl :MonoBehaviour{
 		SpeedDirection.z = 0;
 		TargetPos = UIAddStarEffect.instance.TargetPos;
 		bo_stop = false;		
+		lifetime = 0;
+		AddAngle = 0;
+		ChangeAngleSpeed = 0;
 		// A star that never gets within LimitDistance is still recycled after 5 s.
 		StartCoroutine("waitForDestroy");
 	}
