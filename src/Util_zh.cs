@@ -52,10 +52,9 @@ public static class Util_zh
     /// <returns></returns>
     public static int GetTimestamp(DateTime dateTime)
     {
-        // The origin takes the input's Kind, so no time zone conversion happens; a local DateTime
-        // is measured from local midnight of the epoch, not from UTC.
-        DateTime origin = new DateTime(1970, 1, 1, 0, 0, 0, dateTime.Kind);
-        TimeSpan diff = dateTime - origin;
+        // The input is converted to UTC and measured from the UTC epoch, matching GetTimer.
+        DateTime origin = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        TimeSpan diff = dateTime.ToUniversalTime() - origin;
         // Convert.ToInt32 rounds fractional seconds and throws OverflowException for spans past
         // Int32 range.
         return Convert.ToInt32(diff.TotalSeconds);
@@ -272,9 +271,9 @@ public static class Util_zh
         strs[0] = realText;
         strs[1] = line.ToString();
         strs[2] = text.Length.ToString();
-        // The float width is formatted with ToString and later read back with int.Parse, so a
-        // fractional width or a culture decimal separator makes TextOfWidth throw.
-        strs[3] = textWidth.ToString();
+        // The float width is rounded to a whole number so TextOfWidth can read it back with
+        // int.Parse.
+        strs[3] = Mathf.RoundToInt(textWidth).ToString();
 
         return strs;
     }
@@ -360,7 +359,7 @@ public static class Util_zh
         strs[0] = realText;
         strs[1] = line.ToString();
         strs[2] = text.Length.ToString();
-        strs[3] = textWidth.ToString();
+        strs[3] = Mathf.RoundToInt(textWidth).ToString();
 
         return strs;
     }

@@ -63,6 +63,7 @@ namespace UnityEngine
         public static float Round(float f) { return (float)Math.Round(f); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+        public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
         /// <summary>1 for zero and positive values, -1 for negative ones.</summary>
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
