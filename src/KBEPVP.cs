@@ -536,17 +536,16 @@ public class KBEPVP : KBEBase
 	public void HandleGameFinish(Account account, int botID, string param)
 	{
 		string[] tmpWord = param.Split(',');
-		int plot = int.Parse (tmpWord[0]);
+		int dbid = int.Parse (tmpWord[0]);
 		Vector3 pos = MonoSingleton<KBEMgr>.Instance.tomato.StringToPos (tmpWord[1]);
 		Vector3 velocity = MonoSingleton<KBEMgr>.Instance.tomato.StringToPos (tmpWord [2]);
 		float spendTime = float.Parse(tmpWord[3]);
 		int rank = int.Parse (tmpWord [4]);
 		int winCount = 0;
 		winCount = int.Parse (tmpWord [5]);
-		AddFinishPlayerInfo (rank, plot, spendTime, winCount);
-		// The plot field is passed to IsRealPlayer here, whereas the other handlers pass a dbid or
-		// botID.
-		if(CommonUtil.IsRealPlayer(plot))
+		AddFinishPlayerInfo (rank, dbid, spendTime, winCount);
+		// The first field is the finisher's dbid (Character.SetRankMessage), as botID is.
+		if(CommonUtil.IsRealPlayer(dbid))
 		{
 			account.renderObj.GetComponent<Character>().GetRankMessage(rank, pos, velocity);
 		}
