@@ -106,12 +106,12 @@ public class KBEPVP : KBEBase
 		{
 			PVPSystem.TriggerOnPVPLoading(param);
 		}
-		else if(eventID == 11) //仿真控制器Ready
+		else if(eventID == (int)Global_KBEngine.UserDefinedEventType.NetReady) //仿真控制器Ready
 		{
 
 			HandleReady(account, param);
 		}
-		else if(eventID == 12) //仿真控制器Ready Finish
+		else if(eventID == (int)Global_KBEngine.UserDefinedEventType.PlayerReady) //仿真控制器Ready Finish
 		{
 			HandleReadyFinish(account, param);
 		}
