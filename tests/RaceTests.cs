@@ -17,6 +17,7 @@ public class RaceTests : GameTest, System.IDisposable
     public void Dispose()
     {
         GlobalData.isTVMode = true;
+        Debug.isDebugBuild = false;
     }
 
     /// <summary>From the main hall: the level button, the hint's confirm, and the race scene once loaded.</summary>
@@ -503,7 +504,6 @@ public class RaceTests : GameTest, System.IDisposable
         EngineHost.PressKey(KeyCode.A);
         EngineHost.RunFrames(CharacterAttributeOfMainPlayer.instance.starMountNeed + 5);
         EngineHost.ReleaseKey(KeyCode.A);
-        Debug.isDebugBuild = false;
         Assert.Equal(CharacterAttributeOfMainPlayer.instance.starMountNeed, UIPetEnergyProgress.instance.ProgressNum);
         hud.petBtn.Tap();
         Assert.True(main.isMount);
