@@ -28,18 +28,18 @@ public class CostumeBaseData
     }
 
 	void Init(){
-		// Sex codes: 0 is female only, 1 is male only, 2 uses separate art with an F suffix for
+		// Sex codes: 0 is male only, 1 is female only, 2 uses separate art with an F suffix for
 		// females, and 3 is shared. For codes 0 and 1, the other gender's name stays null, so
 		// ShowStr can become null.
 		switch (BaseInfo.sex)
 		{
 			case 0:
-				FemaleStr = BaseInfo.bodyAccessoryID.ToString();
-				MaleStr = null;
-				break;
-			case 1:
 				FemaleStr = null;
 				MaleStr = BaseInfo.bodyAccessoryID.ToString();
+				break;
+			case 1:
+				FemaleStr = BaseInfo.bodyAccessoryID.ToString();
+				MaleStr = null;
 				break;
 			case 2:
 				MaleStr = BaseInfo.bodyAccessoryID.ToString();

@@ -47,11 +47,11 @@ public class CostumeBodyData
 
     [Header("性别")]
     [SerializeField]
-    //女性 == 0，男性 == 1，男女分开 == 2（女款为ClothID加F），通用 == 3
+    //男性 == 0，女性 == 1，男女分开 == 2（女款为ClothID加F），通用 == 3
     public int sex;
     /// <summary>
     /// Field 0 is skipped. Fields 6 and 7 are ';' lists that should be the same length so that each
-    /// type lines up with its value, and field 10 is sex (0 female only, 1 male only, 2 both with the
+    /// type lines up with its value, and field 10 is sex (0 male only, 1 female only, 2 both with the
     /// female art named by the ClothID plus "F", 3 shared; see CostumeBaseData.Init).
     /// </summary>
     public CostumeBodyData(string str)

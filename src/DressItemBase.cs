@@ -120,10 +120,10 @@ public class DressItemBase : MonoBehaviour
     private void ChangeCharacter(int characterIndex)
     {
         characterIndex += 1;
-        // Code 0 suits a female character, Female suits a male one, and Different and Commen suit
+        // Code 0 suits a male character, Female suits a female one, and Different and Commen suit
         // everyone.
         if (sex == DressSex.Different || sex == DressSex.Commen || ((int)sex == 0 
-            && DressSceneManager.IsFemale(characterIndex)) || (sex == DressSex.Female && !DressSceneManager.IsFemale(characterIndex)))
+            && !DressSceneManager.IsFemale(characterIndex)) || (sex == DressSex.Female && DressSceneManager.IsFemale(characterIndex)))
         {
             isSuit = true;
         }

@@ -1,6 +1,6 @@
 /// <summary>
-/// Sex code of a costume, cast from CostumeBodyData.sex: 0 suits a female character only,
-/// Female (sic) suits a male one, Different has separate female art and Commen is shared.
+/// Sex code of a costume, cast from CostumeBodyData.sex: 0 suits a male character only,
+/// Female a female one, Different has separate female art and Commen is shared.
 /// </summary>
 public enum DressSex
 {
