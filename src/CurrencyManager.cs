@@ -37,22 +37,23 @@ public class CurrencyManager
                 if (AccountInformation.Instance.Coin >= -currencyNumber)
                 {
                     result = true;
+                    AccountInformation.Instance.Coin += currencyNumber;
                 }
-                AccountInformation.Instance.Coin += currencyNumber;
                 break;
             case CurrencyType.Diamonds:
                 if (AccountInformation.Instance.Diamond >= -currencyNumber)
                 {
                     result = true;
+                    AccountInformation.Instance.Diamond += currencyNumber;
                 }
-                AccountInformation.Instance.Diamond += currencyNumber;
                 break;
             case CurrencyType.MountGoldenPieces:
                 if(AccountInformation.Instance.MountGoldenPieces >= -currencyNumber)
                 {
                     result = true;
+                    // The setter takes the change itself and adds it to the count.
+                    AccountInformation.Instance.MountGoldenPieces = currencyNumber;
                 }
-                AccountInformation.Instance.MountGoldenPieces += currencyNumber;
                 break;
         }
         return result;
