@@ -327,8 +327,8 @@ public class SettingSceneManager : SceneModuleMove
 
 	private void SwitchMusic()
 	{
-		isMusicOn = !isMusicOn;
 		iTween.Stop(audio.gameObject);
+		isMusicOn = !isMusicOn;
 	}
 
 	private void SwitchSound()

@@ -284,10 +284,10 @@ public class SettingSenceManager : SceneModuleMove
 
 	private void SwitchMusic()
 	{
-		isMusicOn = !isMusicOn;
-		// Stops any pending fade-in so it cannot raise the volume after music was just switched
-		// off.
+		// Stops any pending fade-in first, so it cannot raise the volume after music is switched
+		// off, and the fade-in that switching on starts runs.
 		iTween.Stop(audio.gameObject);
+		isMusicOn = !isMusicOn;
 	}
 	private void SwitchSound()
 	{
