@@ -565,9 +565,9 @@ public class CharacterAttribute_UI : MonoBehaviour
             UpgradeBtnSprite.SetSprite("gradeUpBtn_1");
         }
 
-        CharacterScroll.instance.UnLockCharacter(3);
+        CharacterScroll.instance.UnLockCharacter((int)characterID - 1);
 
-        FreshAttributeData(3);
+        FreshAttributeData(CurShowEleNum);
     }
 
     //设置角色是否被购买，是否显示角色升级按钮
@@ -591,22 +591,26 @@ public class CharacterAttribute_UI : MonoBehaviour
     }
 
     /// <summary>
-    /// The price is always written, even at max level. The texts are then hidden rather than
-    /// cleared, which keeps roleData[level - 1] as a valid row.
+    /// An unlocked character's upgrade price is written, even at max level; a locked one keeps the
+    /// buy price that IsCharacterBuy wrote. The texts are then hidden rather than cleared, which
+    /// keeps roleData[level - 1] as a valid row.
     /// </summary>
     private void JugeUpgradeBtnState(bool isMaxLevel, int CurCharacterNum)
     {
         CurrencyType currencyName = LoadingResources.Instance.roleSaveData[(BaseCharacterID)(CurCharacterNum + 1)].roleData[RoleAttributes.level - 1].currencyName;
         int currencyNumber = LoadingResources.Instance.roleSaveData[(BaseCharacterID)(CurCharacterNum + 1)].roleData[RoleAttributes.level - 1].currencyNumber;
-        if (currencyName == CurrencyType.Coin)
+        if (RoleAttributes.isUnlock)
         {
-            UpgradePriceSprite.SetSprite("Coin");
+            if (currencyName == CurrencyType.Coin)
+            {
+                UpgradePriceSprite.SetSprite("Coin");
+            }
+            else if (currencyName == CurrencyType.Diamonds)
+            {
+                UpgradePriceSprite.SetSprite("Diamond");
+            }
+            UpgradePriceText.text = currencyNumber.ToString();
         }
-        else if (currencyName == CurrencyType.Diamonds)
-        {
-            UpgradePriceSprite.SetSprite("Diamond");
-        }
-        UpgradePriceText.text = currencyNumber.ToString();
         UpgradeBtn.enabled = !isMaxLevel;
         UpgradeBtn.transform.FindChild("PriceUnit").renderer.enabled = !isMaxLevel;
         UpgradeBtn.transform.FindChild("Num").renderer.enabled = !isMaxLevel;
