@@ -72,11 +72,12 @@ public class JinZhongZhao : SkillManager
 		// keeps it to one run.
 		if (!IsOver) {
 			IsOver = true;
-			// The buffs are removed only while charges remain.
+			// The shield buff is removed only while charges remain; the damage reduction ends
+			// with the shield either way.
 			if (SkillNum > 0) {
 				CacheCharacter.mBuffMgr.RemoveBuffID (BuffID.SHIELD);
-				CacheCharacter.mBuffMgr.RemoveBuffID (BuffID.SUBNEGATIVE);
 			}
+			CacheCharacter.mBuffMgr.RemoveBuffID (BuffID.SUBNEGATIVE);
 			Destroy (gameObject);
 		}
 	}

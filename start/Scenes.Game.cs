@@ -207,6 +207,16 @@ public static partial class Scenes
                 go.AddComponent<Rigidbody>().useGravity = false;
                 Trigger(go, new Vector3(0.5f, 0.5f, 30), Vector3.zero);
             }
+            else if (launcher == typeof(JinZhongZhao))
+            {
+                // One layer of the bell for each of its shields, three at most.
+                JinZhongZhao bell = (JinZhongZhao)c;
+                bell.PsNum = new GameObject[3];
+                for (int i = 0; i < bell.PsNum.Length; i++)
+                {
+                    bell.PsNum[i] = Child<Transform>(go.transform, "Ps_" + i).gameObject;
+                }
+            }
             else if (launcher == typeof(Kaqiu) || launcher == typeof(Silentmagic))
             {
                 Trigger(go, new Vector3(0.5f, 0.5f, 30), Vector3.zero);
