@@ -189,4 +189,9 @@ public class PrmBuyDiamond : PrmTask
     {
         return taskTargetValueArr;
     }
+
+    public int[] GetTaskCurValueArr()
+    {
+        return taskCurValueArr;
+    }
 }

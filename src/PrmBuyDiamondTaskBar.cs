@@ -83,7 +83,7 @@ public class PrmBuyDiamondTaskBar : PrmTaskBarMod {
             getAwardBtn.gameObject.SetActive(false);
             completeStateSprite.renderer.enabled = true;
             completeStateSprite.SetSprite("GetAwardState_1");
-            if (barIndex == PrmBuyDiamond.instance.taskCount - 1)
+            if (System.Array.TrueForAll(PrmBuyDiamond.instance.GetTaskCurValueArr(), v => v < 0))
             {
                 PrmBuyDiamond.instance.CompletePrm();
             }

@@ -152,4 +152,8 @@ public class PrmFirstInPVP : PrmTask {
 	public PrmFirstInPVPTaskBar[] GetBarArr(){
 		return getFirstBarArr;
 	}
+
+	public int[] GetTaskCurValueArr(){
+		return taskCurValueArr;
+	}
 }

@@ -95,8 +95,8 @@ public class PrmFirstInPVPTaskBar : PrmTaskBarMod {
             completeStateSprite.renderer.enabled = true;
             completeStateSprite.SetSprite("GetAwardState_1");
 
-			// Claiming the last bar ends the whole promotion.
-			if(barIndex == PrmFirstInPVP.instance.taskCount-1){
+			// Claiming the last unclaimed bar ends the whole promotion.
+			if(System.Array.TrueForAll(PrmFirstInPVP.instance.GetTaskCurValueArr(), v => v < 0)){
 				PrmFirstInPVP.instance.CompletePrm();
 			}
 		}

@@ -174,4 +174,8 @@ public class PrmGiveGiftToFrd : PrmTask {
 	public PrmGiveGiftToFrdTaskBar[] GetBarArr(){
 		return giveGiftBarArr;
 	}
+
+	public int[] GetTaskCurValueArr(){
+		return taskCurValueArr;
+	}
 }

@@ -74,7 +74,7 @@ public class PrmGiveGiftToFrdTaskBar : PrmTaskBarMod {
 			getAwardBtn.gameObject.SetActive(false);
 			completeStateSprite.renderer.enabled = true;
 			completeStateSprite.SetSprite("GetAwardState_1");
-			if(barIndex == PrmGiveGiftToFrd.instance.taskCount - 1)
+			if(System.Array.TrueForAll(PrmGiveGiftToFrd.instance.GetTaskCurValueArr(), v => v < 0))
 			{
 				PrmGiveGiftToFrd.instance.CompletePrm();
 			}

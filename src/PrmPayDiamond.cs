@@ -177,4 +177,8 @@ public class PrmPayDiamond : PrmTask
 		return payDiamondBarArr;
 	}
 
+	public int[] GetTaskCurValueArr () {
+		return taskCurValueArr;
+	}
+
 }

@@ -74,7 +74,7 @@ public class PrmPayDiamondTaskBar : PrmTaskBarMod {
 			getAwardBtn.gameObject.SetActive(false);
 			completeStateSprite.renderer.enabled = true;
 			completeStateSprite.SetSprite("GetAwardState_1");
-			if(barIndex == PrmPayDiamond.instance.taskCount - 1)
+			if(System.Array.TrueForAll(PrmPayDiamond.instance.GetTaskCurValueArr(), v => v < 0))
 			{
 				PrmPayDiamond.instance.CompletePrm();
 			}
