@@ -88,6 +88,11 @@ public class CharacterTests : GameTest
         Assert.True(attribute.BuyCharacterPanel.activeSelf);
         Assert.Equal("5000", attribute.UpgradeBtn.transform.FindChild("Num").GetComponent<EasyFontTextMesh>().text);
         Assert.Equal(1, GlobalData.RoleTypeNum);
+        // A character won as an award (the monkey king) opens its own head; the Ninja shown keeps its buy price.
+        GetAwardManager.instance.ShowAward(new List<Award> { new Award { awardType = AwardType.character, awardNum = 4 } }, true);
+        Tap(GetAwardManager.instance.confirmBtn, 5);
+        Assert.False(CharacterScroll.instance.GetHeadBtns()[3].transform.FindChild("Lock").renderer.enabled);
+        Assert.Equal("5000", attribute.UpgradeBtn.transform.FindChild("Num").GetComponent<EasyFontTextMesh>().text);
 
         Tap(attribute.UpgradeBtn);
         Assert.Equal("0:1:5000:1000", LastPay());
@@ -163,6 +168,27 @@ public class CharacterTests : GameTest
         Assert.Equal((int)ClothID.Viking, GlobalData.DressIDArr[(int)DressType.Clothes]);
         Assert.False(dress.ClothesBuyBtn.gameObject.activeSelf);
         Assert.False(ClothesManager.instance.GetDressItem(1).lockSprite.renderer.enabled);
+    }
+
+    /// <summary>A costume of one sex (0 male, 1 female) fits and shows on a character of that sex only.</summary>
+    [Fact]
+    public void ACostumeForOneSexFitsAndShowsOnlyOnThatSex()
+    {
+        EnterHall(LoginPushes(gold: 5000), "44,3,3,1000,0");
+        Tap(MainSceneManager.instance.ClothesBtn, 5);
+        // Dust, shown, is a boy.
+        DressItemBase item = ClothesManager.instance.GetDressItem(1);
+        item.sex = (DressSex)0;
+        Assert.Equal(Color.white, item.img.color);
+        item.sex = DressSex.Female;
+        Assert.NotEqual(Color.white, item.img.color);
+
+        string row = "1,Viking,维京,购买,Coin,2000,GoldBouns,0.05,维京风格的服装,金币加成5%,";
+        CostumeBaseData male = new CostumeBaseData(new CostumeBodyData(row + "0"), false, BaseCharacterID.Dust);
+        Assert.Equal("Viking", male.ShowStr);
+        male.ChangeCharacter(BaseCharacterID.Ninja);
+        Assert.Null(male.ShowStr);
+        Assert.Equal("Viking", new CostumeBaseData(new CostumeBodyData(row + "1"), false, BaseCharacterID.Ninja).ShowStr);
     }
 
     [Fact]

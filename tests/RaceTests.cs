@@ -361,6 +361,27 @@ public class RaceTests : GameTest, System.IDisposable
         Assert.False(main.characterController.isGrounded);
     }
 
+    /// <summary>The monkey king's bell (slot 5; at level 1 one shield for 3 s and a 0.5 reduction) halves the slowdowns
+    /// he takes until a trap breaks its shield.</summary>
+    [Fact]
+    public void TheBellsReductionOfSlowdownsEndsWithItsShield()
+    {
+        Character main = StartPracticeRace(4, false);
+        List<int> levels = new List<int>(main.characterAttribute.skillLevels);
+        levels[4] = 1;
+        main.characterAttribute.skillLevels = levels;
+        CharacterControlOfMianPlayer.instance.SkillChoose(5);
+        CharacterMainPlayrtInputAndOutput.instance.skillBtn.Tap();
+        EngineHost.RunFrames(5);
+        Assert.Equal(1, main.ShieldNum);
+        main.mBuffMgr.AddBuff(null, BuffID.SUBSPEED, 10, "0.5");
+        Assert.Equal(0.75f, main.SubBuffSpeed);
+        Nail(main.transform.position.x + 1);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(0, main.ShieldNum);
+        Assert.Equal(0.5f, main.SubBuffSpeed);
+    }
+
     /// <summary>The racer's speed along the track over the next half second.</summary>
     static float Speed(Character racer)
     {
